@@ -1,0 +1,475 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using ElysiumSkies.Common.Data.Objects;
+using ElysiumSkies.Common.Extensions;
+using ElysiumSkies.Common.Maps;
+using Microsoft.Xna.Framework;
+
+namespace ElysiumSkies.Common.Data
+{
+    /// <summary>
+    /// Save slot stored as one value per line in a fixed order; the constructor and Save must keep
+    /// the same order.
+    /// </summary>
+    public class SaveFile
+    {
+        private int _slot;
+        public static string Filename1 = "Save001.sav";
+        public static string Filename2 = "Save002.sav";
+        public static string Filename3 = "Save003.sav";
+        public static string Filename4 = "Save004.sav";
+        public static string Filename5 = "Save005.sav";
+        public static string AutosaveFilename = "Autosave.sav";
+
+        public int Slot { get; set; }
+
+        public string PlayerName { get; set; }
+
+        public string Timestamp { get; set; }
+
+        public string Gender { get; set; }
+
+        public string Map { get; set; }
+
+        public string Position { get; set; }
+
+        public string HP { get; set; }
+
+        public string MP { get; set; }
+
+        public string Gold { get; set; }
+
+        public string Experience { get; set; }
+
+        public string Level { get; set; }
+
+        public string Attack { get; set; }
+
+        public string Defense { get; set; }
+
+        public string Steps { get; set; }
+
+        public string TimeOfDay { get; set; }
+
+        public string WeaponEquipped { get; set; }
+
+        public string ArmorEquipped { get; set; }
+
+        public string ShieldEquipped { get; set; }
+
+        public string Weapons { get; set; }
+
+        public string Armor { get; set; }
+
+        public string Shields { get; set; }
+
+        public string Items { get; set; }
+
+        public string Spells { get; set; }
+
+        public string Chests { get; set; }
+
+        public string WorldState { get; set; }
+
+        public string Merits { get; set; }
+
+        public string KnownRegions { get; set; }
+
+        /// <summary>
+        /// Reads lines by position; fields beyond the end of a short file stay null, and
+        /// KnownRegions stays empty.
+        /// </summary>
+        public SaveFile(int slot, List<string> lines)
+        {
+            KnownRegions = string.Empty;
+
+            _slot = slot;
+            var offset = 0;
+
+            if (lines.Count > 0)
+            {
+                // A first line that is not a number marks a file written without the slot line, so
+                // every later index shifts down by one.
+                if (!int.TryParse(lines[0], out var _))
+                {
+                    offset = 1;
+                    //old files do not store slot...; we'll just add it manually
+                    Slot = slot;
+                }
+                else if (lines.Count > 0)
+                {
+                    // A stored slot number wins over the slot argument, but Save writes _slot, the
+                    // argument.
+                    Slot = Convert.ToInt32(lines[0]);
+                }
+            }
+
+            // With offset 1, lines[1 - offset] is lines[0], the player name.
+            if (lines.Count > 1 - offset)
+            {
+                PlayerName = lines[1 - offset];
+            }
+
+            if (lines.Count > 2 - offset)
+            {
+                Timestamp = lines[2 - offset];
+            }
+
+            if (lines.Count > 3 - offset)
+            {
+                Gender = lines[3 - offset];
+            }
+
+            if (lines.Count > 4 - offset)
+            {
+                Map = lines[4 - offset];
+            }
+
+            if (lines.Count > 5 - offset)
+            {
+                Position = lines[5 - offset];
+            }
+
+            if (lines.Count > 6 - offset)
+            {
+                HP = lines[6 - offset];
+            }
+
+            if (lines.Count > 7 - offset)
+            {
+                MP = lines[7 - offset];
+            }
+
+            if (lines.Count > 8 - offset)
+            {
+                Gold = lines[8 - offset];
+            }
+
+            if (lines.Count > 9 - offset)
+            {
+                Experience = lines[9 - offset];
+            }
+
+            if (lines.Count > 10 - offset)
+            {
+                Level = lines[10 - offset];
+            }
+
+            if (lines.Count > 11 - offset)
+            {
+                Attack = lines[11 - offset];
+            }
+
+            if (lines.Count > 12 - offset)
+            {
+                Defense = lines[12 - offset];
+            }
+
+            if (lines.Count > 13 - offset)
+            {
+                Steps = lines[13 - offset];
+            }
+
+            if (lines.Count > 14 - offset)
+            {
+                TimeOfDay = lines[14 - offset];
+            }
+
+            if (lines.Count > 15 - offset)
+            {
+                WeaponEquipped = lines[15 - offset];
+            }
+
+            if (lines.Count > 16 - offset)
+            {
+                ArmorEquipped = lines[16 - offset];
+            }
+
+            if (lines.Count > 17 - offset)
+            {
+                ShieldEquipped = lines[17 - offset];
+            }
+
+            if (lines.Count > 18 - offset)
+            {
+                Weapons = lines[18 - offset];
+            }
+
+            if (lines.Count > 19 - offset)
+            {
+                Armor = lines[19 - offset];
+            }
+
+            if (lines.Count > 20 - offset)
+            {
+                Shields = lines[20 - offset];
+            }
+
+            if (lines.Count > 21 - offset)
+            {
+                Items = lines[21 - offset];
+            }
+
+            if (lines.Count > 22 - offset)
+            {
+                Spells = lines[22 - offset];
+            }
+
+            if (lines.Count > 23 - offset)
+            {
+                Chests = lines[23 - offset];
+            }
+
+            if (lines.Count > 24 - offset)
+            {
+                WorldState = lines[24 - offset];
+            }
+
+            if (lines.Count > 25 - offset)
+            {
+                Merits = lines[25 - offset];
+            }
+
+            if (lines.Count > 26 - offset)
+            {
+                KnownRegions = lines[26 - offset];
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds every field from the live game state, then writes all lines to filename.
+        /// </summary>
+        public void Save(string filename)
+        {
+            var player = Globals.Player;
+            // Position is saved with the map offset removed, so it is map-relative.
+            var pos = player.Position.RemoveOffset();
+            float posX = pos.X;
+            float posY = pos.Y;
+            TimeSpan time = Globals.RunningTime;
+            int hour = time.Hours;
+            int min = time.Minutes;
+            int sec = time.Seconds;
+
+            PlayerName = player.Name;
+            // Running time is saved with hours only up to 23; e.g. 25h 3m 9s is written as
+            // "01:03:09".
+            Timestamp = $"{hour:D2}:{min:D2}:{sec:D2}";
+            // Gender 0 is saved as "Male", any other value as "Female".
+            Gender = player.Gender == 0 ? "Male" : "Female";
+            // Falls back to "Intro" when no map is loaded.
+            var map = "Intro"; //just in case
+
+            if (Globals.CurrentMap != null)
+                map = Globals.MapNameToString(Globals.CurrentMap.Name);
+
+            Map = map;
+            Position = $"{posX},{posY}";
+            HP = $"{player.HP}/{player.MaxHP}";
+            MP = $"{player.MP}/{player.MaxMP}";
+            Gold = $"{player.Gold}";
+            Experience = $"{player.Experience}";
+            Level = $"{player.Level}";
+            Attack = $"{player.BaseAttack}";
+            Defense = $"{player.BaseDefense}";
+            Steps = $"{Globals.Steps}";
+            TimeOfDay = Globals.Time.TimeOfDayString ?? "";
+
+            var weapons = new StringBuilder();
+
+            foreach (var weapon in player.Weapons)
+            {
+                weapons.Append(weapon.Name + ",");
+                // If nothing is equipped, the equipped field keeps its previous value; if several
+                // are, the last one wins.
+                if (weapon.IsEquipped)
+                {
+                    WeaponEquipped = weapon.Name;
+                }
+            }
+
+            Weapons = string.Empty;
+            // The trailing comma is trimmed only when something was appended; an empty list saves
+            // as an empty line.
+            if (weapons.ToString().Length > 0)
+                Weapons = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+
+            weapons = new StringBuilder();
+
+            foreach (var weapon in player.Armor)
+            {
+                weapons.Append(weapon.Name + ",");
+                if (weapon.IsEquipped)
+                {
+                    ArmorEquipped = weapon.Name;
+                }
+            }
+
+            Armor = string.Empty;
+            if (weapons.ToString().Length > 0)
+                Armor = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+
+            weapons = new StringBuilder();
+
+            foreach (var weapon in player.Shields)
+            {
+                weapons.Append(weapon.Name + ",");
+                if (weapon.IsEquipped)
+                {
+                    ShieldEquipped = weapon.Name;
+                }
+            }
+
+            Shields = string.Empty;
+            if (weapons.ToString().Length > 0)
+                Shields = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+
+            weapons = new StringBuilder();
+
+            foreach (var weapon in player.Items)
+            {
+                weapons.Append(weapon.Name + ",");
+            }
+
+            Items = string.Empty;
+            if (weapons.ToString().Length > 0)
+                Items = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+
+            weapons = new StringBuilder();
+
+            foreach (var weapon in player.Spells)
+            {
+                weapons.Append(weapon.Name + ",");
+            }
+
+            Spells = string.Empty;
+            if (weapons.ToString().Length > 0)
+                Spells = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+
+            // file content
+            weapons = new StringBuilder();
+            // The slot number is written first, so a later load takes the numbered-format path.
+            weapons.Append($"{_slot}\r\n");
+            weapons.Append(PlayerName + "\r\n");
+            weapons.Append(Timestamp + "\r\n");
+            weapons.Append(Gender + "\r\n");
+            weapons.Append(Map + "\r\n");
+            weapons.Append(Position + "\r\n");
+            weapons.Append(HP + "\r\n");
+            weapons.Append(MP + "\r\n");
+            weapons.Append(Gold + "\r\n");
+            weapons.Append(Experience + "\r\n");
+            weapons.Append(Level + "\r\n");
+            weapons.Append(Attack + "\r\n");
+            weapons.Append(Defense + "\r\n");
+            weapons.Append(Steps + "\r\n");
+            weapons.Append(TimeOfDay + "\r\n");
+            weapons.Append(WeaponEquipped + "\r\n");
+            weapons.Append(ArmorEquipped + "\r\n");
+            weapons.Append(ShieldEquipped + "\r\n");
+            weapons.Append(Weapons + "\r\n");
+            weapons.Append(Armor + "\r\n");
+            weapons.Append(Shields + "\r\n");
+            weapons.Append(Items + "\r\n");
+            weapons.Append(Spells + "\r\n");
+
+            var chests = new List<Chest>();
+
+            // Chests from all maps are merged and sorted by Id, so each flag's position in the
+            // list stands for that chest.
+            foreach (var chestList in Database.Chests)
+            {
+                foreach (var chest in chestList.Value)
+                {
+                    chests.Add(chest);
+                }
+            }
+
+            var chestsBuilder = new StringBuilder();
+
+            foreach (var chest in chests.OrderBy(xx => xx.Id))
+            {
+                var value = chest.IsOpened ? "1" : "0";
+                chestsBuilder.Append(value + ",");
+            }
+
+            // Throws if there are no chests, since Substring gets a length of -1.
+            Chests = chestsBuilder.ToString().Substring(0, chestsBuilder.ToString().Length - 1);
+
+            weapons.Append(Chests + "\r\n");
+
+            WorldState = Data.WorldState.ToSaveState();
+
+            weapons.Append(WorldState + "\r\n");
+
+            var merits = new List<Merit>();
+
+            foreach (var merit in Database.Merits)
+            {
+                merits.Add(merit);
+            }
+
+            var merits2 = new StringBuilder();
+
+            // Sorted by Id so that position stands for the merit; an empty merit list throws the
+            // same way as chests.
+            foreach (var merit in merits.OrderBy(xx => xx.Id))
+            {
+                var value = merit.IsUnlocked ? "1" : "0";
+                merits2.Append(value + ",");
+            }
+
+            Merits = merits2.ToString().Substring(0, merits2.ToString().Length - 1);
+
+            weapons.Append(Merits + "\r\n");
+
+            var regions = new StringBuilder();
+
+            // Regions are written in collection order, one flag each.
+            foreach (var region in Database.KnownRegions)
+            {
+                var value = (region ? "1" : "0");
+                regions.Append(value + ",");
+            }
+
+            KnownRegions = regions.ToString().Substring(0, regions.ToString().Length - 1);
+
+            weapons.Append(KnownRegions + "\r\n");
+
+            try
+            {
+                global::ElysiumSkies.Common.IO.File.WriteAllText(filename, weapons.ToString());
+            }
+            catch (Exception e)
+            {
+                // The error is logged and then rethrown, so callers still see the failure.
+                Console.WriteLine(e);
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// Slots 1 to 5 map to files; any other slot gives an empty name.
+        /// </summary>
+        public static string GetFilename(int slot)
+        {
+            switch (slot)
+            {
+                case 1:
+                    return Filename1;
+                case 2:
+                    return Filename2;
+                case 3:
+                    return Filename3;
+                case 4:
+                    return Filename4;
+                case 5:
+                    return Filename5;
+                default:
+                    return string.Empty;
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using ElysiumSkies.Common.Data;
+using ElysiumSkies.Common.Data.Objects;
+using Microsoft.Xna.Framework.Content;
+
+namespace ElysiumSkies.Common.Models.Enemies
+{
+    /// <summary>
+    /// The second Demon Prince phase uses the same name as the first, with its own key,
+    /// DemonPrince2.
+    /// </summary>
+    public class DemonPrinceOfDremorPhase2 : Enemy
+    {
+        public DemonPrinceOfDremorPhase2() : base("Demon Prince of Dremor", EnemyNames.DemonPrince2)
+        {
+            HP = 10;
+            MP = 10;
+            Attack = 2;
+            Defense = 2;
+            Experience = 2;
+            Gold = 2;
+        }
+    }
+}

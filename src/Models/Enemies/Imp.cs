@@ -1,0 +1,24 @@
+using ElysiumSkies.Common.Data;
+using ElysiumSkies.Common.Data.Objects;
+using Microsoft.Xna.Framework.Content;
+
+namespace ElysiumSkies.Common.Models.Enemies
+{
+    /// <summary>
+    /// Imp keeps the shared placeholder stats and overrides nothing.
+    /// </summary>
+    public class Imp : Enemy
+    {
+        public Imp() : base("Imp", EnemyNames.Imp)
+        {
+            HP = 10;
+            MP = 10;
+            Attack = 2;
+            Defense = 2;
+            Experience = 2;
+            Gold = 2;
+        }
+
+        
+    }
+}

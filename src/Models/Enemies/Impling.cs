@@ -1,0 +1,44 @@
+using ElysiumSkies.Common.Data;
+using ElysiumSkies.Common.Data.Objects;
+using Microsoft.Xna.Framework.Content;
+
+namespace ElysiumSkies.Common.Models.Enemies
+{
+    /// <summary>
+    /// Impling has placeholder stats but its own picture set.
+    /// </summary>
+    public class Impling : Enemy
+    {
+        public Impling() : base("Impling", EnemyNames.Impling)
+        {
+            HP = 10;
+            MP = 10;
+            Attack = 2;
+            Defense = 2;
+            Experience = 2;
+            Gold = 2;
+        }
+
+        /// <summary>
+        /// Six pictures keyed by battle state under the Impling prefix; each suffix matches its
+        /// state.
+        /// </summary>
+        public override void LoadContent(ContentManager content)
+        {
+            // what textures are there?
+            // 1. start
+            Textures.Add(EnemyBattleStates.Full, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Impling"));
+            // 2. 75 percent
+            Textures.Add(EnemyBattleStates.Percent75, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Impling_75"));
+            // 3. 50 percent
+            Textures.Add(EnemyBattleStates.Percent50, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Impling_50"));
+            // 4. 25 percent
+            Textures.Add(EnemyBattleStates.Percent25, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Impling_25"));
+            // 5. dead
+            Textures.Add(EnemyBattleStates.Dead, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Impling_Dead"));
+            // 6. win
+            Textures.Add(EnemyBattleStates.Win, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Impling_Win"));
+        }
+        
+    }
+}

@@ -1,0 +1,37 @@
+using ElysiumSkies.Common.Data;
+using ElysiumSkies.Common.Data.Objects;
+using Microsoft.Xna.Framework.Content;
+
+namespace ElysiumSkies.Common.Models.Enemies
+{
+    /// <summary>
+    /// Sets HP but not MaxHP, so any health-fraction logic depends on the MaxHP that Enemy
+    /// provides.
+    /// </summary>
+    public class Wolf : Enemy
+    {
+        public Wolf() : base("Wolf", EnemyNames.Wolf)
+        {
+            HP = 10;
+            MP = 10;
+            Attack = 2;
+            Defense = 2;
+            Experience = 2;
+            Gold = 2;
+        }
+
+        /// <summary>
+        /// One image per battle state, loaded from the Wolf assets. Each path must exist in the
+        /// content project.
+        /// </summary>
+        public override void LoadContent(ContentManager content)
+        {
+            Textures.Add(EnemyBattleStates.Full, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Wolf"));
+            Textures.Add(EnemyBattleStates.Percent75, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Wolf_75"));
+            Textures.Add(EnemyBattleStates.Percent50, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Wolf_50"));
+            Textures.Add(EnemyBattleStates.Percent25, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Wolf_25"));
+            Textures.Add(EnemyBattleStates.Dead, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Wolf_Dead"));
+            Textures.Add(EnemyBattleStates.Win, content.Load<Microsoft.Xna.Framework.Graphics.Texture2D>("gfx/Enemies/Wolf_Win"));
+        }
+    }
+}
