@@ -41,13 +41,13 @@ namespace ElysiumSkies.Common.Animation
             );
         }
 
-        public virtual void AddFrame(Texture2D texture, int ms)
+        public virtual void AddFrame(Texture2D texture, double ms)
         {
             var frame = new AnimationFrame() { Texture = texture, Length = ms };
             Frames.Add(frame);
         }
 
-        public virtual void AddFrame(Texture2D texture, int ms, Action<Animation> onFrame)
+        public virtual void AddFrame(Texture2D texture, double ms, Action<Animation> onFrame)
         {
             var frame = new AnimationFrame() { Texture = texture, Length = ms, OnFrame = onFrame };
             Frames.Add(frame);

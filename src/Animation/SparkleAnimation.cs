@@ -59,7 +59,7 @@ namespace ElysiumSkies.Common.Animation
                 _sparkles.Add(fish);
 
                 // Opacity swings between 1 and 0.25 over 1500 ms and repeats.
-                _sparkleOpacitys.Add(new TimedValue(1, .25f, 1500, isLooping: true));
+                _sparkleOpacitys.Add(new TimedValue(1, .25f, 1500));
             }
         }
 

@@ -49,7 +49,7 @@ namespace ElysiumSkies.Common.Data
 
         public void Update(GameTime gameTime)
         {
-			_count += gameTime.ElapsedGameTime.TotalSeconds * Math.PI * _speed;
+			_count += gameTime.ElapsedGameTime.TotalSeconds * System.Math.PI * _speed;
 
 			// The sideways sway amplitude grows by 1 per update until it reaches 64, so early
 			// frames barely sway.
@@ -66,7 +66,7 @@ namespace ElysiumSkies.Common.Data
             _oy = MathHelper.Lerp(0, 320, (float)_elapsed / Lifespan);
 			// _count advances at _speed half-cycles per second, so with _speed 2 the sway
 			// completes one full cycle each second.
-			_ox = (float)Math.Sin(_count) * _modifier;
+			_ox = (float)System.Math.Sin(_count) * _modifier;
             _scale = MathHelper.Lerp(6f, 1, (float)_elapsed / Lifespan);
 
             if (_alpha <= 0)

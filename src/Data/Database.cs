@@ -1,7 +1,6 @@
 using ElysiumSkies.Common.Animation;
 using ElysiumSkies.Common.Audio;
 using ElysiumSkies.Common.Data.Objects;
-using ElysiumSkies.Common.Data.Objects.NPCs;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.Maps;
 using ElysiumSkies.Common.Models.Triggers;
@@ -46,7 +45,7 @@ namespace ElysiumSkies.Common.Data
         public static Dictionary<Tuple<string, int>, List<int>> AnimatedTiles { get; set; }
         public static Dictionary<ElysiumSkies.Common.Maps.MapNames, List<Chest>> Chests { get; set; }
         public static Dictionary<MapNames, List<Trigger>> Triggers { get; set; }
-        public static Dictionary<VideoNames, Video> Videos { get; set; }
+        public static Dictionary<VideoNames, Microsoft.Xna.Framework.Media.Video> Videos { get; set; }
         public static Dictionary<string, Animation.Animation> Animations { get; set; }
         public static Dictionary<MapNames, List<Door>> Doors { get; set; }
         public static Dictionary<TextureNames, UserInterfaceTextureAtlas> UserInterfaceTextureAtlases { get; set; }
@@ -293,7 +292,7 @@ namespace ElysiumSkies.Common.Data
 
         private static void LoadVideo(ContentManager content, VideoNames name, string assetName)
         {
-            Videos.Add(name, content.Load<Video>(assetName));
+            Videos.Add(name, content.Load<Microsoft.Xna.Framework.Media.Video>(assetName));
             Globals.LoadCount++;
         }
 
@@ -1042,8 +1041,8 @@ namespace ElysiumSkies.Common.Data
 
             LoadTrigger(MapNames.ProciaInterior, new List<Trigger>
             {
-                new StepTrigger(5, 13, (s) => { AudioManager.PlaySong(SongNames.Music.InnTheme, loop: true); }),
-                new StepTrigger(7, 31, (s) => { AudioManager.PlaySong(SongNames.Music.MerchantTheme, loop: true); }),
+                new StepTrigger(5, 13, (s) => { AudioManager.PlaySong(SongNames.Music.InnTheme, isRepeating: true); }),
+                new StepTrigger(7, 31, (s) => { AudioManager.PlaySong(SongNames.Music.MerchantTheme, isRepeating: true); }),
             });
 
             LoadTrigger(MapNames.ProciaMine, new List<Trigger>
@@ -1385,7 +1384,7 @@ namespace ElysiumSkies.Common.Data
         public static void LoadVideos(ContentManager content)
         {
             Globals.LoadMessage = "Bringing it all to life";
-            Videos = new Dictionary<VideoNames, Video>();
+            Videos = new Dictionary<VideoNames, Microsoft.Xna.Framework.Media.Video>();
             LoadVideo(content, VideoNames.Opening, "vid/Opening");
             LoadVideo(content, VideoNames.Loading, "vid/Loading");
             LoadVideo(content, VideoNames.Logo, "vid/Logo");
@@ -1485,25 +1484,25 @@ namespace ElysiumSkies.Common.Data
         public static Item Item(ItemNames name)
         {
             Item i = Items.Single(x => x.Id == name);
-            return i.Clone();
+            return (Item)i.Clone();
         }
 
         public static Armor Armor(ArmorNames name)
         {
             Armor a = Armors.Single(x => x.Id == name);
-            return a.Clone();
+            return (Armor)a.Clone();
         }
 
         public static Weapon Weapon(WeaponNames name)
         {
             Weapon w = Weapons.Single(x => x.Id == name);
-            return w.Clone();
+            return (Weapon)w.Clone();
         }
 
         public static Shield Shield(ShieldNames name)
         {
             Shield s = Shields.Single(x => x.Id == name);
-            return s.Clone();
+            return (Shield)s.Clone();
         }
 
         public static Enemy Enemy(EnemyNames name)
@@ -1516,7 +1515,7 @@ namespace ElysiumSkies.Common.Data
         public static Spell Spell(SpellNames name)
         {
             Spell s = Spells.Single(x => x.Id == name);
-            return s.Clone();
+            return (Spell)s.Clone();
         }
     }
 }

@@ -6,7 +6,7 @@ namespace ElysiumSkies.Common.Data
     /// </summary>
     public enum FieldTypes
     {
-        Grass = 0,
+        Grassland = 0,
         Beach = 1,
         Beach2 = 2,
         Desert = 4,

@@ -6,7 +6,7 @@ namespace ElysiumSkies.Common.Extensions
 	{
 		public static double ToRadians(this double value)
 		{
-			return (Math.PI / 180) * value;
+			return (System.Math.PI / 180) * value;
 		}
 
 		/// <summary>
@@ -14,12 +14,12 @@ namespace ElysiumSkies.Common.Extensions
 		/// </summary>
 		public static int ToRadians(this int value)
 		{
-			return (int)((Math.PI / 180) * value);
+			return (int)((System.Math.PI / 180) * value);
 		}
 
 		public static float ToRadians(this float value)
 		{
-			return (float)(Math.PI / 180) * value;
+			return (float)(System.Math.PI / 180) * value;
 		}
 	}
 }

@@ -70,7 +70,7 @@ namespace ElysiumSkies.Common.FX
             var direction = Vector2.Normalize(Position - Center);
             // Acos only gives 0 to pi, so drops below the centre are mirrored to cover the full
             // circle.
-            _angle = (float)Math.Acos(Vector2.Dot(direction, -Vector2.UnitX));
+            _angle = (float)System.Math.Acos(Vector2.Dot(direction, -Vector2.UnitX));
             if (Position.Y > Center.Y)
                 _angle = MathHelper.TwoPi - _angle;
             if (!lineReset)
@@ -109,8 +109,8 @@ namespace ElysiumSkies.Common.FX
             // screen and reset.
             if (!Globals.IsRaining)
             {
-                float x = (float)Math.Cos(_angle);
-                float y = (float)Math.Sin(_angle);
+                float x = (float)System.Math.Cos(_angle);
+                float y = (float)System.Math.Sin(_angle);
                 Position = Position + new Vector2(x * 100, y * 100);
                 _drawSplash = false;
                 _splashElapsed = 0;
@@ -134,8 +134,8 @@ namespace ElysiumSkies.Common.FX
             {
                 spriteBatch.Draw(_splash, _splashPosition, _splashColor);
             }
-            float x1 = (float)Math.Cos(_angle);
-            float y1 = (float)Math.Sin(_angle);
+            float x1 = (float)System.Math.Cos(_angle);
+            float y1 = (float)System.Math.Sin(_angle);
             // Movement happens in Draw, one pixel per draw call along the angle.
             Position = Position + new Vector2(x1, y1);
         }

@@ -2,7 +2,6 @@ using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.Maps;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Lights;
-using ElysiumSkies.Common.Scenes;
 using ElysiumSkies.Common.Time;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -62,7 +61,7 @@ namespace ElysiumSkies.Common.Lights
 			_intensity = MathHelper.Lerp(_lastIntensity, _targetIntensity, (float)_delta / _accelerateTime);
 			// Once within 0.0001 of the target, the current value becomes the new start, a fresh
 			// random target is drawn and the timer restarts.
-			if (Math.Abs(_intensity - _targetIntensity) < _tolerance)
+			if (System.Math.Abs(_intensity - _targetIntensity) < _tolerance)
 			{
 				_lastIntensity = _intensity;
 				_targetIntensity = Globals.NextFloat(_minIntensity, _maxIntensity);

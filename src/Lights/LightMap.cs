@@ -1,5 +1,4 @@
 using ElysiumSkies.Common.Extensions;
-using ElysiumSkies.Common.Interfaces;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Lights;
 using Microsoft.Xna.Framework;

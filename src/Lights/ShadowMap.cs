@@ -2,7 +2,6 @@ using ElysiumSkies.Common.Maps;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.IO;
 using ElysiumSkies.Common.Lights;
-using ElysiumSkies.Common.Scenes;
 using ElysiumSkies.Common.Sprites;
 using ElysiumSkies.Common.Time;
 using ElysiumSkies.Common.Tiles;

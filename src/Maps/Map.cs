@@ -800,7 +800,7 @@ namespace ElysiumSkies.Common.Maps
 
             if (!string.IsNullOrEmpty(Song))
             {
-                Database.AudioManager.PlaySong(Song, looping: true);
+                Database.AudioManager.PlaySong(Song, isRepeating: true);
             }
         }
 

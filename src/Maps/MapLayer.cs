@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Maps;
-using ElysiumSkies.Common.Scenes;
 using ElysiumSkies.Common.Sprites;
 using ElysiumSkies.Common.Tiles;
 using ElysiumSkies.Common.Utils;

@@ -85,7 +85,7 @@ namespace ElysiumSkies.Common.Screens
                 // The offset still applies on the frame where shaking ends.
                 if (_shakingElapsed > _shakeLength) _isShaking = false;
 
-                x = (int)(Math.Sin(_shakingElapsed) * 5);
+                x = (int)(System.Math.Sin(_shakingElapsed) * 5);
             }
 
             SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, null);

@@ -25,10 +25,10 @@ namespace ElysiumSkies.Common.UI
         private bool _isPressed;
         private bool _isToggled;
 
-		public Button(Texture2D upTexture, Texture2D downTexture, SpriteFont font, Vector2 position)
+		public Button(Texture2D texture, Texture2D activeTexture, SpriteFont font, Vector2 position)
         {
-            _upTexture = upTexture;
-            _downTexture = downTexture;
+            _upTexture = texture;
+            _downTexture = activeTexture;
             _font = font;
 
             Position = position;

@@ -1,7 +1,6 @@
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.Input;
-using ElysiumSkies.Common.Scenes;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;
@@ -36,11 +35,11 @@ namespace ElysiumSkies.Common.UI
         public bool ShowBackground { get; set; }
         public bool IsDisabled { get => _isDisabled; set => _isDisabled = value; }
 
-        public IconButton(Texture2D upTexture, Texture2D downTexture, IconNames iconName, SpriteFont font, Vector2 position, bool halfButton = false)
+        public IconButton(Texture2D texture, Texture2D activeTexture, IconNames icon, SpriteFont font, Vector2 position, bool halfButton = false, bool center = false, bool useCustomOffset = false)
         {
-            _upTexture = upTexture;
-            _downTexture = downTexture;
-            _iconName = iconName;
+            _upTexture = texture;
+            _downTexture = activeTexture;
+            _iconName = icon;
 
             _font = font;
             Position = position;
@@ -48,7 +47,7 @@ namespace ElysiumSkies.Common.UI
             Bounds = new Rectangle(X, Y, Width, Height).AdjustForScreen();
             Color = Color.Black;
             Text = string.Empty;
-            IconSize = new Vector2(upTexture.Width, upTexture.Height);
+            IconSize = new Vector2(texture.Width, texture.Height);
             IsVisible = true;
             ShowBackground = true;
         }

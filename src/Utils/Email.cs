@@ -2,7 +2,6 @@ using System;
 using System.Net.Mail;
 using Android.Content;
 using Android.Net;
-using Android.Telephony;
 
 
 namespace ElysiumSkies.Common.Utils

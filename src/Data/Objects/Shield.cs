@@ -1,4 +1,3 @@
-using ElysiumSkies.Common.Data.Characters;
 using System;
 
 namespace ElysiumSkies.Common.Data.Objects

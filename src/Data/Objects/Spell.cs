@@ -1,4 +1,3 @@
-using ElysiumSkies.Common.Data.Characters;
 using ElysiumSkies.Common.FX;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

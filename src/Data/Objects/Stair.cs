@@ -1,6 +1,5 @@
 using ElysiumSkies.Common.Audio;
 using ElysiumSkies.Common.Data;
-using ElysiumSkies.Common.Data.Characters;
 using ElysiumSkies.Common.Maps;
 using Microsoft.Xna.Framework;
 using System;

@@ -1,4 +1,3 @@
-using ElysiumSkies.Common.Components;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.Input;

@@ -57,7 +57,7 @@ namespace ElysiumSkies.Screens
             // The 44-pixel nudge keeps the first slot clear of the header drawn at y = 16.
             position = new Vector2(xOffset, yOffset + 44);
 
-            _file1Button = new GemButton(GemButtonColor.White, GemButtonType.Large, IconNames.None)
+            _file1Button = new GemButton(GemButtonColor.White, GemButtonType.Large)
             {
                 Position = position,
                 Size = new Vector2(384, 96),
@@ -73,7 +73,7 @@ namespace ElysiumSkies.Screens
             // Each slot is 176 pixels below the one before, so a 96-pixel-high button leaves an
             // 80-pixel gap.
             position += new Vector2(0, 176);
-            _file2Button = new GemButton(GemButtonColor.White, GemButtonType.Large, IconNames.None)
+            _file2Button = new GemButton(GemButtonColor.White, GemButtonType.Large)
             {
                 Position = position,
                 Size = new Vector2(384, 96),
@@ -87,7 +87,7 @@ namespace ElysiumSkies.Screens
             };
 
             position += new Vector2(0, 176);
-            _file3Button = new GemButton(GemButtonColor.White, GemButtonType.Large, IconNames.None)
+            _file3Button = new GemButton(GemButtonColor.White, GemButtonType.Large)
             {
                 Position = position,
                 Size = new Vector2(384, 96),
@@ -101,7 +101,7 @@ namespace ElysiumSkies.Screens
             };
 
             position += new Vector2(0, 176);
-            _file4Button = new GemButton(GemButtonColor.White, GemButtonType.Large, IconNames.None)
+            _file4Button = new GemButton(GemButtonColor.White, GemButtonType.Large)
             {
                 Position = position,
                 Size = new Vector2(384, 96),

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Media;
 
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Extensions;
-using ElysiumSkies.Common.Utilities;
 using ElysiumSkies.Common.Video;
 
 namespace ElysiumSkies.Screens

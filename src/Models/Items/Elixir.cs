@@ -52,7 +52,7 @@ namespace ElysiumSkies.Common.Models.Items
             _angle = _angle + 1;
             // _angle is in radians and goes up by 1 each frame, so the emitter jumps across a
             // ±VirtualWidth range instead of sweeping smoothly.
-            var x = _originX + Math.Cos(_angle) * _radius;
+            var x = _originX + System.Math.Cos(_angle) * _radius;
             var y = Globals.VirtualHeight - 64;
             Emitter.Location = new Vector2((float)x, y);
             Emitter.Update();

@@ -52,7 +52,7 @@ namespace ElysiumSkies.Common.Models.Items
             _angle = _angle + 1;
             // Cos of a whole number of radians, so the particle source hops about the screen from
             // frame to frame.
-            var x = _originX + Math.Cos(_angle) * _radius;
+            var x = _originX + System.Math.Cos(_angle) * _radius;
             var y = Globals.VirtualHeight - 64;
             Emitter.Location = new Vector2((float)x, y);
             Emitter.Update();

@@ -1,7 +1,6 @@
 using ElysiumSkies.Common.Audio;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
-using ElysiumSkies.Common.Data.Targets;
 
 namespace ElysiumSkies.Common.Models.Items
 {

@@ -50,7 +50,7 @@ namespace ElysiumSkies.Common.Models.Items
         {
             _angle = _angle + 1;
             // _angle is a whole number of radians, so the x position jumps rather than sweeps.
-            var x = _originX + Math.Cos(_angle) * _radius;
+            var x = _originX + System.Math.Cos(_angle) * _radius;
             var y = Globals.VirtualHeight - 64;
             Emitter.Location = new Vector2((float)x, y);
             Emitter.Update();

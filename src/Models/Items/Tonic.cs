@@ -50,7 +50,7 @@ namespace ElysiumSkies.Common.Models.Items
             _angle = _angle + 1;
             // Cos of _angle in radians; a step of 1 per frame spreads the points across
             // ±VirtualWidth.
-            var x = _originX + Math.Cos(_angle) * _radius;
+            var x = _originX + System.Math.Cos(_angle) * _radius;
             var y = Globals.VirtualHeight - 64;
             Emitter.Location = new Vector2((float)x, y);
             Emitter.Update();

@@ -1,6 +1,5 @@
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
-using ElysiumSkies.Common.Data.Targets;
 
 namespace ElysiumSkies.Common.Models.Items
 {

@@ -3,7 +3,6 @@ using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.FX;
-using ElysiumSkies.Common.Models.Maps;
 using ElysiumSkies.Common.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -75,7 +74,7 @@ namespace ElysiumSkies.Common.Models.Spells
 
             // With an origin of 0, x ranges over plus or minus the virtual width while y stays at
             // 64.
-            var x = _originX + (Math.Cos(_angle) * _radius);
+            var x = _originX + (System.Math.Cos(_angle) * _radius);
             var y = 64;
 
             Emitter.Location = new Vector2((float)x, (float)y);

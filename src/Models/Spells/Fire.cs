@@ -3,7 +3,6 @@ using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.FX;
-using ElysiumSkies.Common.Models.Maps;
 using ElysiumSkies.Common.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -63,8 +62,8 @@ namespace ElysiumSkies.Common.Models.Spells
             _angle ++;
 
             // The emitter traces a circle of radius 128 around (384, 384).
-            var x = _originX + (Math.Cos(_angle) * _radius);
-            var y = _originY + (Math.Sin(_angle) * _radius);
+            var x = _originX + (System.Math.Cos(_angle) * _radius);
+            var y = _originY + (System.Math.Sin(_angle) * _radius);
 
             Emitter.Location = new Vector2((float)x, (float)y);
             Emitter.Update();

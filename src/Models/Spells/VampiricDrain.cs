@@ -3,7 +3,6 @@ using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.FX;
-using ElysiumSkies.Common.Models.Maps;
 using ElysiumSkies.Common.UI;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -70,7 +69,7 @@ namespace ElysiumSkies.Common.Models.Spells
                 _dir = -1;
 
             // _angle stays 0, so cos is 1 and x = 384 + radius, which spans 204 to 572.
-            var x = _originX + (Math.Cos(_angle) * _radius);
+            var x = _originX + (System.Math.Cos(_angle) * _radius);
             var y = _originY;
                        
             Emitter.Location = new Vector2((float)x, (float)y);

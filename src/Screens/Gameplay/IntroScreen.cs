@@ -1,5 +1,4 @@
 using ElysiumSkies.Common.Audio;
-using ElysiumSkies.Common.Audio.Managers;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.Input;
@@ -44,7 +43,7 @@ namespace ElysiumSkies.Common.Screens.Gameplay
             Database.AudioManager.PlaySong(SongNames.Music.ChapterOneComplete, true);
 
             // Only the male gender gives "he". Every other value gives "she".
-            var him = Globals.PlayerGender == Common.Data.Models.PlayerGender.Male ? "he" : "she";
+            var him = Globals.PlayerGender == Common.Data.Objects.Gender.Male ? "he" : "she";
 
             // The lines form four groups of three. Groups start at 0, 7000, 14000 and 21000 ms,
             // and the lines within a group are staggered by 500 ms. Each line appears to run about

@@ -1,8 +1,6 @@
 using ElysiumSkies.Common.Data;
-using ElysiumSkies.Common.Data.Objects.Effects;
 using ElysiumSkies.Common.Input;
 using ElysiumSkies.Common.UI;
-using ElysiumSkies.Engine.Extensions;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System.Collections.Generic;

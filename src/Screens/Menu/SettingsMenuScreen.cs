@@ -173,9 +173,8 @@ namespace ElysiumSkies.Common.Screens.Menu
             // Single throws unless exactly one control is named "btnSave".
             var saveButton = _controls.Single(x => x.Name == "btnSave").As<GemButton>();
 
-            // The save button is toggled on only while a map is loaded. With MapName.None it is
-            // toggled off.
-            if (Globals.CurrentMap.Name != MapName.None)
+            // The save button is toggled on only while a map is loaded.
+            if (Globals.CurrentMap != null)
             {
                 saveButton.ToggleOn(false);
             }

@@ -339,7 +339,7 @@ namespace ElysiumSkies.Common.Screens.Title
             if (this._art.IsMonster)
             {
                 dialogX += 32;
-                string[] split = this._font2.Split(this._art.Enemy.FlavorText, this._dialog.Width - 128);
+                var split = this._font2.Split(this._art.Enemy.FlavorText, this._dialog.Width - 128);
                 foreach (string line in split)
                 {
                     dialogY += 64;
@@ -349,7 +349,7 @@ namespace ElysiumSkies.Common.Screens.Title
             else
             {
                 dialogX += 32;
-                string[] split = this._font2.Split(this._art.FlavorText, this._dialog.Width - 128);
+                var split = this._font2.Split(this._art.FlavorText, this._dialog.Width - 128);
                 foreach (string line in split)
                 {
                     dialogY += 64;

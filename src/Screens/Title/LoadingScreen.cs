@@ -23,7 +23,7 @@ namespace ElysiumSkies.Common.Screens.Title
         private SpriteFont _font;
         private SpriteFont _smallFont;
 
-        private Video _video;
+        private Microsoft.Xna.Framework.Media.Video _video;
         private VideoPlayerEx _player;
 
         private int _frameCount;
@@ -45,7 +45,7 @@ namespace ElysiumSkies.Common.Screens.Title
             {
                 VideoPlayerEx.Content = this._content;
                 VideoPlayerEx.IsLooping = true;
-                this._video = this._content.Load<Video>("vid/Loading");
+                this._video = this._content.Load<Microsoft.Xna.Framework.Media.Video>("vid/Loading");
             }
             else
             {

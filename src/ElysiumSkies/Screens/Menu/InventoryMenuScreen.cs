@@ -7,10 +7,8 @@ using Microsoft.Xna.Framework.Input.Touch;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Extensions;
-using ElysiumSkies.Common.Factories;
 using ElysiumSkies.Common.Screens;
 using ElysiumSkies.Common.Sprites;
-using ElysiumSkies.Common.TweenEngine;
 using ElysiumSkies.Common.UI;
 
 namespace ElysiumSkies.Screens.Menu {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using ElysiumSkies.Common.Core;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Extensions;
