@@ -51,7 +51,7 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
         {
             var time = Globals.Time.TimeOfDay;
 
-            if (time == Time.TimeOfDay.Dawn || time == Time.TimeOfDay.Morning || time == Time.TimeOfDay.Noon || time == Time.TimeOfDay.Afternoon || time == Time.TimeOfDay.Dusk)
+            if (time == Time.TimeOfDay.Dawn || time == Time.TimeOfDay.Day || time == Time.TimeOfDay.Noon || time == Time.TimeOfDay.Afternoon || time == Time.TimeOfDay.Dusk)
             {
                 Map = ElysiumSkies.Common.Maps.MapNames.Procia;
                 IsAsleep = false;

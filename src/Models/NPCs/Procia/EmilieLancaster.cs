@@ -69,7 +69,7 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
         public override void UpdateWorldPosition()
         {
             var timeOfDay = Globals.Time.TimeOfDay;
-            if (timeOfDay == TimeOfDay.Dawn || timeOfDay == TimeOfDay.EarlyMorning || timeOfDay == TimeOfDay.Noon ||
+            if (timeOfDay == TimeOfDay.Dawn || timeOfDay == TimeOfDay.Day || timeOfDay == TimeOfDay.Noon ||
                 timeOfDay == TimeOfDay.Afternoon || timeOfDay == TimeOfDay.Dusk)
             {
                 Map = MapNames.ProciaInterior;
@@ -87,7 +87,7 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
         {
            
             var timeOfDay = Globals.Time.TimeOfDay;
-            if (timeOfDay == TimeOfDay.Dawn || timeOfDay == TimeOfDay.EarlyMorning || timeOfDay == TimeOfDay.Noon ||
+            if (timeOfDay == TimeOfDay.Dawn || timeOfDay == TimeOfDay.Day || timeOfDay == TimeOfDay.Noon ||
                 timeOfDay == TimeOfDay.Afternoon || timeOfDay == TimeOfDay.Dusk)
             {
                 // The index is read before any bounds check, so the route must hold at least one

@@ -35,7 +35,7 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
         public override void UpdateWorldPosition()
         {
             var timeOfDay = Globals.Time.TimeOfDay;
-            if (timeOfDay == TimeOfDay.Dawn || timeOfDay == TimeOfDay.EarlyMorning || timeOfDay == TimeOfDay.Noon ||
+            if (timeOfDay == TimeOfDay.Dawn || timeOfDay == TimeOfDay.Day || timeOfDay == TimeOfDay.Noon ||
                 timeOfDay == TimeOfDay.Afternoon || timeOfDay == TimeOfDay.Dusk)
             {
                 Map = MapNames.Procia;

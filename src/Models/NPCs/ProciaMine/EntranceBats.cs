@@ -1,5 +1,4 @@
 using ElysiumSkies.Common.Data;
-using ElysiumSkies.Common.Data.Models;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.Maps;
