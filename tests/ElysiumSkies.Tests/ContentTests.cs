@@ -1,0 +1,59 @@
+using System;
+using System.IO;
+using ElysiumSkies.Common.Audio;
+using ElysiumSkies.Common.Extensions;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Media;
+using Xunit;
+
+namespace ElysiumSkies.Tests
+{
+    /// <summary>
+    /// Loads one built asset of each kind from the Content folder beside the tests, through a real
+    /// ContentManager on a graphics device. Needs a display (Xvfb) and ALSOFT_DRIVERS=null set in
+    /// the environment of the test process.
+    /// </summary>
+    public class ContentTests
+    {
+        [Fact]
+        public void LoadsOneAssetOfEachKind()
+        {
+            Android.Media.VideoContent.Register();
+            using (var game = new Game())
+            {
+                var graphics = new GraphicsDeviceManager(game);
+                ((IGraphicsDeviceManager)graphics).CreateDevice();
+                var content = new ContentManager(game.Services, "Content");
+
+                // The UI icon atlas must hold its last 128-pixel cell, at (768, 1024).
+                var icons = content.Load<Texture2D>("gfx/ui/UI_Icons");
+                Assert.True(icons.Width >= 896 && icons.Height >= 1152);
+
+                // FixBitmapFont reads the font's pixels, so its texture must be readable as Color.
+                var font = content.Load<SpriteFont>("KenneyThickGradient").FixBitmapFont(game.GraphicsDevice);
+                Assert.True(font.MeasureString("©2019 Sköll Púca ↓").X > 0);
+
+                var audio = new AudioManager(content);
+                audio.LoadSoundEffect("Miss", "sfx/Miss");
+                audio.LoadSong("Battle", "sfx/Music/Battle");
+                Assert.True(audio.SoundEffects["Miss"].Duration > TimeSpan.Zero);
+                Assert.NotNull(audio.Songs["Battle"]);
+
+                Assert.Equal(2, content.Load<Effect>("fx/Grayscale").CurrentTechnique.Passes.Count);
+                var light = content.Load<Effect>("fx/light");
+                Assert.NotNull(light.Parameters["LightMask"]);
+                Assert.NotNull(light.Parameters["Opacity"]);
+                Assert.NotNull(content.Load<Effect>("fx/shadow").CurrentTechnique.Passes[0]);
+                Assert.NotNull(content.Load<Effect>("fx/mapMask").Parameters["MaskTexture"]);
+
+                // VideoPlayerEx opens the video's file from the content folder by this name.
+                var video = content.Load<Video>("vid/Logo");
+                Assert.Equal("vid/Logo.mp4", video.FileName);
+                Assert.True(video.Duration > TimeSpan.Zero);
+                Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "Content", video.FileName)));
+            }
+        }
+    }
+}
