@@ -47,8 +47,8 @@ namespace ElysiumSkies
 
         protected override void Update(GameTime gameTime)
         {
-            ScreenManager.Update(gameTime);
             base.Update(gameTime);
+            ScreenManager.Update(gameTime);
         }
 
         protected override void Draw(GameTime gameTime)

@@ -22,7 +22,7 @@ namespace Android.Content.Res
     {
         public static Resources System { get; } = new Resources();
 
-        public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { WidthPixels = 480, HeightPixels = 800 };
+        public Android.Util.DisplayMetrics DisplayMetrics { get; } = new Android.Util.DisplayMetrics { WidthPixels = 720, HeightPixels = 1280 };
     }
 
     /// <summary>

@@ -40,9 +40,11 @@ namespace Android.Media
                 var framesPerSecond = input.ReadObject<float>();
                 var soundtrackType = input.ReadObject<int>();
 
-                // Built without the constructor, so there is nothing for the finalizer to release.
+                // Built without the constructor, so there is nothing to release: it counts as
+                // disposed already, and the content manager's unload leaves it alone.
                 var video = (Video)RuntimeHelpers.GetUninitializedObject(typeof(Video));
                 GC.SuppressFinalize(video);
+                typeof(Video).GetField("_disposed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(video, true);
                 var directory = Path.GetDirectoryName(input.AssetName);
                 Set(video, nameof(Video.FileName), string.IsNullOrEmpty(directory) ? fileName : (directory + "/" + fileName).Replace('\\', '/'));
                 Set(video, nameof(Video.Duration), TimeSpan.FromMilliseconds(duration));

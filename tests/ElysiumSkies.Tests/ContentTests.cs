@@ -15,6 +15,7 @@ namespace ElysiumSkies.Tests
     /// ContentManager on a graphics device. Needs a display (Xvfb) and ALSOFT_DRIVERS=null set in
     /// the environment of the test process.
     /// </summary>
+    [Collection("Globals")]
     public class ContentTests
     {
         [Fact]
