@@ -341,6 +341,7 @@ namespace ElysiumSkies.Screens.Menu
             // The region title is drawn last, with a black copy offset by 2 pixels underneath as a
             // shadow, centred horizontally on the virtual width.
             SpriteBatch.Begin(sortMode: SpriteSortMode.BackToFront, blendState: BlendState.NonPremultiplied);
+            SpriteBatch.Draw(_mapMarker, MapMarkerPosition, Color.White);
             var name = "Procia";
             var nameSize = _luminariFont.MeasureString(name);
             var x = Globals.VirtualWidth / 2f - nameSize.X / 2;

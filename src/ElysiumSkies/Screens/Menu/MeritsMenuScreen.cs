@@ -87,7 +87,6 @@ namespace ElysiumSkies.Screens.Menu
                 IconScale = 0.7f,
                 IconOffset = new Vector2(14, 12),
                 BackgroundColor = Color.MediumPurple,
-                IsToggled = true,
 
                 OnClick = button =>
                 {
@@ -101,6 +100,7 @@ namespace ElysiumSkies.Screens.Menu
                 IconScale = 0.7f,
                 IconOffset = new Vector2(14, 12),
                 BackgroundColor = Color.MediumPurple,
+                IsToggled = true,
 
                 OnClick = button =>
                 {
