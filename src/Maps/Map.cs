@@ -151,7 +151,7 @@ namespace ElysiumSkies.Common.Maps
         }
 
         /// <summary>
-        /// Updates run in this order: NPCs, chests, stairs, triggers, player, then lights. Chests
+        /// Updates run in this order: NPCs, chests, stairs, triggers, doors, player, then lights. Chests
         /// and triggers get the border offset before their update, because HasBackgroundTile shifts
         /// the map.
         /// </summary>
@@ -190,6 +190,20 @@ namespace ElysiumSkies.Common.Maps
                 {
                     trigger.OffsetPosition = new Vector2(OffsetX, OffsetY);
                     trigger.Update(gameTime, screen);
+                }
+            }
+
+            // Doors are shut, and block their doorway, only at night and midnight.
+            if (Database.Doors.ContainsKey(Name))
+            {
+                foreach (var door in Database.Doors[Name])
+                {
+                    door.OffsetX = OffsetX;
+                    door.OffsetY = OffsetY;
+                    if (Globals.Time.TimeOfDay == TimeOfDay.Midnight || Globals.Time.TimeOfDay == TimeOfDay.Night)
+                        door.ApplyCollision();
+                    else
+                        door.RemoveCollision();
                 }
             }
 

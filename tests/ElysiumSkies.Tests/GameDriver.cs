@@ -2,9 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
-using System.Reflection;
 using ElysiumSkies.Common.Screens;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Media;
 
 namespace ElysiumSkies.Tests
 {
@@ -55,9 +55,6 @@ namespace ElysiumSkies.Tests
                 }
                 Game.RunOneFrame();
                 _runQueuedWork.Invoke(null, null);
-                // As the game's own loop does after each frame: the work other threads (the
-                // loading thread's textures) left for this one.
-                typeof(Game).Assembly.GetType("Microsoft.Xna.Framework.Threading").GetMethod("Run", BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).Invoke(null, null);
             }
         }
 
@@ -66,8 +63,14 @@ namespace ElysiumSkies.Tests
             RunUntil(() => ActiveScreen?.Name == name, seconds);
         }
 
+        /// <summary>
+        /// The media player is one for the whole process: the songs of this game go with it, and
+        /// so do the audio manager's handlers of its state, which would play them in the next.
+        /// </summary>
         public void Dispose()
         {
+            typeof(MediaPlayer).GetField(nameof(MediaPlayer.MediaStateChanged), BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            MediaPlayer.Stop();
             Game.Dispose();
         }
     }

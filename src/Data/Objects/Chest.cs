@@ -34,12 +34,14 @@ namespace ElysiumSkies.Common.Data.Objects
 			var playerLocation = Globals.Player.Position;
 			var currentMap = Globals.CurrentMap;
 
-			// Exact float equality, so positions must land on whole steps. A one-step match on
-			// either axis alone sets the flag; the other coordinate is not compared.
-			if (Position.X + currentMap.OffsetX + 1 == playerLocation.X) { CanInteractWith = true; }
-			else if (Position.X + currentMap.OffsetX - 1 == playerLocation.X) { CanInteractWith = true; }
-			else if (Position.Y + currentMap.OffsetY + 1 == playerLocation.Y) { CanInteractWith = true; }
-			else if (Position.Y + currentMap.OffsetY - 1 == playerLocation.Y) { CanInteractWith = true; }
+			// Exact float equality, so positions must land on whole steps. The player must stand on
+			// one of the four tiles beside the chest.
+			var sameRow = Position.Y + currentMap.OffsetY == playerLocation.Y;
+			var sameColumn = Position.X + currentMap.OffsetX == playerLocation.X;
+			if (sameRow && Position.X + currentMap.OffsetX + 1 == playerLocation.X) { CanInteractWith = true; }
+			else if (sameRow && Position.X + currentMap.OffsetX - 1 == playerLocation.X) { CanInteractWith = true; }
+			else if (sameColumn && Position.Y + currentMap.OffsetY + 1 == playerLocation.Y) { CanInteractWith = true; }
+			else if (sameColumn && Position.Y + currentMap.OffsetY - 1 == playerLocation.Y) { CanInteractWith = true; }
 		}
 
 		public virtual void Draw(GameTime gameTime, SpriteBatch spriteBatch)

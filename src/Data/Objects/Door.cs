@@ -51,7 +51,7 @@ namespace ElysiumSkies.Common.Data.Objects
         {
             // Throws unless the current map has exactly one "Properties" layer.
             var layer = Globals.CurrentMap.Layers.Single(x => x.Name == "Properties");
-            var value = layer.Data[(int)Position.X, (int)Position.Y + 1];
+            var value = layer.Data[(int)Position.X + OffsetX, (int)Position.Y + 1 + OffsetY];
 
             // Only the first apply records the original, so applying twice does not overwrite it
             // with the door's own value.
@@ -60,15 +60,16 @@ namespace ElysiumSkies.Common.Data.Objects
                 _originalCollisionIndex = value;
             }
 
-            layer.Data[(int)Position.X, (int)Position.Y + 1] = CollisionIndex;
+            layer.Data[(int)Position.X + OffsetX, (int)Position.Y + 1 + OffsetY] = CollisionIndex;
         }
 
         public void RemoveCollision()
         {
             var layer = Globals.CurrentMap.Layers.Single(x => x.Name == "Properties");
 
-            // Calling this before any ApplyCollision writes int.MinValue into the layer.
-            layer.Data[(int)Position.X, (int)Position.Y + 1] = _originalCollisionIndex;
+            // Before any ApplyCollision there is nothing to restore.
+            if (_originalCollisionIndex != int.MinValue)
+                layer.Data[(int)Position.X + OffsetX, (int)Position.Y + 1 + OffsetY] = _originalCollisionIndex;
         }
 
         public void Draw(GameTime gameTime, SpriteBatch spriteBatch)

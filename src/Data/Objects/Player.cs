@@ -347,8 +347,9 @@ namespace ElysiumSkies.Common.Data.Objects
         }
 
         /// <summary>
-        /// Turns toward the step and takes it unless the tile is blocked; a step already under way
-        /// ignores the call. Each step taken counts in Globals.Steps.
+        /// Turns toward the step and takes it unless the tile is blocked; a step into the border
+        /// leaves by the map's exit, and a step already under way ignores the call. Each step taken
+        /// counts in Globals.Steps.
         /// </summary>
         public void Move(int x, int y)
         {
@@ -361,6 +362,14 @@ namespace ElysiumSkies.Common.Data.Objects
             else FacingDirection = FacingDirections.South;
 
             var destination = Position + new Vector2(x, y);
+            var map = Globals.CurrentMap;
+
+            // Walking off the map into its border takes the map's exit to the world, if it has one.
+            if (map.Border.Contains(destination) && map.ExitPosition.X >= 0)
+            {
+                (map.ExitTrigger ?? map.HasExitTrigger().ExitTrigger).Trigger(map);
+                return;
+            }
 
             if (IsBlocked(destination))
                 return;

@@ -1,0 +1,209 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using ElysiumSkies.Common.Data;
+using ElysiumSkies.Common.Data.Objects;
+using ElysiumSkies.Common.Maps;
+using ElysiumSkies.Common.Merits.Bronze;
+using ElysiumSkies.Common.Models.Chests.ProciaMine;
+using ElysiumSkies.Common.Screens;
+using ElysiumSkies.Common.Time;
+using ElysiumSkies.Screens;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace ElysiumSkies.Tests
+{
+    /// <summary>
+    /// The loaded game (once, until its database is loaded), with a player restored from a save onto a real
+    /// map, exploring through the gameplay screen, the maps and their objects.
+    /// </summary>
+    public sealed class LoadedGame : IDisposable
+    {
+        public GameDriver Driver { get; }
+
+        public LoadedGame()
+        {
+            Database.Doors = null;
+            Driver = new GameDriver();
+            // Doors load last.
+            Driver.RunUntil(() => Database.Doors != null && !Globals.IsLoading, 300);
+        }
+
+        public void Dispose()
+        {
+            Driver.Dispose();
+        }
+    }
+
+    [Collection("Globals")]
+    public class ExploringTests : IClassFixture<LoadedGame>
+    {
+        private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
+        private static readonly GameTime LongFrame = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(1100));
+        private readonly GameplayScreen _screen;
+
+        public ExploringTests(LoadedGame game)
+        {
+            _screen = (GameplayScreen)game.Driver.Game.ScreenManager.LoadedScreens[ScreenNames.Gameplay];
+        }
+
+        /// <summary>
+        /// A level 1 hero with the given gold, standing on (x, y) of the map, in map tiles.
+        /// </summary>
+        private static Player Start(MapNames map, int x, int y, int gold = 0)
+        {
+            Globals.Time = new TimeTracker();
+            Globals.Time.TimeOfDay = TimeOfDay.Noon;
+            var lines = new List<string> { "1", "Ann", "00:00:00", "Female", map.ToString(), $"{x},{y}", "10/20", "5/5", gold.ToString(), "0", "1", "5", "5", "0", "Noon", "Fist", "Clothes", "No Shield", "Fist", "Clothes", "No Shield", "", "" };
+            Globals.Player = new Player(new SaveFile(1, lines));
+            return Globals.Player;
+        }
+
+        private static Vector2 OnMap(int x, int y)
+        {
+            return new Vector2(x + Globals.CurrentMap.OffsetX, y + Globals.CurrentMap.OffsetY);
+        }
+
+        private void Call(string method, params object[] arguments)
+        {
+            typeof(GameplayScreen).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(_screen, arguments);
+        }
+
+        [Fact]
+        public void ProciaDoorBlocksItsStairAtNightAndTheStairLeadsInByDay()
+        {
+            var player = Start(MapNames.Procia, 21, 15);
+            Globals.Time.SetTimeOfDay(TimeOfDay.Night);
+            // A second past arrival, when the map has faded in.
+            Globals.CurrentMap.Update(LongFrame, _screen);
+
+            player.Move(0, -1);
+            Assert.Equal(OnMap(21, 15), player.Position);
+
+            Globals.Time.SetTimeOfDay(TimeOfDay.Noon);
+            Globals.CurrentMap.Update(Frame, _screen);
+            player.IsMoving = false;
+            player.Move(0, -1);
+            Globals.CurrentMap.Update(Frame, _screen);
+
+            Assert.Equal(MapNames.ProciaInterior, Globals.CurrentMap.Name);
+            Assert.Equal(OnMap(27, 34), player.Position);
+            Assert.Equal(FacingDirections.North, player.FacingDirection);
+        }
+
+        [Fact]
+        public void WalkingOffTheTownEdgeFadesOutToItsExitOnTheWorld()
+        {
+            var player = Start(MapNames.Procia, 0, 16);
+            var procia = Globals.CurrentMap;
+
+            player.Move(-1, 0);
+            Assert.True(procia.IsTransitioningOut);
+            Assert.Equal(MapNames.Procia, Globals.CurrentMap.Name);
+
+            procia.Update(LongFrame, _screen);
+
+            Assert.Equal(MapNames.World, Globals.CurrentMap.Name);
+            Assert.Equal(OnMap(10, 9), player.Position);
+        }
+
+        [Fact]
+        public void MerchantSellsOnlyWhenTheGoldCoversTheCost()
+        {
+            var player = Start(MapNames.Procia, 2, 16);
+            var merchant = Database.NPCs.First(x => x.IsMerchant);
+            _screen.TalkingToNPC = merchant;
+            var torch = merchant.Wares[0];
+            player.Gold = torch.Cost - 1;
+
+            Call("SelectItemToPurchase", 0);
+            Call("OnMerchantConfirmPurchase", new object[] { null });
+            Assert.Equal(torch.Cost - 1, player.Gold);
+            Assert.Empty(player.Items);
+
+            player.Gold = torch.Cost + 3;
+            Call("SelectItemToPurchase", 0);
+            Assert.Contains(merchant.CurrentDialog, x => x.Contains(torch.Name));
+            Call("OnMerchantConfirmPurchase", new object[] { null });
+
+            Assert.Equal(3, player.Gold);
+            Assert.Single(player.Items, x => x.Name == torch.Name);
+        }
+
+        [Fact]
+        public void InnTakesItsCostAndHealsAfterTheNight()
+        {
+            var player = Start(MapNames.ProciaInterior, 5, 10, 7);
+            var innKeeper = Database.NPCs.First(x => x.IsInnKeeper);
+            _screen.TalkingToNPC = innKeeper;
+
+            Call("OnInnKeeperYesPressed", new object[] { null });
+            Assert.Equal(7 - innKeeper.ServiceCost, player.Gold);
+            Assert.Equal(10, player.HP);
+
+            Globals.CurrentMap.Update(LongFrame, _screen);
+            Assert.Equal(player.MaxHP, player.HP);
+            Assert.Equal(TimeOfDay.Noon, Globals.Time.TimeOfDay);
+
+            Call("OnInnKeeperYesPressed", new object[] { null });
+            Assert.Equal(7 - innKeeper.ServiceCost, player.Gold);
+        }
+
+        [Fact]
+        public void ChestOpensOnlyBesideItAndOnlyOnce()
+        {
+            var player = Start(MapNames.ProciaMine, 14, 40);
+            var chest = Database.Chests[MapNames.ProciaMine].OfType<ProciaMine_Chest2>().Single();
+            chest.IsOpened = false;
+            chest.Update(Frame);
+            Assert.False(chest.CanInteractWith);
+
+            player.Position = OnMap(13, 2);
+            chest.Update(Frame);
+            Assert.True(chest.CanInteractWith);
+            chest.Open(_screen);
+            chest.Open(_screen);
+
+            Assert.Equal(20, player.Gold);
+        }
+
+        [Fact]
+        public void TileTriggerGivesItsGiftOnce()
+        {
+            var player = Start(MapNames.Intro, 16, 27);
+            WorldState.Intro.Dialog3Triggered = false;
+            var trigger = Database.Triggers[MapNames.Intro].OfType<TileTrigger>().Last();
+            trigger.IsActivated = false;
+
+            trigger.Update(Frame, _screen);
+            Assert.True(trigger.CanInteractWith);
+            trigger.OnActivate(_screen);
+            trigger.OnActivate(_screen);
+
+            Assert.Equal(10, player.Gold);
+            Assert.Single(player.Items);
+            trigger.Update(Frame, _screen);
+            Assert.False(trigger.CanInteractWith);
+        }
+
+        [Fact]
+        public void TenthStepUnlocksTheFirstStepsMerit()
+        {
+            var player = Start(MapNames.Procia, 2, 16);
+            var merit = Database.Merits.OfType<WalkTenStepsMerit>().Single();
+            merit.IsUnlocked = false;
+            Database.MeritsUnlocked.Clear();
+            Globals.Steps = 9;
+            Database.Update(Frame);
+            Assert.Empty(Database.MeritsUnlocked);
+
+            player.Move(1, 0);
+            Database.Update(Frame);
+
+            Assert.True(merit.IsUnlocked);
+            Assert.Contains(merit, Database.MeritsUnlocked);
+        }
+    }
+}
