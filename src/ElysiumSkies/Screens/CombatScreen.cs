@@ -1295,6 +1295,7 @@ namespace ElysiumSkies.Screens
             this._playerDamage = string.Empty;
             this._leveledUp = false;
             this._showLevelUp = false;
+            this._chestDropped = false;
             this._itemDropped = null;
             this._armorDropped = null;
             this._shieldDropped = null;
