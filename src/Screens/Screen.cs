@@ -88,7 +88,7 @@ namespace ElysiumSkies.Common.Screens
                 x = (int)(System.Math.Sin(_shakingElapsed) * 5);
             }
 
-            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied, null, null, null, null);
+            SpriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, null, null, null, null);
 
             LightMap.Draw(gameTime);
 

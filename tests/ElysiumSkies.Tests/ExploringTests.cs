@@ -152,6 +152,27 @@ namespace ElysiumSkies.Tests
         }
 
         [Fact]
+        public void OnePressTalksToOnlyOneOfTwoNPCsBesideThePlayer()
+        {
+            var player = Start(MapNames.ProciaInterior, 7, 10);
+            var barmaid = Database.NPCs.First(x => x.Name == "Barmaid Emilie");
+            var barmaidPosition = barmaid.Position;
+            barmaid.Position = player.Position + new Vector2(0, 1);
+            var field = typeof(GameplayScreen).GetField("_virtualControls", BindingFlags.NonPublic | BindingFlags.Instance);
+            var controls = (ElysiumSkies.Common.UI.VirtualControls)field.GetValue(_screen) ?? new ElysiumSkies.Common.UI.VirtualControls();
+            field.SetValue(_screen, controls);
+            controls.AtEndOfDialog = false;
+
+            Call("CheckIfTalkingToNPC", true);
+            barmaid.Position = barmaidPosition;
+            _screen.IsTalking = false;
+
+            Assert.Equal(barmaid, _screen.TalkingToNPC);
+            Assert.Equal(0, controls.CurrentPage);
+            _screen.TalkingToNPC = null;
+        }
+
+        [Fact]
         public void ChestOpensOnlyBesideItAndOnlyOnce()
         {
             var player = Start(MapNames.ProciaMine, 14, 40);

@@ -938,6 +938,7 @@ namespace ElysiumSkies.Screens
 
             Globals.CurrentMap.ShadowMap = ShadowMap;
             Globals.CurrentMap.Draw(gameTime, SpriteBatch);
+            DrawRain(gameTime);
 
 			GraphicsDevice.SetRenderTarget(UserInterfaceRenderTarget);
             GraphicsDevice.Clear(Color.Transparent);
@@ -1254,8 +1255,7 @@ namespace ElysiumSkies.Screens
 			{
                 if(npc.CanInteractWith)
                 {
-                    // Every interactable NPC on this map goes through this state logic, so this
-                    // assumes at most one NPC can be interacted with at a time.
+                    // One press acts once, even with several interactable NPCs beside the player.
                     if (IsTalking && _virtualControls.AtEndOfDialog)
                     {
                         IsTalking = false;
@@ -1284,6 +1284,7 @@ namespace ElysiumSkies.Screens
 
                         _virtualControls.CurrentPage = 0;
                     }
+                    break;
                 }
 			}
 
