@@ -821,6 +821,22 @@ namespace ElysiumSkies.Common.Maps
         #endregion
 
         /// <summary>
+        /// Whether this map's "Properties" layer (where doors put their collision too) marks the
+        /// cell with the property; the player and the townsfolk walk by it.
+        /// </summary>
+        public bool HasTileProperty(Vector2 tile, Func<TileProperty, bool> property)
+        {
+            foreach (var layer in Layers.Where(l => l.Name == "Properties"))
+            {
+                var index = layer.Data[(int)tile.X, (int)tile.Y];
+                if (index > -1 && Database.TileProperties.Any(t => t.Id == index && property(t)))
+                    return true;
+            }
+
+            return false;
+        }
+
+        /// <summary>
         /// The layer shares this map's tileset lists by reference rather than copying them, so
         /// tilesets added later are visible to layers that were already added.
         /// </summary>

@@ -3,7 +3,6 @@ using ElysiumSkies.Common.Sprites;
 using ElysiumSkies.Common.Tiles;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -83,7 +82,7 @@ namespace ElysiumSkies.Common.Data.Objects
                     return true;
 
                 var facing = Step(Globals.Player.FacingDirection);
-                return offset == facing * 2 && HasTileProperty(Globals.Player.Position + facing, t => t.IsCounter);
+                return offset == facing * 2 && Globals.CurrentMap.HasTileProperty(Globals.Player.Position + facing, t => t.IsCounter);
             }
         }
 
@@ -172,7 +171,7 @@ namespace ElysiumSkies.Common.Data.Objects
             FacingDirection = step.X > 0 ? FacingDirections.East : step.X < 0 ? FacingDirections.West : step.Y > 0 ? FacingDirections.South : FacingDirections.North;
 
             var target = Position + step;
-            if (IsPlayerBlocking(step) || HasTileProperty(target, t => t.IsCollision))
+            if (IsPlayerBlocking(step) || Globals.CurrentMap.HasTileProperty(target, t => t.IsCollision))
                 return false;
 
             Position = target;
@@ -273,20 +272,6 @@ namespace ElysiumSkies.Common.Data.Objects
                 case FacingDirections.West: return new Vector2(-1, 0);
                 default: return new Vector2(1, 0);
             }
-        }
-
-        /// <summary>
-        /// Reads the tile of the current map's "Properties" layer.
-        /// </summary>
-        private static bool HasTileProperty(Vector2 tile, Func<TileProperty, bool> property)
-        {
-            foreach (var layer in Globals.CurrentMap.Layers.Where(l => l.Name == "Properties"))
-            {
-                var index = layer.Data[(int)tile.X, (int)tile.Y];
-                if (Database.TileProperties.Any(t => t.Id == index && property(t)))
-                    return true;
-            }
-            return false;
         }
     }
 }

@@ -392,26 +392,10 @@ namespace ElysiumSkies.Common.Data.Objects
             if (map.Border.Contains(tile))
                 return true;
 
-            if (TileHas(tile, x => x.IsCollision))
+            if (Globals.CurrentMap.HasTileProperty(tile, x => x.IsCollision))
                 return true;
 
             return Database.NPCs.Any(x => x.Map == map.Name && x.IsVisible && !x.IsFlying && x.Position == tile);
-        }
-
-        /// <summary>
-        /// Whether the current map's "Properties" layer (where doors put their collision too)
-        /// marks this cell with the property.
-        /// </summary>
-        private bool TileHas(Vector2 tile, Func<TileProperty, bool> property)
-        {
-            foreach (var layer in Globals.CurrentMap.Layers.Where(l => l.Name == "Properties"))
-            {
-                var index = layer.Data[(int)tile.X, (int)tile.Y];
-                if (index > -1 && Database.TileProperties.Any(t => t.Id == index && property(t)))
-                    return true;
-            }
-
-            return false;
         }
 
         /// <summary>
@@ -452,7 +436,7 @@ namespace ElysiumSkies.Common.Data.Objects
             if (!HasPickaxe || tile.X < 0 || tile.Y < 0 || tile.X >= map.Width || tile.Y >= map.Height)
                 return false;
 
-            return TileHas(tile, x => x.IsMinable);
+            return Globals.CurrentMap.HasTileProperty(tile, x => x.IsMinable);
         }
 
         /// <summary>
