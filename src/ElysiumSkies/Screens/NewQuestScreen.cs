@@ -165,11 +165,9 @@ namespace ElysiumSkies.Screens
             GraphicsDevice.SetRenderTarget(RenderTarget);
             GraphicsDevice.Clear(Color.Black);
 
-            SpriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
+            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             DrawBackground();
-            // With BackToFront sorting, the call order here does not set draw order by itself;
-            // layer depth decides it.
             DrawButtons(gameTime);
             DrawHeader();
             SpriteBatch.End();

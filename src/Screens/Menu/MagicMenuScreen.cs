@@ -424,7 +424,7 @@ namespace ElysiumSkies.Common.Screens.Menu
             GraphicsDevice.SetRenderTarget(RenderTarget);
             GraphicsDevice.Clear(Color.Black);
 
-            SpriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.NonPremultiplied);
+            SpriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
 
             // The background is drawn first, then the controls, then the list, then the title.
             DrawBackground();

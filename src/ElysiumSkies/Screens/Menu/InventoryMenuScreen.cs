@@ -312,7 +312,7 @@ namespace ElysiumSkies.Screens.Menu {
 			GraphicsDevice.Clear(Color.Black);
 
 			SpriteBatch.Begin(
-				SpriteSortMode.FrontToBack,
+				SpriteSortMode.Deferred,
 				BlendState.NonPremultiplied
 			);
 
