@@ -102,6 +102,23 @@ namespace ElysiumSkies.Tests
         }
 
         [Fact]
+        public void AForcedFightWithAWolfLastsUntilItsTenHpAreTaken()
+        {
+            var wolf = Database.Enemy(EnemyNames.Wolf);
+            var screen = Fight(wolf);
+            Assert.Equal(10, wolf.HP);
+
+            var blows = 0;
+            while (State(screen) != "Win")
+            {
+                Call(screen, "PlayerAttack", Frame);
+                blows++;
+            }
+            // The hero's attack of 6 deals at most 5 a blow.
+            Assert.InRange(blows, 2, 10);
+        }
+
+        [Fact]
         public void AnAttackHitsWhenTheD20PlusAttackReachesTheDefenseAndDealsLessThanTheAttack()
         {
             var enemy = Monster(1000, 1, 22);

@@ -14,8 +14,9 @@ namespace ElysiumSkies.Common.Models.Enemies
         /// </summary>
         public Bear() : base("Bear", EnemyNames.Bear)
         {
-            // Unlike Bat and Rat, MaxHP, Level and Drops are not set here.
+            // Unlike Bat and Rat, Level and Drops are not set here.
             HP = 10;
+            MaxHP = 10;
             MP = 10;
             Attack = 2;
             Defense = 2;

@@ -12,6 +12,7 @@ namespace ElysiumSkies.Common.Models.Enemies
         public DireWolf() : base("Dire Wolf", EnemyNames.DireWolf)
         {
             HP = 10;
+            MaxHP = 10;
             MP = 10;
             Attack = 2;
             Defense = 2;

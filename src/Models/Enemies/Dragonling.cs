@@ -12,6 +12,7 @@ namespace ElysiumSkies.Common.Models.Enemies
         public Dragonling() : base("Dragonling", EnemyNames.Dragonling)
         {
             HP = 10;
+            MaxHP = 10;
             MP = 10;
             Attack = 2;
             Defense = 2;

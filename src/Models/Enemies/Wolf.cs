@@ -5,14 +5,14 @@ using Microsoft.Xna.Framework.Content;
 namespace ElysiumSkies.Common.Models.Enemies
 {
     /// <summary>
-    /// Sets HP but not MaxHP, so any health-fraction logic depends on the MaxHP that Enemy
-    /// provides.
+    /// Placeholder stats; starts at full health, since HP equals MaxHP.
     /// </summary>
     public class Wolf : Enemy
     {
         public Wolf() : base("Wolf", EnemyNames.Wolf)
         {
             HP = 10;
+            MaxHP = 10;
             MP = 10;
             Attack = 2;
             Defense = 2;

@@ -5,13 +5,14 @@ using Microsoft.Xna.Framework.Content;
 namespace ElysiumSkies.Common.Models.Enemies
 {
     /// <summary>
-    /// Sets HP but not MaxHP, so health-based images depend on the MaxHP that Enemy provides.
+    /// Placeholder stats; starts at full health, since HP equals MaxHP.
     /// </summary>
     public class Zombie : Enemy
     {
         public Zombie() : base("Zombie", EnemyNames.Zombie)
         {
             HP = 10;
+            MaxHP = 10;
             MP = 10;
             Attack = 2;
             Defense = 2;
