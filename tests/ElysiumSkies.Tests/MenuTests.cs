@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Extensions;
+using ElysiumSkies.Common.Screens;
 using ElysiumSkies.Common.UI;
 using ElysiumSkies.Screens;
 using Microsoft.Xna.Framework;
@@ -108,6 +109,22 @@ namespace ElysiumSkies.Tests
             Assert.Equal(ScreenNames.Gameplay, _driver.ActiveScreen.Name);
             Assert.Equal(expected, (loaded.Position, loaded.HP, loaded.MP, loaded.Attack, loaded.WeaponEquipped.Name));
             Assert.Equal(new[] { "Potion", "Pickaxe" }, loaded.Items.Select(x => x.Name));
+        }
+
+        [Fact]
+        public void TheMagicAndInventoryPagesDrawTheirParchmentOverTheBackground()
+        {
+            ContinueSlot(1);
+            foreach (var name in new[] { ScreenNames.Menu.Magic, ScreenNames.Menu.Inventory })
+            {
+                var screen = (Screen)Open(name);
+                _driver.Game.RunOneFrame();
+
+                // The middle of the light parchment panel, below its list.
+                var pixel = new Color[1];
+                screen.RenderTarget.GetData(0, new Rectangle(384, 640, 1, 1), pixel, 0, 1);
+                Assert.True(pixel[0].R > 200 && pixel[0].G > 180, $"{name}: {pixel[0]}");
+            }
         }
 
         [Fact]
