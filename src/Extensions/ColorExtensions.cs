@@ -11,7 +11,7 @@ namespace ElysiumSkies.Common.Extensions
 		/// </summary>
 		public static Color WithOpacity(this Color color, float opacity)
 		{
-			return new Color((float)color.R, (float)color.G, (float)color.B, opacity);
+			return new Color(color, opacity);
 		}
 
         /// <summary>

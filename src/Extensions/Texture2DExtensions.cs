@@ -48,6 +48,7 @@ namespace ElysiumSkies.Common.Extensions
 			// replaced.
 			texture = new Texture2D(graphics, texture.Width, texture.Height);
             texture.SetData(data);
+			texture.Dispose();
 
 			return colors;
 		}

@@ -28,8 +28,8 @@ namespace ElysiumSkies.Common.IO
 		}
 
 		/// <summary>
-		/// Creates the saves directory if needed. Any error is swallowed, so a failed write goes
-		/// unnoticed.
+		/// Creates the saves directory if needed. Any error is passed on to the caller, so a
+		/// failed write is not taken for a save.
 		/// </summary>
 		public static void WriteAllText(string filename, string contents)
 		{
@@ -45,6 +45,7 @@ namespace ElysiumSkies.Common.IO
 			}
 			catch (Exception)
 			{
+				throw;
 			}
 		}
 

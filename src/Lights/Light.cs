@@ -58,7 +58,7 @@ namespace ElysiumSkies.Common.Lights
 			_delta += gameTime.ElapsedGameTime.TotalSeconds;
 			// Eases from the last intensity toward the target over 0.3 s, reaching the halfway
 			// point after 0.15 s.
-			_intensity = MathHelper.Lerp(_lastIntensity, _targetIntensity, (float)_delta / _accelerateTime);
+			_intensity = MathHelper.Lerp(_lastIntensity, _targetIntensity, MathHelper.Clamp((float)_delta / _accelerateTime, 0f, 1f));
 			// Once within 0.0001 of the target, the current value becomes the new start, a fresh
 			// random target is drawn and the timer restarts.
 			if (System.Math.Abs(_intensity - _targetIntensity) < _tolerance)

@@ -596,10 +596,10 @@ namespace ElysiumSkies.Common.Maps
                         }
                     }
 
-                // Starting at h - OffsetY instead of OffsetY + Height covers the extra row left
-                // over when the screen height in tiles is odd. The right-hand loop below does the
-                // same with its extra column.
-                for (int y = h - OffsetY; y < h; ++y)
+                // Starting at OffsetY + Height covers the extra row left over when the screen
+                // height in tiles is odd. The right-hand loop below does the same with its extra
+                // column.
+                for (int y = OffsetY + Height; y < h; ++y)
                     for (int x = 0; x < w; ++x)
                     {
                         if (layer.Name == "Ground")
@@ -645,7 +645,7 @@ namespace ElysiumSkies.Common.Maps
                     }
 
                 for (int y = 0; y < h; ++y)
-                    for (int x = w - OffsetX; x < w; ++x)
+                    for (int x = OffsetX + Width; x < w; ++x)
                     {
                         if (layer.Name == "Ground")
                         {
@@ -666,12 +666,10 @@ namespace ElysiumSkies.Common.Maps
                     }
 
                 var oldData = layer.Data;
-                // Copies the original layer into the middle of the padded grid. When the padding
-                // is uneven, h - OffsetY equals OffsetY + Height + 1, so this loop reads one row
-                // (or column) past the old data's bounds.
-                for (int y = OffsetY; y < h - OffsetY; ++y)
+                // Copies the original layer into the middle of the padded grid.
+                for (int y = OffsetY; y < OffsetY + Height; ++y)
                 {
-                    for (int x = OffsetX; x < w - OffsetX; ++x)
+                    for (int x = OffsetX; x < OffsetX + Width; ++x)
                     {
                         data[x, y] = oldData[x - OffsetX, y - OffsetY];
                         int tileIndex = data[x, y];

@@ -75,13 +75,13 @@ namespace ElysiumSkies.Common.Maps
 			{
 				num4 = 0;
 			}
-			if (num5 > upperBound)
+			if (num5 > upperBound + 1)
 			{
-				num5 = upperBound;
+				num5 = upperBound + 1;
 			}
-			if (num6 > upperBound2)
+			if (num6 > upperBound2 + 1)
 			{
-				num6 = upperBound2;
+				num6 = upperBound2 + 1;
 			}
 			// The end row and column are exclusive here.
 			for (int i = num4; i < num6; i++)

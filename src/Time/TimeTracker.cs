@@ -43,8 +43,8 @@ namespace ElysiumSkies.Common.Time
         }
 
         public Color TimeOfDayColor { get; set; }
-        private Color _startColor = new Color(8, 0, 32);
-        private Color _endColor = Color.White;
+        private Color _startColor = Color.White;
+        private Color _endColor = new Color(8, 0, 32);
 
         public TimeTracker()
         {
@@ -156,19 +156,19 @@ namespace ElysiumSkies.Common.Time
                     break;
                 case TimeOfDay.Night:
                     Value = 540;
-                    RotationAngle = 135;
+                    RotationAngle = 225;
                     _dir = -1;
                     break;
 
                 case TimeOfDay.Dawn:
                     Value = 360;
-                    RotationAngle = 90;
+                    RotationAngle = 270;
                     _dir = -1;
                     break;
 
                 case TimeOfDay.Day:
                     Value = 180;
-                    RotationAngle = 45;
+                    RotationAngle = 315;
                     _dir = -1;
                     break;
 
@@ -180,19 +180,19 @@ namespace ElysiumSkies.Common.Time
 
                 case TimeOfDay.Afternoon:
                     Value = 180;
-                    RotationAngle = 315;
+                    RotationAngle = 45;
                     _dir = 1;
                     break;
 
                 case TimeOfDay.Dusk:
                     Value = 360;
-                    RotationAngle = 270;
+                    RotationAngle = 90;
                     _dir = 1;
                     break;
 
                 case TimeOfDay.Evening:
                     Value = 540;
-                    RotationAngle = 225;
+                    RotationAngle = 135;
                     _dir = 1;
                     break;
             }

@@ -17,7 +17,7 @@ namespace ElysiumSkies.Common.Utils
             string uriString = "mailto:{0}"
                 + "?subject={1}"
                 + "&body={2}";
-            string uri = String.Format(uriString, to, subject, body);
+            string uri = String.Format(uriString, to, System.Uri.EscapeDataString(subject), System.Uri.EscapeDataString(body));
             Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri));
             // NewTask is required because the activity is started from the application context
             // rather than from an activity.
@@ -30,7 +30,7 @@ namespace ElysiumSkies.Common.Utils
 			string uriString = "mailto:{0}"
 				+ "?subject={1}"
 				+ "&body={2}";
-			string uri = String.Format(uriString, to, subject, body);
+			string uri = String.Format(uriString, to, System.Uri.EscapeDataString(subject), System.Uri.EscapeDataString(body));
 			Intent intent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(uri));
 			intent.AddFlags(ActivityFlags.NewTask);
 			Android.App.Application.Context.StartActivity(intent);

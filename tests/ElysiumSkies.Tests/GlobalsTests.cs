@@ -2,8 +2,10 @@ using System.Collections.Generic;
 using System.Linq;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
+using ElysiumSkies.Common.Extensions;
 using ElysiumSkies.Common.Maps;
 using ElysiumSkies.Common.Math;
+using ElysiumSkies.Common.Time;
 using Microsoft.Xna.Framework;
 using Xunit;
 
@@ -69,6 +71,29 @@ namespace ElysiumSkies.Tests
                 Assert.False(Globals.IsEncounter());
             }
             Assert.InRange(encounters, 2, 40);
+        }
+
+        [Fact]
+        public void TheDayTintsDarkTowardMidnightAndTheSunGoesOnFromTheTimeSet()
+        {
+            Globals.CurrentMap = new Map { Name = MapNames.World };
+            Database.NPCs = new List<NPC>();
+            var time = new TimeTracker();
+
+            Assert.Equal(Color.White, time.GetTimeOfDayColor(TimeOfDay.Day));
+            Assert.Equal(new Color(8, 0, 32), time.GetTimeOfDayColor(TimeOfDay.Midnight));
+
+            // The sun turns one way through the whole cycle: Afternoon is an eighth of a turn.
+            time.SetTimeOfDay(TimeOfDay.Afternoon);
+            time.Update(new GameTime(System.TimeSpan.Zero, System.TimeSpan.FromSeconds(1)));
+            Assert.InRange(time.RotationAngle, 45, 46);
+            Assert.Equal(TimeOfDay.Afternoon, time.TimeOfDay);
+        }
+
+        [Fact]
+        public void AColourAtAnOpacityKeepsItsHue()
+        {
+            Assert.Equal(new Color(100, 150, 200, 127), new Color(100, 150, 200).WithOpacity(0.5f));
         }
     }
 }

@@ -9,8 +9,10 @@ using ElysiumSkies.Common.Lights;
 using ElysiumSkies.Common.Maps;
 using ElysiumSkies.Common.Sprites;
 using ElysiumSkies.Common.Tiles;
+using ElysiumSkies.Common.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 
 namespace ElysiumSkies.Tests
@@ -129,6 +131,44 @@ namespace ElysiumSkies.Tests
                 foreach (var chest in Database.Chests.Where(x => x.Key == map.Name).SelectMany(x => x.Value))
                     Assert.True(new[] { new Vector2(1, 0), new Vector2(-1, 0), new Vector2(0, 1), new Vector2(0, -1) }.Any(x => reached.Contains(chest.Position + offset + x)),
                         $"{map.Name}: chest {chest.Position} cannot be reached");
+            }
+        }
+
+        [Fact]
+        public void AtTheMapsCornerTheLastRowAndColumnAreDrawnToo()
+        {
+            using (var game = new Game())
+            {
+                var graphics = new GraphicsDeviceManager(game);
+                ((IGraphicsDeviceManager)graphics).CreateDevice();
+                Database.Tilesets["Tileset"].Texture = new Texture2D(game.GraphicsDevice, 1024, 1024);
+                Database.AnimatedTiles = new Dictionary<Tuple<string, int>, List<int>>();
+                var layer = new MapLayer { Data = new int[3, 3], Tiles = new Tile[3, 3] };
+                for (int x = 0; x < 3; x++)
+                    for (int y = 0; y < 3; y++)
+                        layer.Tiles[x, y] = new Tile { TilesetName = "Tileset", IsVisible = true };
+                Globals.Player = new Player { Position = new Vector2(2, 2) };
+                FrameCounter.TilesDrawn = 0;
+
+                var spriteBatch = new SpriteBatch(game.GraphicsDevice);
+                spriteBatch.Begin();
+                layer.Draw(new GameTime(), spriteBatch, Color.White);
+                spriteBatch.End();
+
+                Assert.Equal(9, FrameCounter.TilesDrawn);
+            }
+        }
+
+        [Fact]
+        public void ALightFlickersWithinItsBoundsWhateverTheFrameTime()
+        {
+            var light = new Light();
+            var intensity = typeof(Light).GetField("_intensity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+
+            for (int i = 0; i < 20; i++)
+            {
+                light.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1)));
+                Assert.InRange((float)intensity.GetValue(light), 0.8f, 1f);
             }
         }
 

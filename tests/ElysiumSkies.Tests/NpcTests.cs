@@ -74,6 +74,21 @@ namespace ElysiumSkies.Tests
         }
 
         [Fact]
+        public void TheBarmaidsRouteEndsWhereItStarts()
+        {
+            Database.Tilesets["Barmaid001"] = new SpriteSheet();
+            Database.LoadAnimationSets();
+            Globals.CurrentMap.Name = MapNames.ProciaInterior;
+            var emilie = new EmilieLancaster();
+
+            // Her route is 54 steps long, waits included; it is walked twice.
+            for (int i = 0; i < 2 * 54; i++)
+                emilie.UpdatePattern(new GameTime());
+
+            Assert.Equal(new Vector2(24, 25), emilie.Position);
+        }
+
+        [Fact]
         public void TalkingStartsFromDefaultAfterAChange()
         {
             var wolfe = new WolfeCastillon();

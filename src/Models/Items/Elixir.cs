@@ -29,8 +29,8 @@ namespace ElysiumSkies.Common.Models.Items
 
         public override ItemResult Use(ITargetable target)
         {
-            // HP is capped at MaxHP, but the reported AmountHealed stays at the full 75 even when
-            // less was restored.
+            // HP is capped at MaxHP, and the reported AmountHealed is what was actually restored.
+            int hp = target.HP;
             target.HP += HealValue;
             if (target.HP > target.MaxHP)
             {
@@ -41,7 +41,7 @@ namespace ElysiumSkies.Common.Models.Items
             _elapsed = 0d;
             return new ItemResult
             {
-                AmountHealed = HealValue,
+                AmountHealed = target.HP - hp,
                 IsHealing = true,
                 ItemUsed = this
             };

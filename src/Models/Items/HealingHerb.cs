@@ -28,8 +28,9 @@ namespace ElysiumSkies.Common.Models.Items
 
         public override ItemResult Use(ITargetable target)
         {
-            // HP is clamped to MaxHP. AmountHealed still reports 10, for example 10 even when the
-            // target was at 95 of 100.
+            // HP is clamped to MaxHP. AmountHealed reports what was restored, for example 5 when
+            // the target was at 95 of 100.
+            int hp = target.HP;
             target.HP += HealValue;
             if (target.HP > target.MaxHP)
             {
@@ -41,7 +42,7 @@ namespace ElysiumSkies.Common.Models.Items
             _elapsed = 0d;
             return new ItemResult
             {
-                AmountHealed = HealValue,
+                AmountHealed = target.HP - hp,
                 IsHealing = true,
                 ItemUsed = this
             };

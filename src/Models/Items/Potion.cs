@@ -28,8 +28,8 @@ namespace ElysiumSkies.Common.Models.Items
 
         public override ItemResult Use(ITargetable target)
         {
-            // Capped at MaxHP, while the reported amount stays at 25 no matter how much was
-            // actually restored.
+            // Capped at MaxHP, and the reported amount is what was actually restored.
+            int hp = target.HP;
             target.HP += HealValue;
             if (target.HP > target.MaxHP)
             {
@@ -40,7 +40,7 @@ namespace ElysiumSkies.Common.Models.Items
             _elapsed = 0d;
             return new ItemResult
             {
-                AmountHealed = HealValue,
+                AmountHealed = target.HP - hp,
                 IsHealing = true,
                 ItemUsed = this
             };

@@ -28,7 +28,8 @@ namespace ElysiumSkies.Common.Models.Items
         
         public override ItemResult Use(ITargetable target)
         {
-            // Clamped to MaxHP, while AmountHealed still reports 5.
+            // Clamped to MaxHP, and AmountHealed reports what was actually restored.
+            int hp = target.HP;
             target.HP += HealValue;
             if (target.HP > target.MaxHP)
             {
@@ -39,7 +40,7 @@ namespace ElysiumSkies.Common.Models.Items
             _elapsed = 0d;
             return new ItemResult
             {
-                AmountHealed = HealValue,
+                AmountHealed = target.HP - hp,
                 IsHealing = true,
                 ItemUsed = this
             };

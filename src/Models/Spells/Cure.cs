@@ -41,10 +41,10 @@ namespace ElysiumSkies.Common.Models.Spells
         {
             // Random.Next excludes its upper bound, so the amount heals 5 to 14.
             var amount = Globals.Random.Next(Min, Max);
+            int hp = target.HP;
             target.HP += amount;
 
-            // HP is capped at MaxHP. The amount reported in the result is still the full roll, not
-            // the HP actually gained.
+            // HP is capped at MaxHP. The amount reported in the result is the HP actually gained.
             if (target.HP > target.MaxHP)
                 target.HP = target.MaxHP;
 
@@ -57,7 +57,7 @@ namespace ElysiumSkies.Common.Models.Spells
             _elapsed = 0;
             return new SpellResult
             {
-                AmountHealed = amount,
+                AmountHealed = target.HP - hp,
                 IsHealing = true,
                 SpellCasted = this
             };

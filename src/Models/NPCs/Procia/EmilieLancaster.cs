@@ -58,8 +58,8 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
                 .Wait(2)
                 .Down(1)
                 .Right(4)
-                .Up(7)
-                .Right(7);
+                .Up(8)
+                .Right(6);
         }
 
         /// <summary>
