@@ -147,6 +147,8 @@ namespace ElysiumSkies.Common.Screens
             screen.Input = this.Input;
             screen.GraphicsDevice = this.GraphicsDevice;
             screen.ScreenManager = this;
+            screen.RenderTarget = new RenderTarget2D(GraphicsDevice, screen.Width, screen.Height);
+            screen.UserInterfaceRenderTarget = new RenderTarget2D(GraphicsDevice, screen.Width, screen.Height);
             screen.LightMap = new LightMap(this.GraphicsDevice);
             screen.ShadowMap = new ShadowMap(this.GraphicsDevice);
 

@@ -9,6 +9,7 @@ using ElysiumSkies.Common;
 using ElysiumSkies.Common.Data;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Screens;
+using ElysiumSkies.Common.UI;
 using ElysiumSkies.Screens;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -202,6 +203,21 @@ namespace ElysiumSkies.Tests
             Assert.Equal(15, Globals.Player.HP);
             Assert.Equal(new[] { "Tonic" }, Globals.Player.Items.Select(x => x.Name));
             Assert.Equal("UseItem", State(screen));
+        }
+
+        [Fact]
+        public void TheItemListPagesOnToItsLastPageAndNoFurther()
+        {
+            Globals.Player.Items.AddRange(Enumerable.Range(0, 7).Select(_ => Database.Item(ItemNames.Potion)));
+            var screen = Fight(Monster(100, 1, 0));
+            Call(screen, "OnItemClick", Field<GemButton>(screen, "_itemButton"));
+            var next = Field<GemButton>(screen, "_nextPageButton");
+
+            // Nine items fill the first page of seven and two rows of the second.
+            next.OnClick(next);
+            Assert.Equal(1, Field<int>(screen, "_currentPage"));
+            next.OnClick(next);
+            Assert.Equal(1, Field<int>(screen, "_currentPage"));
         }
 
         [Fact]

@@ -133,6 +133,24 @@ namespace ElysiumSkies.Tests
         }
 
         [Fact]
+        public void TheTimeOfDayDialComesBackOnceTheMerchantIsLeft()
+        {
+            Start(MapNames.Procia, 2, 16);
+            _screen.ScreenManager.ChangeScreen(ScreenNames.Gameplay);
+            var dial = (Common.UI.TimeOfDayControl)typeof(GameplayScreen).GetField("_timeOfDayControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_screen);
+            _screen.TalkingToNPC = Database.NPCs.First(x => x.IsMerchant);
+            _screen.TalkingToNPC.Talk();
+            _screen.IsTalking = true;
+
+            Call("DrawChat", Frame);
+            Assert.False(dial.IsVisible);
+
+            Call("OnMerchantCancel", new object[] { null });
+            Call("DrawChat", Frame);
+            Assert.True(dial.IsVisible);
+        }
+
+        [Fact]
         public void InnTakesItsCostAndHealsAfterTheNight()
         {
             var player = Start(MapNames.ProciaInterior, 5, 10, 7);

@@ -112,6 +112,50 @@ namespace ElysiumSkies.Tests
         }
 
         [Fact]
+        public void ASaveThatCannotBeWrittenFailsInsteadOfPassingForSaved()
+        {
+            ContinueSlot(1);
+            var settings = Open(ScreenNames.Menu.Settings);
+            var notAFolder = Path.Combine(_driver.Storage, "file");
+            File.WriteAllText(notAFolder, "");
+            Common.IO.File.AppStorageDir = notAFolder;
+
+            var error = Assert.Throws<TargetInvocationException>(() => Call(settings, "Save", (GemButton)null));
+            Assert.IsAssignableFrom<IOException>(error.InnerException);
+            Common.IO.File.AppStorageDir = _driver.Storage;
+        }
+
+        [Fact]
+        public void TheMapZoomsInNoFurtherThanItsSmallestStep()
+        {
+            ContinueSlot(1);
+            var map = Open(ScreenNames.Menu.Map);
+            for (var i = 0; i < 12; i++)
+                Call(map, "ZoomIn", (IconButton)null);
+
+            Assert.True(Field<float>(map, "_scale") > 0);
+        }
+
+        [Fact]
+        public void AScreenOpenedAgainStartsOverAsAtItsFirstOpening()
+        {
+            var controls = Field<List<UserInterfaceControl>>(Open(ScreenNames.NewCharacter), "_controls").Count;
+            Assert.Equal(controls, Field<List<UserInterfaceControl>>(Open(ScreenNames.NewCharacter), "_controls").Count);
+
+            var thankYou = (Screen)Open(ScreenNames.ThankYou);
+            // A line takes one update for each of its steps: delay, fade in, on screen, fade out.
+            for (var i = 0; i < 5; i++)
+                thankYou.Update(new GameTime(System.TimeSpan.Zero, System.TimeSpan.FromSeconds(10)));
+            Assert.True(Field<bool>(thankYou, "_showThankYou"));
+            Assert.False(Field<bool>(Open(ScreenNames.ThankYou), "_showThankYou"));
+
+            var intro = (Screen)Open(ScreenNames.Intro);
+            intro.Update(new GameTime(System.TimeSpan.Zero, System.TimeSpan.FromSeconds(30)));
+            Assert.Equal("FadeOut", Field<string>(intro, "_state"));
+            Assert.Equal("Normal", Field<string>(Open(ScreenNames.Intro), "_state"));
+        }
+
+        [Fact]
         public void TheMagicAndInventoryPagesDrawTheirParchmentOverTheBackground()
         {
             ContinueSlot(1);

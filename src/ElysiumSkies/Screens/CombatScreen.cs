@@ -187,7 +187,7 @@ namespace ElysiumSkies.Screens
         private int _currentPage;
 
         /// <summary>
-        /// The total number of pages the list can have.
+        /// The last page the list can have, counting from page 0.
         /// </summary>
         private int _pageCount;
 
@@ -2094,6 +2094,8 @@ namespace ElysiumSkies.Screens
         /// <param name="button">The button that was clicked.</param>
         private void OnMagicClick(GemButton button)
         {
+            this._currentPage = 0;
+            this._pageCount = (Globals.Player.Spells.Count(x => x.IsCombat) - 1) / this._itemsPerPage;
             this._playerMachine.SetState(this.SelectMagic);
         }
 
@@ -2103,6 +2105,8 @@ namespace ElysiumSkies.Screens
         /// <param name="button">The button that was clicked.</param>
         private void OnItemClick(GemButton button)
         {
+            this._currentPage = 0;
+            this._pageCount = (Globals.Player.Items.Count(x => x.CanUseInCombat) - 1) / this._itemsPerPage;
             this._playerMachine.SetState(this.SelectItem);
         }
 

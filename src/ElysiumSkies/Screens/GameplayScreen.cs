@@ -1017,6 +1017,7 @@ namespace ElysiumSkies.Screens
 			// merchant/inn overlays are skipped.
 			if(!IsTalking && !_forcedDialogVisible)
             {
+                _timeOfDayControl.IsVisible = true;
                 _virtualControls.StartButtonYOffset = 0;
 				_virtualControls.Draw(gameTime, SpriteBatch);
                 return;
@@ -1038,7 +1039,7 @@ namespace ElysiumSkies.Screens
         void DrawMerchantScreen(GameTime gameTime)
         {
             // The time-of-day widget is hidden only while a merchant is open. It is set visible
-            // again every frame otherwise.
+            // again every frame otherwise, and by DrawChat once no one is talking.
             _timeOfDayControl.IsVisible = true;
             if (!TalkingToNPC.IsMerchant) return;
             _timeOfDayControl.IsVisible = false;

@@ -27,6 +27,7 @@ namespace ElysiumSkies.Screens
 
         public override void OnOpen()
         {
+            _controls.Clear();
             // Each time the screen opens the name is reset to "Kai" and this becomes the
             // keyboard's starting value.
             _playerName = "Kai";

@@ -40,11 +40,11 @@ namespace ElysiumSkies.Screens
             }
             VideoPlayerEx.Update(gameTime);
 
-            // There is no return after this call, so skip input is still checked later in the same
-            // frame.
+            // Returns after this call, so skip input is not checked again in the same frame.
             if (VideoPlayerEx.AtEnd)
             {
                 GotoChapterScreen();
+                return;
             }
 
             // This is checked before _confirmSkip is set, so the tap that arms skipping cannot

@@ -37,6 +37,7 @@ namespace ElysiumSkies.Screens
 
         public override void OnOpen()
         {
+            _controls.Clear();
             // Loaded before the controls are built, so the sliders and checkbox start from the
             // stored values.
             SettingsSaveFile.Load();
@@ -302,7 +303,7 @@ namespace ElysiumSkies.Screens
             SpriteBatch.DrawString(_luminariFont, "BGM", _bgmSlider.Position - new Vector2(160, 10), Color.LightBlue);
 
             SpriteBatch.DrawString(_luminariFont, "SFX", _sfxSlider.Position - new Vector2(162, 12), Color.Black.WithOpacity(0.75f));
-            SpriteBatch.DrawString(_luminariFont, "SFX", _sfxSlider.Position - new Vector2(162, 10), Color.LightBlue);
+            SpriteBatch.DrawString(_luminariFont, "SFX", _sfxSlider.Position - new Vector2(160, 10), Color.LightBlue);
 
             // For DrawStringCentered, the X value only offsets the centred text; the shadow is
             // shifted 2 pixels right and down.

@@ -39,6 +39,10 @@ namespace ElysiumSkies.Common.Screens.Gameplay
 
         public override void OnOpen()
         {
+            _elapsed = 0;
+            _opacity = 1f;
+            _logoOpacity = 0f;
+            _state = "Normal";
             // The song is started with true passed as its second argument.
             Database.AudioManager.PlaySong(SongNames.Music.ChapterOneComplete, true);
 
@@ -104,16 +108,14 @@ namespace ElysiumSkies.Common.Screens.Gameplay
             }
             else if (_state == "FadeOut")
             {
-                // The fade-out runs over 1000 ms. Lerp is not clamped, so opacity goes below 0
-                // after that, and the screen keeps updating in this state.
+                // The fade-out runs over 1000 ms, and the screen changes once it is over.
                 _opacity = MathHelper.Lerp(1, 0, (float)(_elapsed / 1000));
 
                 _logoOpacity = _opacity;
             }
 
-            // This check runs in every state. The last line completes around 27000 ms, so the
-            // switch can happen before the FadeOut state is reached.
-            if (_textLines.Last().IsComplete)
+            // The last line completes around 27000 ms, and the switch waits for the fade-out.
+            if (_textLines.Last().IsComplete && _state == "FadeOut" && _elapsed >= 1000)
             {
                 ScreenManager.ChangeScreen(ElysiumSkies.Screens.ScreenNames.ThankYou);
             }

@@ -31,6 +31,8 @@ namespace ElysiumSkies.Common.Screens.Gameplay
         /// </summary>
         public override void OnOpen()
         {
+            _showThankYou = false;
+            _delta = 0;
             _textLines = new List<FadingText>
             {
                 new FadingText("Chapter 1 Complete", 1000, 1000, 3000, 0),
@@ -56,8 +58,8 @@ namespace ElysiumSkies.Common.Screens.Gameplay
 
             if (_showThankYou)
             {
-                // Counts the milliseconds since the image appeared. The count is never reset, so
-                // input stays enabled once it is reached.
+                // Counts the milliseconds since the image appeared. The count is reset only when
+                // the screen opens again, so input stays enabled once it is reached.
                 _delta += gameTime.ElapsedGameTime.TotalMilliseconds;
             }
             // Input is ignored for 5000 ms after the image appears, so a stray tap cannot skip it.

@@ -165,10 +165,10 @@ namespace ElysiumSkies.Common.Screens.Menu
                     // Changing the filter always returns to the first page, so an old page index
                     // is never applied to a shorter list.
                     _currentPage = 0;
-                    // Integer division rounds down. For 13 spells, 13 / 6 = 2. The right arrow
+                    // Integer division rounds down. For 13 spells, 12 / 6 = 2. The right arrow
                     // clamps to this value, so pages 0, 1 and 2 are reachable, and page 2 skips 12
                     // and shows one spell.
-                    _pageCount = Globals.Player.Spells.Count / _itemsPerPage;
+                    _pageCount = (Globals.Player.Spells.Count - 1) / _itemsPerPage;
                 }
             });
 
@@ -195,7 +195,7 @@ namespace ElysiumSkies.Common.Screens.Menu
                     _currentPage = 0;
                     // Counts only field spells, so paging matches the filtered list drawn and
                     // tapped for this filter.
-                    _pageCount = Globals.Player.Spells.Count(z => z.IsField) / _itemsPerPage;
+                    _pageCount = (Globals.Player.Spells.Count(z => z.IsField) - 1) / _itemsPerPage;
                 }
             });
 
@@ -222,7 +222,7 @@ namespace ElysiumSkies.Common.Screens.Menu
                     _currentPage = 0;
                     // Counts only combat spells, so paging matches the filtered list drawn and
                     // tapped for this filter.
-                    _pageCount = Globals.Player.Spells.Count(z => z.IsCombat) / _itemsPerPage;
+                    _pageCount = (Globals.Player.Spells.Count(z => z.IsCombat) - 1) / _itemsPerPage;
                 }
             });
 

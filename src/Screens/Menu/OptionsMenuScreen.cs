@@ -321,7 +321,7 @@ namespace ElysiumSkies.Common.Screens.Menu
         {
             // One text line labels both buttons. The spaces in the middle line "Pos" up with the
             // position button at x 590.
-            SpriteBatch.DrawString(_smallFont, "Controls: Size         Pos", new Vector2(32, 984), Color.Black.WithOpacity(0.75f));
+            SpriteBatch.DrawString(_smallFont, "Controls: Size         Pos", new Vector2(34, 986), Color.Black.WithOpacity(0.75f));
             SpriteBatch.DrawString(_smallFont, "Controls: Size         Pos", new Vector2(32, 984), Color.LightBlue);
             _virtualControlSizeButton.Draw(gameTime, SpriteBatch);
             _virtualControlPositionButton.Draw(gameTime, SpriteBatch);

@@ -44,9 +44,10 @@ namespace ElysiumSkies.Common.Screens.Test
             Database.LoadContent(_graphicsDevice, _content);
             Database.LoadGradientFonts(_graphicsDevice);
 
-            // The slider is never added to _controls, so the loops in Update and DrawUserInterface
-            // never touch it; its only input is the A/D keys below.
+            // The slider is added to _controls, so Update and DrawUserInterface handle it; the A/D
+            // keys below also move it.
             _slider = new GemSlider(GemProgressColor.Green, new Vector2(128, 128), 458);
+            _controls.Add(_slider);
         }
 
         public override void Update(GameTime gameTime)

@@ -160,9 +160,9 @@ namespace ElysiumSkies.Screens.Menu {
 					// Each tab resets to the first page, because a page index from another list
 					// could point past this list's end.
 					_currentPage = 0;
-					// Integer division: 13 weapons gives 13 / 6 = 2, so the right arrow can reach
-					// pages 0, 1 and 2. Fewer than 6 gives 0, a single page.
-					_pageCount = Globals.Player.Weapons.Count / _itemsPerPage;
+					// Integer division: 13 weapons gives 12 / 6 = 2, so the right arrow can reach
+					// pages 0, 1 and 2. Six or fewer give 0, a single page.
+					_pageCount = (Globals.Player.Weapons.Count - 1) / _itemsPerPage;
 				}
 			});
 
@@ -181,7 +181,7 @@ namespace ElysiumSkies.Screens.Menu {
 
 					button.IsToggled = true;
 					_currentPage = 0;
-					_pageCount = Globals.Player.Armor.Count / _itemsPerPage;
+					_pageCount = (Globals.Player.Armor.Count - 1) / _itemsPerPage;
 				}
 			});
 
@@ -200,7 +200,7 @@ namespace ElysiumSkies.Screens.Menu {
 
 					button.IsToggled = true;
 					_currentPage = 0;
-					_pageCount = Globals.Player.Shields.Count / _itemsPerPage;
+					_pageCount = (Globals.Player.Shields.Count - 1) / _itemsPerPage;
 				}
 			});
 
@@ -219,7 +219,7 @@ namespace ElysiumSkies.Screens.Menu {
 
 					button.IsToggled = true;
                     _currentPage = 0;
-                    _pageCount = Globals.Player.Items.Count / _itemsPerPage;
+                    _pageCount = (Globals.Player.Items.Count - 1) / _itemsPerPage;
 				}
 			});
 

@@ -184,10 +184,9 @@ namespace ElysiumSkies.Screens.Menu
 
         private void ZoomIn(IconButton button)
         {
-            // Zooming in shrinks the sampled window. Nothing bounds _scale here, so repeated
-            // presses can drive it to zero or below, and the source width then truncates to zero
-            // or goes negative.
-            _scale -= _scaleIncrement;
+            // Zooming in shrinks the sampled window, down to one step of _scaleIncrement, so the
+            // source width never reaches zero.
+            _scale = System.Math.Max(_scaleIncrement, _scale - _scaleIncrement);
         }
 
         private void ResetZoom(IconButton button)

@@ -37,9 +37,9 @@ namespace ElysiumSkies.Screens.Menu
         {
             _controls = new List<UserInterfaceControl>();
 
-            // Integer division rounds down. With 14 merits this gives 2, so pages 0 to 2 can be
-            // reached and page 2 shows the last two merits.
-            _pageCount = Database.Merits.Count / _itemsPerPage;
+            // Integer division rounds down. With 14 merits this gives 13 / 6 = 2, so pages 0 to 2
+            // can be reached and page 2 shows the last two merits.
+            _pageCount = (Database.Merits.Count - 1) / _itemsPerPage;
             _currentPage = 0;
 
             var buttonTexture = Database.Textures[TextureNames.BackButton];
