@@ -138,9 +138,8 @@ namespace ElysiumSkies.Common.Input
 
             if (firstTouch.State != TouchLocationState.Released)
             {
-                // Unlike the press and release tests, this uses the raw position without
-                // TouchOffset.
-                var touchArea = new Rectangle((int)firstTouch.Position.X, (int)firstTouch.Position.Y, 1, 1);
+                // Like the press and release tests, this uses the offset position.
+                var touchArea = new Rectangle((int)(firstTouch.Position.X + TouchOffset.X), (int)(firstTouch.Position.Y + TouchOffset.Y), 1, 1);
                 var intersects = bounds.Intersects(touchArea);
                 return intersects;
             }

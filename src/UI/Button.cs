@@ -49,7 +49,7 @@ namespace ElysiumSkies.Common.UI
             if (!_isPressed)
                 _isPressed = input.Touch.IsPressed(Bounds);
 
-            if (input.Touch.IsReleased(Bounds))
+            if (_isPressed && input.Touch.IsReleased(Bounds))
             {
                 _isPressed = false;
                 OnClick?.Invoke(this);

@@ -47,12 +47,16 @@ namespace ElysiumSkies.Common.UI
             Color = Color.White;
             Size = new Vector2(32, 32);
             // The hit area and the drawn box are twice Size, so a 32 by 32 control covers 64 by 64
-            // pixels.
+            // pixels. With the label on the left, Update moves the hit area onto the box.
             _bounds = new Rectangle(X, Y, Width * 2, Height * 2).AdjustForScreen();
         }
 
         public override void Update(GameTime gameTime, InputManager input)
         {
+            if (TextOnLeft)
+            {
+                _bounds = new Rectangle(X + (int)_smallFont.MeasureString(Text).X + 16, Y, Width * 2, Height * 2).AdjustForScreen();
+            }
             if (input.Mouse.IsPressed(MouseButtons.Left, _bounds) || input.Touch.IsPressed(_bounds))
             {                
                 // Value has already changed by the time OnChange runs.

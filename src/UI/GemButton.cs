@@ -34,7 +34,7 @@ namespace ElysiumSkies.Common.UI
         public Color TextColor { get; set; }
         public Color BackgroundColor { get; set; }
         public bool UseHover { get; set; }
-        public bool IsToggled { get; set; }
+        public bool IsToggled { get => _isToggled; set => _isToggled = value; }
         public float Scale { get; set; }
 
         /// <summary>
@@ -291,10 +291,10 @@ namespace ElysiumSkies.Common.UI
             if (!string.IsNullOrEmpty(Text))
             {
                 var size = _font.MeasureString(Text);
-                // Centring uses a fixed 1.5 factor, not Scale. A 76-pixel-wide button centres text
-                // around x = 57.
-                var centerX = Width * 1.5F / 2 - size.X / 2;
-                var centerY = Height * 1.5F / 2 - size.Y / 2;
+                // Centring uses Scale, as the sprite does. A 76-pixel-wide button at Scale 1.5
+                // centres text around x = 57.
+                var centerX = Width * Scale / 2 - size.X / 2;
+                var centerY = Height * Scale / 2 - size.Y / 2;
                 spriteBatch.DrawStringWithShadow(_font, Text, Position + new Vector2(centerX, centerY), TextColor, Color.Black);
             }
 

@@ -29,8 +29,8 @@ namespace ElysiumSkies.Common.UI
             // Value is always false at this point, so the size comes from the unchecked piece.
             var rect = _atlas[Value ? UserInterfacePieceNames.Checked : UserInterfacePieceNames.Unchecked];
             Size = new Vector2(rect.Width, rect.Height);
-            // The hit area is twice the sprite size and is fixed here. Changing Position later
-            // does not move it.
+            // The hit area is twice the sprite size and is fixed here, unless the label is on the
+            // left, where Update moves it onto the box. Changing Position later does not move it.
             _bounds = new Rectangle(X, Y, Width * 2, Height * 2).AdjustForScreen();
             IsVisible = true;
             IsEnabled = true;
@@ -38,6 +38,14 @@ namespace ElysiumSkies.Common.UI
 
         public override void Update(GameTime gameTime, InputManager input)
         {
+            if (!IsEnabled || !IsVisible)
+            {
+                return;
+            }
+            if (TextOnLeft)
+            {
+                _bounds = new Rectangle(X + (int)_smallFont.MeasureString(Text).X + 16, Y, Width * 2, Height * 2).AdjustForScreen();
+            }
             // Mouse and touch presses each flip the value. Every detected press toggles once.
             if (input.Mouse.IsPressed(MouseButtons.Left, _bounds) || input.Touch.IsPressed(_bounds))
             {

@@ -106,13 +106,13 @@ namespace ElysiumSkies.Common.UI
             if (input.Mouse.IsHeld(MouseButtons.Left, _bounds) ||
                 input.Touch.IsHeld(_bounds))
             {
-                // The position always comes from touch, even when the hold was detected on the
-                // mouse, so a mouse drag uses the last touch X.
-                float touchX = (float)input.Touch.Position.X - _bounds.X;
+                // The position comes from the mouse when the hold was detected on the mouse, and
+                // from touch otherwise.
+                float touchX = (input.Mouse.IsHeld(MouseButtons.Left, _bounds) ? input.Mouse.Position.X : input.Touch.Position.X) - _bounds.X;
                 float percent = (float)touchX / (float)_bounds.Width;
-                // Scaled against Maximum alone. Example: a touch 229 pixels into a 458-wide area
-                // with Maximum 100 gives 50.
-                Value = (int)(percent * Maximum);
+                // Scaled across Minimum..Maximum. Example: a touch 229 pixels into a 458-wide area
+                // with 0..100 gives 50.
+                Value = (int)(Minimum + percent * (Maximum - Minimum));
             }
             
             // The end zones are tested after the drag area, so they take precedence.
@@ -150,7 +150,7 @@ namespace ElysiumSkies.Common.UI
                 IsFull = true;
             }
 
-            _percent = (float)Value / (float)Maximum;
+            _percent = (float)(Value - Minimum) / (float)(Maximum - Minimum);
             var sliderTile = _atlas[UserInterfacePieceNames.Slider];
             var left = (int)((Width - 24) * _percent);
             // The knob is raised by a quarter of its tile height less 4 pixels so it overlaps the

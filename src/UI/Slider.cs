@@ -76,10 +76,10 @@ namespace ElysiumSkies.Common.UI
             if (input.Mouse.IsHeld(MouseButtons.Left, _bounds) ||
                 input.Touch.IsHeld(_bounds))
             {
-                // The X always comes from touch, even when the mouse triggered the hold.
-                float touchX = (float)input.Touch.Position.X - _bounds.X;
+                // The X comes from the mouse when the mouse triggered the hold, else from touch.
+                float touchX = (input.Mouse.IsHeld(MouseButtons.Left, _bounds) ? input.Mouse.Position.X : input.Touch.Position.X) - _bounds.X;
                 float touchPercent = (float)touchX / (float)_bounds.Width;
-                Value = (int)(touchPercent * Maximum);
+                Value = (int)(Minimum + touchPercent * (Maximum - Minimum));
             }
 
             if (input.Mouse.IsHeld(MouseButtons.Left, _maxBounds) ||
@@ -98,8 +98,8 @@ namespace ElysiumSkies.Common.UI
             if (Value < Minimum)
                 Value = Minimum;
 
-            var percent = (float)Value / (float)Maximum;
-            // Fill width scales by Value over Maximum across the track less two fill-tile widths
+            var percent = (float)(Value - Minimum) / (float)(Maximum - Minimum);
+            // Fill width scales by Value's share of Minimum..Maximum across the track less two fill-tile widths
             // plus 16.
             _valueX = (int)((Width - (_rightFillTile.Width * 2) + 16) * percent);
 

@@ -319,14 +319,15 @@ namespace ElysiumSkies.Common.UI
                 }
             } else
             {
-                // This path ends suppression without clearing LastScreen, so the next Update after
-                // combat re-arms suppression.
+                // This path, like the others, clears LastScreen as it ends suppression, so it is not
+                // re-armed on the next Update.
                 if (input.Touch.IsReleased(_aBounds) || input.Mouse.IsReleased(MouseButtons.Left, _aBounds))
                 {
                     if (_eatInput)
                     {
                         _eatCount++;
                         if (_eatCount < 2) return;
+                        screen.ScreenManager.LastScreen = null;
                         _eatInput = false;
                         return;
                     }
@@ -345,6 +346,7 @@ namespace ElysiumSkies.Common.UI
                         _eatCount++;
                         if (_eatCount < 2)
                             return;
+                        screen.ScreenManager.LastScreen = null;
                         _eatInput = false;
                         return;
                     }
