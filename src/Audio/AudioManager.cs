@@ -107,7 +107,10 @@ namespace ElysiumSkies.Common.Audio
             var song = _songQueue.Pop();
             var repeating = _songQueueRepeatFlags.Pop();
 
+            // The stop of a song still playing must not start the next one in the queue too.
+            _playingQueue = false;
             PlaySong(song, repeating);
+            _playingQueue = true;
         }
 
         public void PlaySong(string name, bool isRepeating = true)
@@ -177,7 +180,7 @@ namespace ElysiumSkies.Common.Audio
 
             _soundEffectInstances.RemoveAll(new Predicate<SoundEffectInstance>((x) =>
             {
-                return x.State == SoundState.Stopped;
+                return x.IsDisposed;
             }));
 
             // Throws KeyNotFoundException for a name that was never loaded.
@@ -187,7 +190,7 @@ namespace ElysiumSkies.Common.Audio
 
 
             // A failed Play disposes the instance, but it is still added; the next call removes it
-            // if its state reads Stopped.
+            // as disposed.
             try
             {
                 instance.Play();
@@ -212,7 +215,7 @@ namespace ElysiumSkies.Common.Audio
 
             _soundEffectInstances.RemoveAll(new Predicate<SoundEffectInstance>((x) =>
             {
-                return x.State == SoundState.Stopped;
+                return x.IsDisposed;
             }));
 
             var instance = SoundEffects[name].CreateInstance();
@@ -237,6 +240,7 @@ namespace ElysiumSkies.Common.Audio
             foreach (var instance in _soundEffectInstances)
             {
                 instance.Stop();
+                instance.Dispose();
             }
 
             _soundEffectInstances.Clear();
@@ -248,6 +252,13 @@ namespace ElysiumSkies.Common.Audio
         /// </summary>
         private void OnMediaStateChanged(object sender, EventArgs e)
         {
+            // A song that stopped by itself is no longer current, so asking for it again plays it.
+            if (MediaPlayer.State == MediaState.Stopped && MediaPlayer.Queue.ActiveSong == CurrentSong)
+            {
+                CurrentSong = null;
+                IsSongPlaying = false;
+            }
+
             if(_playingQueue && MediaPlayer.State == MediaState.Stopped)
             {
                 PlayQueue();

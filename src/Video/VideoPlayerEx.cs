@@ -42,9 +42,12 @@ namespace ElysiumSkies.Common.Video
             ElysiumSkies.Activity.VideoView.Alpha = 1.0f;
             ElysiumSkies.Activity.VideoView.RequestFocus();
 
-            // The old player is reset before a new one replaces it.
+            // The old player is reset and released before a new one replaces it.
             if (Player != null)
+            {
                 Player.Reset();
+                Player.Release();
+            }
 
             Player = new MediaPlayer();
 
@@ -53,6 +56,7 @@ namespace ElysiumSkies.Common.Video
             var afd = Game.Activity.Assets.OpenFd(video.FileName);
             Player.SetSurface(ElysiumSkies.Activity.VideoView.Holder.Surface);
             Player.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
+            afd.Close();
             // Prepare is synchronous, so Play blocks until the player is ready to start.
             Player.Prepare();
             Player.Start();
@@ -73,7 +77,10 @@ namespace ElysiumSkies.Common.Video
             ElysiumSkies.Activity.VideoView.RequestFocus();
 
             if (Player != null)
+            {
                 Player.Reset();
+                Player.Release();
+            }
 
             Player = new MediaPlayer();
 
@@ -87,6 +94,7 @@ namespace ElysiumSkies.Common.Video
             ElysiumSkies.Activity.VideoView.LayoutParameters = layoutParams;
             Player.SetSurface(ElysiumSkies.Activity.VideoView.Holder.Surface);
             Player.SetDataSource(afd.FileDescriptor, afd.StartOffset, afd.Length);
+            afd.Close();
             Player.Prepare();
             Player.Start();
 
@@ -104,8 +112,11 @@ namespace ElysiumSkies.Common.Video
             if (Player == null)
                 return;
 
-            Player.Reset();
+            // Released and dropped, so Update no longer asks a stopped player for its position.
             Player.Stop();
+            Player.Reset();
+            Player.Release();
+            Player = null;
         }
 
         public static void Update(GameTime gameTime)

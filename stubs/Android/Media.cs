@@ -58,6 +58,11 @@ namespace Android.Media
             Duration = 0;
         }
 
+        public void Release()
+        {
+            Reset();
+        }
+
         /// <summary>
         /// The 'mvhd' box holds a time scale (units per second) and the duration in those units.
         /// </summary>

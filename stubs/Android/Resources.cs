@@ -52,6 +52,13 @@ namespace Android.Content.Res
             StartOffset = startOffset;
             Length = length;
         }
+
+        /// <summary>
+        /// Holds no open handle here: the data source opens the file by its path.
+        /// </summary>
+        public void Close()
+        {
+        }
     }
 }
 

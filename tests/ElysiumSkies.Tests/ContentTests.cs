@@ -56,5 +56,40 @@ namespace ElysiumSkies.Tests
                 Assert.True(File.Exists(Path.Combine(AppContext.BaseDirectory, "Content", video.FileName)));
             }
         }
+
+        [Fact]
+        public void ASongThatEndedPlaysAgainAndAQueueStartsWithItsLastSong()
+        {
+            using (var game = new Game())
+            {
+                var audio = new AudioManager(new ContentManager(game.Services, "Content"));
+                try
+                {
+                    audio.LoadSong("LevelUp", "sfx/Music/LevelUp");
+                    audio.LoadSong("Battle", "sfx/Music/Battle");
+                    audio.LoadSong("InnTheme", "sfx/Music/InnTheme");
+
+                    // The placeholder songs last half a second.
+                    audio.PlaySong("LevelUp", false);
+                    var clock = System.Diagnostics.Stopwatch.StartNew();
+                    while (audio.IsSongPlaying && clock.Elapsed < TimeSpan.FromSeconds(10))
+                        System.Threading.Thread.Sleep(50);
+                    Assert.False(audio.IsSongPlaying);
+                    audio.PlaySong("LevelUp", false);
+                    Assert.Equal(MediaState.Playing, MediaPlayer.State);
+
+                    // Queued songs play last-queued-first, starting while another song plays.
+                    audio.QueueSong("Battle");
+                    audio.QueueSong("InnTheme");
+                    audio.PlayQueue();
+                    Assert.Same(audio.Songs["InnTheme"], audio.CurrentSong);
+                }
+                finally
+                {
+                    typeof(MediaPlayer).GetField(nameof(MediaPlayer.MediaStateChanged), System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+                    MediaPlayer.Stop();
+                }
+            }
+        }
     }
 }
