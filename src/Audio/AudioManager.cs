@@ -252,8 +252,9 @@ namespace ElysiumSkies.Common.Audio
         /// </summary>
         private void OnMediaStateChanged(object sender, EventArgs e)
         {
-            // A song that stopped by itself is no longer current, so asking for it again plays it.
-            if (MediaPlayer.State == MediaState.Stopped && MediaPlayer.Queue.ActiveSong == CurrentSong)
+            // A song that ended by itself is no longer current, so asking for it again plays it. A
+            // repeating song also stops for a moment each time it starts over.
+            if (MediaPlayer.State == MediaState.Stopped && MediaPlayer.Queue.ActiveSong == CurrentSong && !CurrentSongRepeats)
             {
                 CurrentSong = null;
                 IsSongPlaying = false;

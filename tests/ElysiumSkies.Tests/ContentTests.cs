@@ -69,7 +69,11 @@ namespace ElysiumSkies.Tests
                     audio.LoadSong("Battle", "sfx/Music/Battle");
                     audio.LoadSong("InnTheme", "sfx/Music/InnTheme");
 
-                    // The placeholder songs last half a second.
+                    // The placeholder songs last half a second: a repeating one stays current past
+                    // its end, another can be asked for again once it has ended.
+                    audio.PlaySong("Battle");
+                    System.Threading.Thread.Sleep(1500);
+                    Assert.Same(audio.Songs["Battle"], audio.CurrentSong);
                     audio.PlaySong("LevelUp", false);
                     var clock = System.Diagnostics.Stopwatch.StartNew();
                     while (audio.IsSongPlaying && clock.Elapsed < TimeSpan.FromSeconds(10))
