@@ -69,15 +69,14 @@ namespace ElysiumSkies.Tests
                     audio.LoadSong("Battle", "sfx/Music/Battle");
                     audio.LoadSong("InnTheme", "sfx/Music/InnTheme");
 
-                    // The placeholder songs last half a second: a repeating one stays current past
-                    // its end, another can be asked for again once it has ended.
+                    // What the player does when a song reaches its end: a repeating song stays
+                    // current, another can be asked for again.
+                    var songEnds = typeof(MediaPlayer).GetMethod("OnSongFinishedPlaying", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
                     audio.PlaySong("Battle");
-                    System.Threading.Thread.Sleep(1500);
+                    songEnds.Invoke(null, new object[] { null, EventArgs.Empty });
                     Assert.Same(audio.Songs["Battle"], audio.CurrentSong);
                     audio.PlaySong("LevelUp", false);
-                    var clock = System.Diagnostics.Stopwatch.StartNew();
-                    while (audio.IsSongPlaying && clock.Elapsed < TimeSpan.FromSeconds(10))
-                        System.Threading.Thread.Sleep(50);
+                    songEnds.Invoke(null, new object[] { null, EventArgs.Empty });
                     Assert.False(audio.IsSongPlaying);
                     audio.PlaySong("LevelUp", false);
                     Assert.Equal(MediaState.Playing, MediaPlayer.State);

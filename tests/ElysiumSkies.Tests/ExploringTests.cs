@@ -3,14 +3,17 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using ElysiumSkies.Common.Data;
+using ElysiumSkies.Common.Input;
 using ElysiumSkies.Common.Data.Objects;
 using ElysiumSkies.Common.Maps;
 using ElysiumSkies.Common.Merits.Bronze;
 using ElysiumSkies.Common.Models.Chests.ProciaMine;
 using ElysiumSkies.Common.Screens;
 using ElysiumSkies.Common.Time;
+using ElysiumSkies.Common.UI;
 using ElysiumSkies.Screens;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
 namespace ElysiumSkies.Tests
@@ -137,7 +140,7 @@ namespace ElysiumSkies.Tests
         {
             Start(MapNames.Procia, 2, 16);
             _screen.ScreenManager.ChangeScreen(ScreenNames.Gameplay);
-            var dial = (Common.UI.TimeOfDayControl)typeof(GameplayScreen).GetField("_timeOfDayControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_screen);
+            var dial = (TimeOfDayControl)typeof(GameplayScreen).GetField("_timeOfDayControl", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_screen);
             _screen.TalkingToNPC = Database.NPCs.First(x => x.IsMerchant);
             _screen.TalkingToNPC.Talk();
             _screen.IsTalking = true;
@@ -148,6 +151,51 @@ namespace ElysiumSkies.Tests
             Call("OnMerchantCancel", new object[] { null });
             Call("DrawChat", Frame);
             Assert.True(dial.IsVisible);
+        }
+
+        /// <summary>
+        /// A touch at the screen's bottom edge is lifted 192 pixels, for a hold as for a press.
+        /// </summary>
+        [Fact]
+        public void AHeldTouchCountsWhereItsPressDid()
+        {
+            var input = new InputManager();
+            var y = Globals.ResolutionHeight;
+            Touch(input, TouchLocationState.Moved, new Vector2(100, y));
+
+            Assert.True(input.Touch.IsHeld(new Rectangle(90, y - 197, 20, 10)));
+            Assert.False(input.Touch.IsHeld(new Rectangle(90, y - 5, 20, 10)));
+        }
+
+        [Fact]
+        public void AfterAFightTwoActionTapsAreIgnoredAndTheThirdActs()
+        {
+            Start(MapNames.Procia, 2, 16);
+            Globals.ChangeMap(MapNames.Procia, false);
+            var controls = new VirtualControls();
+            var acted = 0;
+            controls.OnAPressed = () => acted++;
+            var input = new InputManager();
+            _screen.ScreenManager.LastScreen = _screen.ScreenManager.LoadedScreens[ScreenNames.Combat];
+            controls.Update(Frame, _screen, input);
+
+            var action = (Rectangle)typeof(VirtualControls).GetField("_aBounds", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(controls);
+            var tap = new Vector2(action.Center.X, action.Center.Y / (1 - 192f / Globals.ResolutionHeight));
+            for (var i = 0; i < 3; i++)
+            {
+                Touch(input, TouchLocationState.Released, tap);
+                controls.Update(Frame, _screen, input);
+                Touch(input, TouchLocationState.Invalid, tap);
+                controls.Update(Frame, _screen, input);
+            }
+
+            Assert.Equal(1, acted);
+        }
+
+        private static void Touch(InputManager input, TouchLocationState state, Vector2 position)
+        {
+            var touches = state == TouchLocationState.Invalid ? new TouchCollection() : new TouchCollection(new[] { new TouchLocation(1, state, position, TouchLocationState.Moved, position) });
+            typeof(TouchManager).GetField("_touches", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(input.Touch, touches);
         }
 
         [Fact]
