@@ -13,6 +13,7 @@ using ElysiumSkies.Common.Time;
 using ElysiumSkies.Common.UI;
 using ElysiumSkies.Screens;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using Xunit;
 
@@ -190,6 +191,20 @@ namespace ElysiumSkies.Tests
             }
 
             Assert.Equal(1, acted);
+        }
+
+        [Fact]
+        public void ASliderDraggedWithTheMouseFollowsIt()
+        {
+            var input = new InputManager();
+            var slider = new GemSlider(GemProgressColor.Green, new Vector2(100, 200), 458);
+            var held = new MouseState(slider.Bounds.Center.X, slider.Bounds.Center.Y, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released);
+            foreach (var name in new[] { "_previous", "_current" })
+                typeof(MouseManager).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).SetValue(input.Mouse, held);
+
+            slider.Update(Frame, input);
+
+            Assert.InRange(slider.Value, 49, 50);
         }
 
         private static void Touch(InputManager input, TouchLocationState state, Vector2 position)
