@@ -99,8 +99,8 @@ namespace ElysiumSkies.Common.UI
                 Value = Minimum;
 
             var percent = (float)(Value - Minimum) / (float)(Maximum - Minimum);
-            // Fill width scales by Value's share of Minimum..Maximum across the track less two fill-tile widths
-            // plus 16.
+            // Fill width scales by Value's share of Minimum..Maximum across the track less two
+            // fill-tile widths plus 16.
             _valueX = (int)((Width - (_rightFillTile.Width * 2) + 16) * percent);
 
             // OnChange fires after the value is clamped and _valueX is updated, so handlers see a
