@@ -99,8 +99,8 @@ namespace ElysiumSkies.Common.UI
             var texture = _isPressed ? _downTexture : _upTexture;
             int yOffset = _isPressed ? _pressedOffset : 0;
             int x = X, y = Y;
-            var textOffset = new Vector2((_upTexture.Width / (_isHalfSize ? 2 : 1) / 2f) - (textSize.X / 2), 
-                (_upTexture.Height / (_isHalfSize ? 2 : 1) / 2f) - (textSize.Y / 2) + yOffset);
+            var textOffset = new Vector2((Width / 2f) - (textSize.X / 2), 
+                (Height / 2f) - (textSize.Y / 2) + yOffset);
 
             Vector2 position2 = new Vector2(x, y);
             Vector2 offset = Vector2.Zero;
