@@ -19,7 +19,7 @@ namespace ElysiumSkies.Common.Screens.Gameplay
         private Color _textColor = Color.White;
 
         private SpriteFont _font => Database.Fonts[FontNames.Luminari];
-        private SpriteFont _font2 => Database.Fonts[FontNames.LuminariSmall];
+        private SpriteFont _smallFont => Database.Fonts[FontNames.LuminariSmall];
 
         private List<FadingText> _textLines;
 
@@ -69,12 +69,12 @@ namespace ElysiumSkies.Common.Screens.Gameplay
 
             _textLines[0].Draw(SpriteBatch, _font, new Vector2(x, y), _textColor);
 
-            measurement = _font2.MeasureString(_textLines[1].Text);
+            measurement = _smallFont.MeasureString(_textLines[1].Text);
             x = (Globals.VirtualWidth / 2) - (measurement.X / 2f);
             // The subtitle sits one line spacing (96 px) below the title, at y = 416.
             y += _lineSpacing;
 
-            _textLines[1].Draw(SpriteBatch, _font2, new Vector2(x, y), _textColor);
+            _textLines[1].Draw(SpriteBatch, _smallFont, new Vector2(x, y), _textColor);
 
             SpriteBatch.End();
 

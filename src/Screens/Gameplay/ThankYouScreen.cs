@@ -18,7 +18,7 @@ namespace ElysiumSkies.Common.Screens.Gameplay
         public override string Name => ElysiumSkies.Screens.ScreenNames.ThankYou;
 
         SpriteFont _font => Data.Database.Fonts[FontNames.LuminariMedium];
-        SpriteFont _font2 => Data.Database.Fonts[FontNames.LuminariSmall];
+        SpriteFont _smallFont => Data.Database.Fonts[FontNames.LuminariSmall];
         Texture2D _thankYou => Data.Database.Textures[TextureNames.ThankYou];
         int _lineSpacing = 96;
         Color _textColor = Color.White;
@@ -101,12 +101,12 @@ namespace ElysiumSkies.Common.Screens.Gameplay
 
                     _textLines[0].Draw(SpriteBatch, _font, new Vector2(x, y), _textColor);
 
-                    size = _font2.MeasureString(_textLines[1].Text);
+                    size = _smallFont.MeasureString(_textLines[1].Text);
                     x = Globals.VirtualWidth / 2 - size.X / 2;
                     // The second line sits two spacings lower: 320 + 96 * 2 = 512.
                     y += (_lineSpacing * 2);
 
-                    _textLines[1].Draw(SpriteBatch, _font2, new Vector2(x, y), _textColor);
+                    _textLines[1].Draw(SpriteBatch, _smallFont, new Vector2(x, y), _textColor);
 
                 }
 

@@ -24,7 +24,7 @@ namespace ElysiumSkies.Common.Screens.Title
         private IconButton _playMissSound;
 
         private SpriteFont _font => Database.Fonts[FontNames.Luminari];
-        private SpriteFont _font2 => Database.Fonts[FontNames.UserInterfaceFontSmall];
+        private SpriteFont _smallFont => Database.Fonts[FontNames.UserInterfaceFontSmall];
 
         private Texture2D _stoneTile => Database.Textures[TextureNames.StoneTile];
         private Texture2D _background => Database.Textures[TextureNames.ArtBackground];
@@ -339,21 +339,21 @@ namespace ElysiumSkies.Common.Screens.Title
             if (this._art.IsMonster)
             {
                 dialogX += 32;
-                var split = this._font2.Split(this._art.Enemy.FlavorText, this._dialog.Width - 128);
+                var split = this._smallFont.Split(this._art.Enemy.FlavorText, this._dialog.Width - 128);
                 foreach (string line in split)
                 {
                     dialogY += 64;
-                    this.SpriteBatch.DrawString(this._font2, line, new Vector2(dialogX, dialogY), Microsoft.Xna.Framework.Color.Black);
+                    this.SpriteBatch.DrawString(this._smallFont, line, new Vector2(dialogX, dialogY), Microsoft.Xna.Framework.Color.Black);
                 }
             }
             else
             {
                 dialogX += 32;
-                var split = this._font2.Split(this._art.FlavorText, this._dialog.Width - 128);
+                var split = this._smallFont.Split(this._art.FlavorText, this._dialog.Width - 128);
                 foreach (string line in split)
                 {
                     dialogY += 64;
-                    this.SpriteBatch.DrawString(this._font2, line, new Vector2(dialogX, dialogY), Microsoft.Xna.Framework.Color.Black);
+                    this.SpriteBatch.DrawString(this._smallFont, line, new Vector2(dialogX, dialogY), Microsoft.Xna.Framework.Color.Black);
                 }
             }
         }
