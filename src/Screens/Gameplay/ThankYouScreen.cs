@@ -44,9 +44,9 @@ namespace ElysiumSkies.Common.Screens.Gameplay
         public override void Update(GameTime gameTime)
         {
             // Every line is updated each frame, including lines that are already finished.
-            foreach (var i in _textLines)
+            foreach (var line in _textLines)
             {
-                i.Update(gameTime);
+                line.Update(gameTime);
             }
 
             // Only the last line is checked. Keep the line that finishes latest at the end of the
