@@ -47,7 +47,7 @@ namespace ElysiumSkies.Common.Screens.Gameplay
             Database.AudioManager.PlaySong(SongNames.Music.ChapterOneComplete, true);
 
             // Only the male gender gives "he". Every other value gives "she".
-            var him = Globals.PlayerGender == Common.Data.Objects.Gender.Male ? "he" : "she";
+            var pronoun = Globals.PlayerGender == Common.Data.Objects.Gender.Male ? "he" : "she";
 
             // The lines form four groups of three. Groups start at 0, 7000, 14000 and 21000 ms,
             // and the lines within a group are staggered by 500 ms. Each line appears to run about
@@ -57,7 +57,7 @@ namespace ElysiumSkies.Common.Screens.Gameplay
                 new FadingText("Our hero sets out on a", 1000, 1000, 3000, 0),
                 new FadingText("journey to return to their", 1000, 1000, 3000, 500),
                 new FadingText("betrothed.", 1000, 1000, 3000, 1000),
-                new FadingText($"Will {him} find a", 1000, 1000, 3000, 7000),
+                new FadingText($"Will {pronoun} find a", 1000, 1000, 3000, 7000),
                 new FadingText("ship in Ithara?", 1000, 1000, 3000, 7500),
                 new FadingText("", 1000, 1000, 3000, 8000),
                 new FadingText("And what is ravaging", 1000, 1000, 3000, 14000),
