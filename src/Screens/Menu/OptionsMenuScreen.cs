@@ -25,7 +25,7 @@ namespace ElysiumSkies.Common.Screens.Menu
         private GemSlider _bgmSlider;
         private GemSlider _sfxSlider;
         private GemCheckBox _goreCheckBox;
-        private GemCheckBox _classNPCMovementCheckBox;
+        private GemCheckBox _classicNPCMovementCheckBox;
 
         #endregion
         #region Properties
@@ -222,7 +222,7 @@ namespace ElysiumSkies.Common.Screens.Menu
 
             _controls.Add(_goreCheckBox);
 			
-			_classNPCMovementCheckBox = new GemCheckBox(new Vector2(64, 448))
+			_classicNPCMovementCheckBox = new GemCheckBox(new Vector2(64, 448))
             {
                 Value = Globals.ClassicNPCMovement,
                 Text = "Classic NPC Movement",
@@ -235,7 +235,7 @@ namespace ElysiumSkies.Common.Screens.Menu
                 }
             };
 
-            _controls.Add(_classNPCMovementCheckBox);
+            _controls.Add(_classicNPCMovementCheckBox);
         }
 
         public override void Update(GameTime gameTime)
