@@ -513,9 +513,9 @@ namespace ElysiumSkies.Common.Screens.Menu
                     var source = icons[item.Name.Replace(" ", "") + "Spell"];
                     // The icon sits 2 pixels below the row top and the name starts 64 pixels to
                     // its right. x is 120, which is 24 in from the touch rows at 96.
-                    var iDestination = new Rectangle(x, y + 2, 64, 64);
+                    var iconDestination = new Rectangle(x, y + 2, 64, 64);
 
-                    SpriteBatch.Draw(icons.Texture, iDestination, source, Color.White);
+                    SpriteBatch.Draw(icons.Texture, iconDestination, source, Color.White);
 
                     SpriteBatch.DrawStringWithShadow(font, item.Name, new Vector2(x + 64, y), foreground, Color.Black);
 
@@ -546,9 +546,9 @@ namespace ElysiumSkies.Common.Screens.Menu
 
                     var icons = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
                     var source = icons[item.Name.Replace(" ", "") + "Spell"];
-                    var iDestination = new Rectangle(x, y + 2, 64, 64);
+                    var iconDestination = new Rectangle(x, y + 2, 64, 64);
 
-                    SpriteBatch.Draw(icons.Texture, iDestination, source, Color.White);
+                    SpriteBatch.Draw(icons.Texture, iconDestination, source, Color.White);
 
                     SpriteBatch.DrawStringWithShadow(font, item.Name, new Vector2(x + 64, y), foreground, Color.Black);
 
@@ -579,9 +579,9 @@ namespace ElysiumSkies.Common.Screens.Menu
 
                     var icons = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
                     var source = icons[item.Name.Replace(" ", "") + "Spell"];
-                    var iDestination = new Rectangle(x, y + 2, 64, 64);
+                    var iconDestination = new Rectangle(x, y + 2, 64, 64);
 
-                    SpriteBatch.Draw(icons.Texture, iDestination, source, Color.White);
+                    SpriteBatch.Draw(icons.Texture, iconDestination, source, Color.White);
 
                     SpriteBatch.DrawStringWithShadow(font, item.Name, new Vector2(x + 64, y), foreground, Color.Black);
 
