@@ -183,7 +183,7 @@ namespace ElysiumSkies.Common.Screens.Menu
                 {
                     // Dividing by 100.0f keeps the fraction, so a slider value of 75 becomes a
                     // volume of 0.75. Integer division would give only 0 or 1.
-                    Database.AudioManager.BGMVolume = (float)(slider.Value / 100.0f);
+                    Database.AudioManager.BGMVolume = slider.Value / 100.0f;
                     // Saving runs on every OnChange, so dragging the slider may save several
                     // times.
                     SettingsSaveFile.Save();
@@ -197,7 +197,7 @@ namespace ElysiumSkies.Common.Screens.Menu
                 Value = (int)(Database.AudioManager.SFXVolume * 100),
                 OnChange = slider =>
                 {
-                    Database.AudioManager.SFXVolume = (float)(slider.Value / 100.0f);
+                    Database.AudioManager.SFXVolume = slider.Value / 100.0f;
                     // A sample is played at the new level so the player can hear the change. It
                     // comes after the volume is set so it uses the new value.
                     Database.AudioManager.PlaySoundEffect(SoundEffectNames.Cure01);

@@ -67,7 +67,7 @@ namespace ElysiumSkies.Common.Screens.Title
             {
                 if (!VideoPlayerEx.IsPlaying)
                 {
-                    VideoPlayerEx.Play(this._video, (int)Globals.ResolutionWidth, (int)Globals.ResolutionWidth);
+                    VideoPlayerEx.Play(this._video, Globals.ResolutionWidth, Globals.ResolutionWidth);
                 }
                 VideoPlayerEx.Update(gameTime);
             }
@@ -101,12 +101,12 @@ namespace ElysiumSkies.Common.Screens.Title
 
         public override void Draw(GameTime gameTime)
         {
-            int width = (int)Globals.VirtualWidth;
-            int height = (int)Globals.VirtualWidth;
+            int width = Globals.VirtualWidth;
+            int height = Globals.VirtualWidth;
 
 #if ANDROID || IOS
-            width = (int)Metrics.WidthPixels;
-            height = (int)Metrics.WidthPixels;
+            width = Metrics.WidthPixels;
+            height = Metrics.WidthPixels;
 #endif
 
             this.GraphicsDevice.SetRenderTarget(this.RenderTarget);
@@ -121,7 +121,7 @@ namespace ElysiumSkies.Common.Screens.Title
                 effect: null);
             if (Globals.LowAPIVersion)
             {
-                this.SpriteBatch.Draw(this._loadAnimation[this._frameCount], new Microsoft.Xna.Framework.Rectangle(0, 0, (int)Globals.VirtualWidth, (int)Globals.VirtualWidth), Microsoft.Xna.Framework.Color.White);
+                this.SpriteBatch.Draw(this._loadAnimation[this._frameCount], new Microsoft.Xna.Framework.Rectangle(0, 0, Globals.VirtualWidth, Globals.VirtualWidth), Microsoft.Xna.Framework.Color.White);
             }
             else
             {
