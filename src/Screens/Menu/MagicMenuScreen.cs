@@ -475,7 +475,6 @@ namespace ElysiumSkies.Common.Screens.Menu
 
         private void DrawItemList(GameTime gameTime)
         {
-            var texture = Database.Icons.Texture;
             var font = _font;
             var x = 120;
             var y = 256;

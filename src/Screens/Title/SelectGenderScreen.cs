@@ -263,7 +263,6 @@ namespace ElysiumSkies.Common.Screens.Title
 
         private void DrawPlayer(GameTime gameTime)
         {
-            _ = Globals.Player;
             // Each tile is drawn four times its source size; width and height come from the
             // tileset's tile dimensions.
             const int SCALE = 4;
