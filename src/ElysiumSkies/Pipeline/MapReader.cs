@@ -2,7 +2,6 @@ using ElysiumSkies.Common.Maps;
 using Microsoft.Xna.Framework.Content;
 using System;
 using System.Collections.Generic;
-using System.IO;
 
 namespace ElysiumSkies.Pipeline
 {
@@ -22,7 +21,7 @@ namespace ElysiumSkies.Pipeline
             {
                 // Each row string must have at least mw comma-separated values, or the indexer
                 // throws.
-                var row = ((BinaryReader)input).ReadString().Split(',');
+                var row = input.ReadString().Split(',');
                 for (int x = 0; x < mw; x++)
                 {
                     data[x, y] = Convert.ToInt32(row[x]);

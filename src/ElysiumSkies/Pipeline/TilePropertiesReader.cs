@@ -2,7 +2,6 @@ using ElysiumSkies.Common.Tiles;
 using Microsoft.Xna.Framework.Content;
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Text;
 
@@ -16,9 +15,9 @@ namespace ElysiumSkies.Pipeline
         protected override List<TileProperty> Read(ContentReader input, List<TileProperty> existingInstance)
         {
             StringBuilder sb = new StringBuilder();
-            while (((BinaryReader)input).BaseStream.Position != ((BinaryReader)input).BaseStream.Length)
+            while (input.BaseStream.Position != input.BaseStream.Length)
             {
-                var content = ((BinaryReader)input).ReadString();
+                var content = input.ReadString();
                 sb.AppendLine(content);
             }
             // Split on '\n' only, so a '\r' can remain at the end of each row and reaches the

@@ -3,7 +3,6 @@ using ElysiumSkies.Common.Lights;
 using ElysiumSkies.Common.Maps;
 using Microsoft.Xna.Framework.Content;
 using System;
-using System.IO;
 using System.Text;
 
 namespace ElysiumSkies.Pipeline
@@ -18,9 +17,9 @@ namespace ElysiumSkies.Pipeline
         {
             StringBuilder sb = new StringBuilder();
             // Reads to the end of the stream, so map data must be the last thing in this content.
-            while (((BinaryReader)input).BaseStream.Position != ((BinaryReader)input).BaseStream.Length)
+            while (input.BaseStream.Position != input.BaseStream.Length)
             {
-                var content = ((BinaryReader)input).ReadString();
+                var content = input.ReadString();
                 sb.AppendLine(content);
             }
             // AppendLine adds a line break after each string, so record fields can end with one;
