@@ -104,16 +104,16 @@ namespace ElysiumSkies.Pipeline
                     var line = row.Split('|');
                     var id = Convert.ToInt32(line[1]);
                     var type = line[2];
-                    var p1 = Convert.ToSingle(line[3]);
-                    var p2 = Convert.ToSingle(line[4]);
+                    var x = Convert.ToSingle(line[3]);
+                    var y = Convert.ToSingle(line[4]);
                     if (type == "Light")
                     {
                         mapObject = new Light()
                         {
                             Id = id,
                             Type = type,
-                            X = p1,
-                            Y = p2
+                            X = x,
+                            Y = y
                         };
                     }
                     else
@@ -122,8 +122,8 @@ namespace ElysiumSkies.Pipeline
                         {
                             Id = id,
                             Type = type,
-                            X = p1,
-                            Y = p2
+                            X = x,
+                            Y = y
                         };
                     }
                 }
@@ -134,11 +134,11 @@ namespace ElysiumSkies.Pipeline
                     var line = row.Split('|');
                     var id = line[1];
                     var propertyName = line[2];
-                    var p0 = line[3];
+                    var propertyValue = line[3];
                     if (mapObject.Type == "Light")
                     {
                         var light = (Light)mapObject;
-                        light.Color = p0.FromHex();                        
+                        light.Color = propertyValue.FromHex();                        
                     }
                 }
                 // An object is only added at ObjectEnd, and that needs an open object layer.
