@@ -342,13 +342,12 @@ namespace ElysiumSkies.Screens.Menu
             var color = GetTimeOfDayColor();
 
             // The outer loop steps down the screen height by tile height, and the inner loop steps
-            // across the width by tile width. The vector takes y_point as its x coordinate. The
-            // last row and column may run past the edge.
-            for (int x_point = 0; x_point < Height; x_point += _stoneTile.Height)
+            // across the width by tile width. The last row and column may run past the edge.
+            for (int y = 0; y < Height; y += _stoneTile.Height)
             {
-                for (int y_point = 0; y_point < Width; y_point += _stoneTile.Width)
+                for (int x = 0; x < Width; x += _stoneTile.Width)
                 {
-                    SpriteBatch.Draw(_stoneTile, new Vector2(y_point, x_point), color);
+                    SpriteBatch.Draw(_stoneTile, new Vector2(x, y), color);
                 }
             }
         }
