@@ -253,11 +253,11 @@ namespace ElysiumSkies.Screens.Menu
                                                   .Take(_itemsPerPage))
             {
                 var atlas = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
-                var atlas2 = Database.UserInterfaceTextureAtlases[TextureNames.UI2];
+                var ui2Atlas = Database.UserInterfaceTextureAtlases[TextureNames.UI2];
 
-                var source = atlas[merit.Icon];
-                var source2 = atlas2[UserInterfacePieceNames.Parchment];
-                var source3 = merit.TypeIcon;
+                var iconSource = atlas[merit.Icon];
+                var parchmentSource = ui2Atlas[UserInterfacePieceNames.Parchment];
+                var typeIconSource = merit.TypeIcon;
 
                 var iconColor = merit.IsUnlocked ? Color.Cyan : Color.DimGray;
                 // A secret merit's name stays hidden behind question marks until it is unlocked.
@@ -276,7 +276,7 @@ namespace ElysiumSkies.Screens.Menu
                 // The parchment starts 8 pixels above and to the left of the entry origin and is
                 // 640 by 96. Its height matches the 96-pixel step, so entries touch without
                 // overlapping.
-                SpriteBatch.Draw(atlas2.Texture, new Rectangle(mx - 8, my - 8, 640, 96), source2, Color.White.WithOpacity(opacity));
+                SpriteBatch.Draw(ui2Atlas.Texture, new Rectangle(mx - 8, my - 8, 640, 96), parchmentSource, Color.White.WithOpacity(opacity));
                 SpriteBatch.DrawStringWithShadow(_font, text, new Vector2(mx + 128, my + 16), iconColor, Color.Black);
 
                 // With Immediate sorting, the applied pass affects the icon draws that follow.
@@ -293,8 +293,8 @@ namespace ElysiumSkies.Screens.Menu
 
                 // The type icon comes first, with the merit icon 48 pixels to its right, and the
                 // name starts at 128.
-                SpriteBatch.Draw(atlas.Texture, new Rectangle(mx + 16, my + 16, 48, 48), source3, Color.White);
-                SpriteBatch.Draw(atlas.Texture, new Rectangle(mx + 64, my + 16, 48, 48), source, Color.White);
+                SpriteBatch.Draw(atlas.Texture, new Rectangle(mx + 16, my + 16, 48, 48), typeIconSource, Color.White);
+                SpriteBatch.Draw(atlas.Texture, new Rectangle(mx + 64, my + 16, 48, 48), iconSource, Color.White);
 
                 SpriteBatch.End();
 
