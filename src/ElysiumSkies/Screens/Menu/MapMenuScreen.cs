@@ -59,8 +59,8 @@ namespace ElysiumSkies.Screens.Menu
                 Database.Textures[TextureNames.Region004]
             };
 
-            var settingsButtonUp = Database.Textures[TextureNames.BackButton];
-            var settingsButtonDown = Database.Textures[TextureNames.BackButton];
+            var backButtonUp = Database.Textures[TextureNames.BackButton];
+            var backButtonDown = Database.Textures[TextureNames.BackButton];
 
             int x;
             int y;
@@ -68,7 +68,7 @@ namespace ElysiumSkies.Screens.Menu
             y = 16;
             var position = new Vector2(x: (int)x, y: (int)y);
 
-            _backButton = new Button(settingsButtonUp, settingsButtonDown, _font, position)
+            _backButton = new Button(backButtonUp, backButtonDown, _font, position)
             {
                 HasShadow = true,
                 OnClick = button =>
@@ -307,7 +307,7 @@ namespace ElysiumSkies.Screens.Menu
                 y = 0;
             }
 
-            Position = new Vector2(x: x, y: y);
+            Position = new Vector2(x: (int)x, y: (int)y);
 
             var playerPosition = Globals.Player.Position;
             // Integer division, so a map side under 128 pixels gives a factor of zero and pins the
