@@ -66,7 +66,7 @@ namespace ElysiumSkies.Screens.Menu
             int y;
             x = 16;
             y = 16;
-            var position = new Vector2(x: (int)x, y: (int)y);
+            var position = new Vector2(x: x, y: y);
 
             _backButton = new Button(backButtonUp, backButtonDown, _font, position)
             {
@@ -81,7 +81,7 @@ namespace ElysiumSkies.Screens.Menu
             var zoomInButtonDownTexture = Database.Textures[TextureNames.BattleButtonDown];
             x = 654;
             y = 784;
-            position = new Vector2(x: (int)x, y: (int)y);
+            position = new Vector2(x: x, y: y);
 
             _zoomInButton = new IconButton(zoomInButtonTexture, zoomInButtonDownTexture,
                 IconNames.ZoomIn,
@@ -99,7 +99,7 @@ namespace ElysiumSkies.Screens.Menu
 
             x = 654;
             y = 880;
-            position = new Vector2(x: (int)x, y: (int)y);
+            position = new Vector2(x: x, y: y);
 
             _resetZoomButton = new IconButton(zoomInButtonTexture, zoomInButtonDownTexture,
                 IconNames.ZoomReset,
@@ -116,7 +116,7 @@ namespace ElysiumSkies.Screens.Menu
 
             x = 654;
             y = 976;
-            position = new Vector2(x: (int)x, y: (int)y);
+            position = new Vector2(x: x, y: y);
 
             _zoomOutButton = new IconButton(zoomInButtonTexture, zoomInButtonDownTexture,
                 IconNames.ZoomOut,
@@ -307,7 +307,7 @@ namespace ElysiumSkies.Screens.Menu
                 y = 0;
             }
 
-            Position = new Vector2(x: (int)x, y: (int)y);
+            Position = new Vector2(x: x, y: y);
 
             var playerPosition = Globals.Player.Position;
             // Integer division, so a map side under 128 pixels gives a factor of zero and pins the
