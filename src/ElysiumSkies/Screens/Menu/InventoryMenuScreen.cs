@@ -71,8 +71,8 @@ namespace ElysiumSkies.Screens.Menu {
 			var backButtonY = 16;
 
 			var backButtonPosition = new Vector2(
-				(int) backButtonX,
-				(int) backButtonY
+				backButtonX,
+				backButtonY
 			);
 
 			_backButton = new Button(backButtonTexture, backButtonTexture, _font, backButtonPosition) {
@@ -377,7 +377,7 @@ namespace ElysiumSkies.Screens.Menu {
 
 			var icon = new Rectangle(
 				(int) x,
-				(int) y,
+				y,
 				64,
 				64
 			);
@@ -408,7 +408,7 @@ namespace ElysiumSkies.Screens.Menu {
 
 			icon = new Rectangle(
 				(int) x,
-				(int) y,
+				y,
 				64,
 				64
 			);
@@ -461,8 +461,8 @@ namespace ElysiumSkies.Screens.Menu {
 		            // no matching icon in the atlas fails here.
 		            var texture = uiTexture[weapon.Name.Replace(" ", "")];
 					var icon = new Rectangle(
-						(int) x,
-						(int) y + 2,
+						x,
+						y + 2,
 						64,
 						64
 					);
@@ -487,8 +487,8 @@ namespace ElysiumSkies.Screens.Menu {
 					var uiTexture = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
 					var texture = uiTexture[armor.Name.Replace(" ", "")];
 					var icon = new Rectangle(
-						(int) x,
-						(int) y + 2,
+						x,
+						y + 2,
 						64,
 						64
 					);
@@ -513,8 +513,8 @@ namespace ElysiumSkies.Screens.Menu {
 					var uiTexture = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
 					var texture = uiTexture[shield.Name.Replace(" ", "")];
 					var icon = new Rectangle(
-						(int) x,
-						(int) y + 2,
+						x,
+						y + 2,
 						64,
 						64
 					);
@@ -537,8 +537,8 @@ namespace ElysiumSkies.Screens.Menu {
 					var uiTexture = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
 					var texture = uiTexture[item.Name.Replace(" ", "")];
 					var icon = new Rectangle(
-						(int) x,
-						(int) y + 2,
+						x,
+						y + 2,
 						64,
 						64
 					);
