@@ -456,10 +456,10 @@ namespace ElysiumSkies.Screens.Menu {
                     // Equipped gear is written in blue, the rest in black. Items have no equipped
                     // state, so they are always black.
                     var color = weapon.IsEquipped ? Color.Blue : Color.Black;
-                    var uiTexture = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
+                    var atlas = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
 		            // The atlas key is the item name with spaces removed. An item whose name has
 		            // no matching icon in the atlas fails here.
-		            var texture = uiTexture[weapon.Name.Replace(" ", "")];
+		            var source = atlas[weapon.Name.Replace(" ", "")];
 					var icon = new Rectangle(
 						x,
 						y + 2,
@@ -468,9 +468,9 @@ namespace ElysiumSkies.Screens.Menu {
 					);
 
 					SpriteBatch.Draw(
-                        uiTexture.Texture,
+                        atlas.Texture,
 						icon,
-						texture,
+						source,
 						Color.White
 					);
 
@@ -484,8 +484,8 @@ namespace ElysiumSkies.Screens.Menu {
 				foreach (var armor in Globals.Player.Armor.Skip(itemPage).Take(_itemsPerPage)) {
                     var color = armor.IsEquipped ? Color.Blue : Color.Black;
 
-					var uiTexture = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
-					var texture = uiTexture[armor.Name.Replace(" ", "")];
+					var atlas = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
+					var source = atlas[armor.Name.Replace(" ", "")];
 					var icon = new Rectangle(
 						x,
 						y + 2,
@@ -494,9 +494,9 @@ namespace ElysiumSkies.Screens.Menu {
 					);
 
 					SpriteBatch.Draw(
-						uiTexture.Texture,
+						atlas.Texture,
 						icon,
-						texture,
+						source,
 						Color.White
 					);
 
@@ -510,8 +510,8 @@ namespace ElysiumSkies.Screens.Menu {
 				foreach (var shield in Globals.Player.Shields.Skip(itemPage).Take(_itemsPerPage)) {
                     var color = shield.IsEquipped ? Color.Blue : Color.Black;
 
-					var uiTexture = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
-					var texture = uiTexture[shield.Name.Replace(" ", "")];
+					var atlas = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
+					var source = atlas[shield.Name.Replace(" ", "")];
 					var icon = new Rectangle(
 						x,
 						y + 2,
@@ -520,9 +520,9 @@ namespace ElysiumSkies.Screens.Menu {
 					);
 
 					SpriteBatch.Draw(
-						uiTexture.Texture,
+						atlas.Texture,
 						icon,
-						texture,
+						source,
 						Color.White
 					);
 
@@ -534,8 +534,8 @@ namespace ElysiumSkies.Screens.Menu {
 
 			if (_inventoryState == 3) {
 				foreach (var item in Globals.Player.Items.Skip(itemPage).Take(_itemsPerPage)) {
-					var uiTexture = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
-					var texture = uiTexture[item.Name.Replace(" ", "")];
+					var atlas = Database.UserInterfaceTextureAtlases[TextureNames.UIIcons];
+					var source = atlas[item.Name.Replace(" ", "")];
 					var icon = new Rectangle(
 						x,
 						y + 2,
@@ -544,9 +544,9 @@ namespace ElysiumSkies.Screens.Menu {
 					);
 
 					SpriteBatch.Draw(
-                        uiTexture.Texture,
+                        atlas.Texture,
 						icon,
-						texture,
+						source,
 						Color.White
 					);
 
