@@ -63,8 +63,8 @@ namespace ElysiumSkies.Screens
         IconButton _innKeeperYesButton;
         IconButton _innKeeperNoButton;
 
-        IconButton _merchantYesButton;
-        IconButton _merchantNoButton;
+        IconButton _merchantBuyButton;
+        IconButton _merchantSellButton;
         IconButton _merchantConfirmPurchaseButton;
         IconButton _merchantCancelPurchaseButton;
         IconButton _merchantCancelButton;
@@ -163,9 +163,9 @@ namespace ElysiumSkies.Screens
                 // These rows are in the same virtual layout as the list drawing: 7 rows of 72 px
                 // starting at y 256. The touch areas must stay aligned with the rows drawn in
                 // DrawMerchantMenu and DrawSellMerchantMenu.
-                var redBarBounds = new Rectangle(startX, startY, width, height).AdjustForScreen();
+                var itemBounds = new Rectangle(startX, startY, width, height).AdjustForScreen();
 
-                _itemBounds.Add(redBarBounds);
+                _itemBounds.Add(itemBounds);
 
                 startY += itemHeight;
             }
@@ -206,7 +206,7 @@ namespace ElysiumSkies.Screens
             y = 688;
             position = new Vector2(x, y);
 
-            _merchantYesButton = new IconButton(buttonUp, buttonDown, IconNames.Buy, _font, position)
+            _merchantBuyButton = new IconButton(buttonUp, buttonDown, IconNames.Buy, _font, position)
             {
                 IconSize = new Vector2(96, 96),
                 HasShadow = true,
@@ -217,7 +217,7 @@ namespace ElysiumSkies.Screens
             buttonDown = Database.Textures[TextureNames.BattleButtonDown];
             x = (Globals.VirtualWidth / 2) - (buttonWidth / 2) + buttonWidth;
             position = new Vector2(x, y);
-            _merchantNoButton = new IconButton(buttonUp, buttonDown, IconNames.Sell, _font, position)
+            _merchantSellButton = new IconButton(buttonUp, buttonDown, IconNames.Sell, _font, position)
             {
                 IconSize = new Vector2(96, 96),
                 HasShadow = true,
@@ -866,8 +866,8 @@ namespace ElysiumSkies.Screens
 
             if(_merchantScreenState == 0)
             {
-                _merchantNoButton.Update(gameTime, Input);
-                _merchantYesButton.Update(gameTime, Input);
+                _merchantSellButton.Update(gameTime, Input);
+                _merchantBuyButton.Update(gameTime, Input);
                 _merchantCancelButton.Update(gameTime, Input);
             }
             else if(_merchantScreenState == 1)
@@ -1048,8 +1048,8 @@ namespace ElysiumSkies.Screens
 
             if (_merchantScreenState == 0)
             {
-                _merchantNoButton.Draw(gameTime, SpriteBatch);
-                _merchantYesButton.Draw(gameTime, SpriteBatch);
+                _merchantSellButton.Draw(gameTime, SpriteBatch);
+                _merchantBuyButton.Draw(gameTime, SpriteBatch);
                 _merchantCancelButton.Draw(gameTime, SpriteBatch);
             }
 
