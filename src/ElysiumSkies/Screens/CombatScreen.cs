@@ -619,9 +619,9 @@ namespace ElysiumSkies.Screens
         /// </summary>
         private void InitializeBackdrop()
         {
-            var currentTileId = new TileProperty();
-            var detailTileId = new TileProperty();
-            var overlayTileId = new TileProperty();
+            var currentTileProperty = new TileProperty();
+            var detailTileProperty = new TileProperty();
+            var overlayTileProperty = new TileProperty();
             // The forced flag is captured before it is cleared on the next lines, because the
             // terrain selection below must still know whether a forced backdrop was used.
             var isForcedBackdrop = Globals.ForcedBackdrop;
@@ -637,11 +637,11 @@ namespace ElysiumSkies.Screens
                 // The Ground tile must have exactly one matching TileProperty or Single throws.
                 // Detail and Overlay tiles may have none and then stay null.
                 var currentTile = Globals.CurrentMap.Layers.Single(x => x.Name == "Ground").Data[(int)position.X, (int)position.Y];
-                currentTileId = Database.TileProperties.Single(x => x.Id == currentTile);
+                currentTileProperty = Database.TileProperties.Single(x => x.Id == currentTile);
                 var detailTile = Globals.CurrentMap.Layers.Single(x => x.Name == "Detail").Data[(int)position.X, (int)position.Y];
-                detailTileId = Database.TileProperties.SingleOrDefault(x => x.Id == detailTile);
+                detailTileProperty = Database.TileProperties.SingleOrDefault(x => x.Id == detailTile);
                 var overlayTile = Globals.CurrentMap.Layers.Single(x => x.Name == "Overlay").Data[(int)position.X, (int)position.Y];
-                overlayTileId = Database.TileProperties.SingleOrDefault(x => x.Id == overlayTile);
+                overlayTileProperty = Database.TileProperties.SingleOrDefault(x => x.Id == overlayTile);
                 // Grassland is the default when no terrain rule below matches.
                 this._backdrop = Database.Textures[TextureNames.GrasslandBackdrop];
             }
@@ -662,27 +662,27 @@ namespace ElysiumSkies.Screens
                     this._backdrop = Database.Textures[TextureNames.MineBackdrop];
                     ArtGalleryPieces.CheckBackground("Mine");
                 }
-                else if (currentTileId.Type == FieldTypes.Desert)
+                else if (currentTileProperty.Type == FieldTypes.Desert)
                 {
                     this._backdrop = Database.Textures[TextureNames.DesertBackdrop];
                     ArtGalleryPieces.CheckBackground("Desert");
                 }
-                else if (currentTileId.Type == FieldTypes.Forest)
+                else if (currentTileProperty.Type == FieldTypes.Forest)
                 {
                     this._backdrop = Database.Textures[TextureNames.ForestBackdrop];
                     ArtGalleryPieces.CheckBackground("Forest");
                 }
-                else if (currentTileId.Type == FieldTypes.Grassland)
+                else if (currentTileProperty.Type == FieldTypes.Grassland)
                 {
                     this._backdrop = Database.Textures[TextureNames.GrasslandBackdrop];
                     ArtGalleryPieces.CheckBackground("Grassland");
                 }
-                else if (currentTileId.Type == FieldTypes.Hills)
+                else if (currentTileProperty.Type == FieldTypes.Hills)
                 {
                     this._backdrop = Database.Textures[TextureNames.HillsBackdrop];
                     ArtGalleryPieces.CheckBackground("Hills");
                 }
-                else if (currentTileId.Type == FieldTypes.Beach || currentTileId.Type == FieldTypes.Beach2)
+                else if (currentTileProperty.Type == FieldTypes.Beach || currentTileProperty.Type == FieldTypes.Beach2)
                 {
                     // On beach tiles, a D100 roll below 50 shows the beach backdrop, and any other
                     // roll shows the snowy hills.
@@ -700,7 +700,7 @@ namespace ElysiumSkies.Screens
 
                 // A detail tile that matches none of these types leaves the ground tile's backdrop
                 // in place.
-                if (detailTileId != null)
+                if (detailTileProperty != null)
                 {
                     if (Globals.CurrentMap.IsCave)
                     {
@@ -712,37 +712,37 @@ namespace ElysiumSkies.Screens
                         this._backdrop = Database.Textures[TextureNames.MineBackdrop];
                         ArtGalleryPieces.CheckBackground("Mine");
                     }
-                    else if (detailTileId.Type == FieldTypes.Desert)
+                    else if (detailTileProperty.Type == FieldTypes.Desert)
                     {
                         this._backdrop = Database.Textures[TextureNames.DesertBackdrop];
                         ArtGalleryPieces.CheckBackground("Desert");
                     }
-                    else if (detailTileId.Type == FieldTypes.Forest)
+                    else if (detailTileProperty.Type == FieldTypes.Forest)
                     {
                         this._backdrop = Database.Textures[TextureNames.ForestBackdrop];
                         ArtGalleryPieces.CheckBackground("Forest");
                     }
-                    else if (detailTileId.Type == FieldTypes.Grassland)
+                    else if (detailTileProperty.Type == FieldTypes.Grassland)
                     {
                         this._backdrop = Database.Textures[TextureNames.GrasslandBackdrop];
                         ArtGalleryPieces.CheckBackground("Grassland");
                     }
-                    else if (detailTileId.Type == FieldTypes.Hills)
+                    else if (detailTileProperty.Type == FieldTypes.Hills)
                     {
                         this._backdrop = Database.Textures[TextureNames.HillsBackdrop];
                         ArtGalleryPieces.CheckBackground("Hills");
                     }
                 }
 
-                if (overlayTileId != null && detailTileId != null)
+                if (overlayTileProperty != null && detailTileProperty != null)
                 {
-                    if (detailTileId.Type == FieldTypes.Hills && overlayTileId.Type == FieldTypes.MineAdit)
+                    if (detailTileProperty.Type == FieldTypes.Hills && overlayTileProperty.Type == FieldTypes.MineAdit)
                     {
                         this._backdrop = Database.Textures[TextureNames.MineAdit];
                         ArtGalleryPieces.CheckBackground("MineAdit");
                     }
 
-                    if (detailTileId.Type == FieldTypes.Hills && overlayTileId.Type == FieldTypes.CaveEntrance)
+                    if (detailTileProperty.Type == FieldTypes.Hills && overlayTileProperty.Type == FieldTypes.CaveEntrance)
                     {
                         this._backdrop = Database.Textures[TextureNames.CaveBackdrop];
                         ArtGalleryPieces.CheckBackground("Cave");
