@@ -435,8 +435,8 @@ namespace ElysiumSkies.Screens
         private void LoadUserInterface()
         {
             this._controls.Clear();
-            var backpack = new GemPanel(GemPanelType.Large, new Vector2(64, 64), new Vector2(640, 640));
-            this._controls.Add(backpack);
+            var backdropPanel = new GemPanel(GemPanelType.Large, new Vector2(64, 64), new Vector2(640, 640));
+            this._controls.Add(backdropPanel);
             var buttonHolder = new GemPanel(GemPanelType.Large, new Vector2(64, 846), new Vector2(640, 416));
             this._controls.Add(buttonHolder);
             this._healthBar = new GemProgress(GemProgressColor.Red, new Vector2(192, 992), 458) { Value = Globals.Player.HP, Maximum = Globals.Player.MaxHP };
@@ -1002,11 +1002,11 @@ namespace ElysiumSkies.Screens
         private void DrawText(GameTime gameTime)
         {
             var stringSize = this._font.MeasureString(this._enemy.Name);
-            var errrmm = (float)256;
+            var maxNameWidth = 256f;
 
             // A name wider than 256 pixels widens the panel to 428 units. The panel is rebuilt on
             // each open.
-            if (stringSize.X > errrmm)
+            if (stringSize.X > maxNameWidth)
             {
                 this._enemyNamePanel.Position = new Vector2(64, 16);
                 this._enemyNamePanel.Size = new Vector2(428, 64);
@@ -1154,7 +1154,7 @@ namespace ElysiumSkies.Screens
             var messageX = (Globals.VirtualWidth / 2) - (this._resultPanel.Width / 2) + 40;
             var messageY = 876;
             this.SpriteBatch.DrawStringWithShadow(this._tinyFont, "You have suffered", new Vector2(messageX, messageY), Color.White, Color.Black);
-            var grammar = "a";
+            var article = "a";
 
             // The article depends on the first letter of the enemy's name, so the name must not be
             // empty, or First throws.
@@ -1165,12 +1165,12 @@ namespace ElysiumSkies.Screens
                 case 'i':
                 case 'o':
                 case 'u':
-                    grammar = "an";
+                    article = "an";
                     break;
             }
 
             messageY += 48;
-            this.SpriteBatch.DrawStringWithShadow(this._tinyFont, "defeat from " + grammar, new Vector2(messageX, messageY), Color.White, Color.Black);
+            this.SpriteBatch.DrawStringWithShadow(this._tinyFont, "defeat from " + article, new Vector2(messageX, messageY), Color.White, Color.Black);
             messageY += 48;
             this.SpriteBatch.DrawStringWithShadow(this._tinyFont, $"{this._enemy.Name ?? "MONSTERHANDLING"}", new Vector2(messageX, messageY), Color.Red, Color.Black);
         }
