@@ -1448,7 +1448,7 @@ namespace ElysiumSkies.Screens
                     if (drop.GetType().BaseType == typeof(Item))
                     {
                         var currentDrop = (Item)drop;
-                        this._itemDropped = (Item)currentDrop.Clone<Item>();
+                        this._itemDropped = currentDrop.Clone<Item>();
                         Globals.Player.Items.Add(this._itemDropped);
                     }
 
