@@ -159,13 +159,9 @@ namespace ElysiumSkies.Screens
 
 		public override void Draw(GameTime gameTime)
 		{
-			var drawScaleWidth = 1024;
-			var drawScaleHeight = 1024;
 			// Both sides use the width, so the video is drawn square and fills the screen width.
-			drawScaleWidth = Metrics.WidthPixels;
-			drawScaleHeight = Metrics.WidthPixels;
-			var x = Metrics.HeightPixels  / 2;
-			var y = drawScaleHeight / 2;
+			var drawScaleWidth = Metrics.WidthPixels;
+			var drawScaleHeight = Metrics.WidthPixels;
 
 			GraphicsDevice.SetRenderTarget(RenderTarget);
 			GraphicsDevice.Clear(Color.Black);
