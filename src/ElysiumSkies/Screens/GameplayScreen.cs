@@ -981,16 +981,16 @@ namespace ElysiumSkies.Screens
                 return;
             }
 
-            var f = Database.Fonts[FontNames.Luminari];
+            var font = Database.Fonts[FontNames.Luminari];
             // The region name is drawn every frame; its visibility comes only from
             // _regionNameOpacity.
             var text = MapNameExtensions.ToString(Globals.CurrentMap.Name);
-            var measure = f.MeasureString(text);
+            var measure = font.MeasureString(text);
             var pos = new Vector2(Globals.VirtualWidth / 2 - (measure.X / 2), 192);
 
             SpriteBatch.Begin(sortMode: SpriteSortMode.Deferred, blendState: BlendState.NonPremultiplied);
-            SpriteBatch.DrawString(f, text, pos + new Vector2(2, 2), Color.Black.WithOpacity(_regionNameOpacity));
-            SpriteBatch.DrawString(f, text, pos, Color.White.WithOpacity(_regionNameOpacity));
+            SpriteBatch.DrawString(font, text, pos + new Vector2(2, 2), Color.Black.WithOpacity(_regionNameOpacity));
+            SpriteBatch.DrawString(font, text, pos, Color.White.WithOpacity(_regionNameOpacity));
             SpriteBatch.End();
 
 			Flush(gameTime);
@@ -1127,7 +1127,7 @@ namespace ElysiumSkies.Screens
             SpriteBatch.DrawString(_luminariFont, text, new Vector2(x, y), Color.LightBlue);
 
             var icons = Database.Icons.Texture;
-            var f = _smallFont;
+            var font = _smallFont;
             x = 120;
             y = 256;
             var spacing = 72;
@@ -1139,15 +1139,15 @@ namespace ElysiumSkies.Screens
             {
                 var color = Color.Black;
                 var cost = droppable.Cost.ToString();
-                var costMeasure = f.MeasureString(cost);
+                var costMeasure = font.MeasureString(cost);
                 // The cost is right-aligned to end 16 px before x = 672.
                 var costOffset = (672f - x) - costMeasure.X - 16;
 
                 var frame = Database.Icons[droppable.Icon];
                 var position = new Rectangle((int)x, y + 2, 48, 48);
                 SpriteBatch.Draw(icons, position, frame, Color.White);
-                SpriteBatch.DrawString(f, droppable.Name, new Vector2(x + 64, y), color);
-                SpriteBatch.DrawString(f, cost, new Vector2(x + costOffset, y), color);
+                SpriteBatch.DrawString(font, droppable.Name, new Vector2(x + 64, y), color);
+                SpriteBatch.DrawString(font, cost, new Vector2(x + costOffset, y), color);
                 y += spacing;
             }
 
@@ -1157,8 +1157,8 @@ namespace ElysiumSkies.Screens
             var gpIcon = Database.Icons[IconNames.CoinPurse];
             var gp_pos = new Rectangle((int)x, y + 2, 48, 48);
             SpriteBatch.Draw(icons, gp_pos, gpIcon, Color.White);
-            SpriteBatch.DrawString(f, Globals.Player.Gold.ToString(), new Vector2(x + 66, y + 2), Color.Black.WithOpacity(0.75f));
-            SpriteBatch.DrawString(f, Globals.Player.Gold.ToString(), new Vector2(x + 64, y), Color.Yellow);
+            SpriteBatch.DrawString(font, Globals.Player.Gold.ToString(), new Vector2(x + 66, y + 2), Color.Black.WithOpacity(0.75f));
+            SpriteBatch.DrawString(font, Globals.Player.Gold.ToString(), new Vector2(x + 64, y), Color.Yellow);
 
             SpriteBatch.DrawString(_font, $"{_currentPage+1} / {_pageCount+1}", new Vector2(320, 818), Color.Black);
 
@@ -1188,7 +1188,7 @@ namespace ElysiumSkies.Screens
             SpriteBatch.DrawString(_luminariFont, text, new Vector2(x, y), Color.LightBlue);
 
             var icons = Database.Icons.Texture;
-            var f = _smallFont;
+            var font = _smallFont;
             x = 120;
             y = 256;
             var spacing = 72;
@@ -1205,14 +1205,14 @@ namespace ElysiumSkies.Screens
                 {
                     cost = ((int)(droppable.Cost - droppable.Cost * 0.33f)).ToString();
                 }
-                var costMeasure = f.MeasureString(cost);
+                var costMeasure = font.MeasureString(cost);
                 var costOffset = (672f - x) - costMeasure.X - 16;
 
                 var frame = Database.Icons[droppable.Icon];
                 var position = new Rectangle((int)x, y + 2, 48, 48);
                 SpriteBatch.Draw(icons, position, frame, Color.White);
-                SpriteBatch.DrawString(f, droppable.Name, new Vector2(x + 64, y), color);
-                SpriteBatch.DrawString(f, cost, new Vector2(x + costOffset, y), color);
+                SpriteBatch.DrawString(font, droppable.Name, new Vector2(x + 64, y), color);
+                SpriteBatch.DrawString(font, cost, new Vector2(x + costOffset, y), color);
                 y += spacing;
             }
 
@@ -1221,8 +1221,8 @@ namespace ElysiumSkies.Screens
             var gpIcon = Database.Icons[IconNames.CoinPurse];
             var gp_pos = new Rectangle((int)x, y + 2, 48, 48);
             SpriteBatch.Draw(icons, gp_pos, gpIcon, Color.White);
-            SpriteBatch.DrawString(f, Globals.Player.Gold.ToString(), new Vector2(x + 66, y + 2), Color.Black.WithOpacity(0.75f));
-            SpriteBatch.DrawString(f, Globals.Player.Gold.ToString(), new Vector2(x + 64, y), Color.Yellow);
+            SpriteBatch.DrawString(font, Globals.Player.Gold.ToString(), new Vector2(x + 66, y + 2), Color.Black.WithOpacity(0.75f));
+            SpriteBatch.DrawString(font, Globals.Player.Gold.ToString(), new Vector2(x + 64, y), Color.Yellow);
 
             SpriteBatch.DrawString(_font, $"{_currentPage + 1} / {_pageCount + 1}", new Vector2(320, 818), Color.Black);
 
