@@ -57,9 +57,9 @@ namespace ElysiumSkies.Data
         /// Takes a 1-based slot number; a slot with no player name counts as empty, which is how a
         /// blank file from Verify reads.
         /// </summary>
-        public static bool IsEmpty(int i)
+        public static bool IsEmpty(int slot)
         {
-            return string.IsNullOrEmpty(Saves[i - 1].PlayerName);
+            return string.IsNullOrEmpty(Saves[slot - 1].PlayerName);
         }
 
         public static void Save(int slot)
