@@ -437,7 +437,6 @@ namespace ElysiumSkies.Screens.Menu {
 
 		private void DrawItems(GameTime gameTime) {
 			// Draw Icons
-			var tex = Database.Icons.Texture;
 			var font = _font;
 
 			var x = 120;
