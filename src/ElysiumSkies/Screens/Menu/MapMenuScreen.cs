@@ -77,13 +77,13 @@ namespace ElysiumSkies.Screens.Menu
                 }
             };
 
-            var zoomInButtonTexture = Database.Textures[TextureNames.BattleButtonUp];
-            var zoomInButtonDownTexture = Database.Textures[TextureNames.BattleButtonDown];
+            var zoomButtonTexture = Database.Textures[TextureNames.BattleButtonUp];
+            var zoomButtonDownTexture = Database.Textures[TextureNames.BattleButtonDown];
             x = 654;
             y = 784;
             position = new Vector2(x: x, y: y);
 
-            _zoomInButton = new IconButton(zoomInButtonTexture, zoomInButtonDownTexture,
+            _zoomInButton = new IconButton(zoomButtonTexture, zoomButtonDownTexture,
                 IconNames.ZoomIn,
                 _font,
                 position: position,
@@ -101,7 +101,7 @@ namespace ElysiumSkies.Screens.Menu
             y = 880;
             position = new Vector2(x: x, y: y);
 
-            _resetZoomButton = new IconButton(zoomInButtonTexture, zoomInButtonDownTexture,
+            _resetZoomButton = new IconButton(zoomButtonTexture, zoomButtonDownTexture,
                 IconNames.ZoomReset,
                 _font,
                 position: position,
@@ -118,7 +118,7 @@ namespace ElysiumSkies.Screens.Menu
             y = 976;
             position = new Vector2(x: x, y: y);
 
-            _zoomOutButton = new IconButton(zoomInButtonTexture, zoomInButtonDownTexture,
+            _zoomOutButton = new IconButton(zoomButtonTexture, zoomButtonDownTexture,
                 IconNames.ZoomOut,
                 _font,
                 position: position,
