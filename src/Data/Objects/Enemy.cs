@@ -160,9 +160,9 @@ namespace ElysiumSkies.Common.Data.Objects
 			var player = Globals.Player;
 			// The d20 roll plus Attack added twice is compared with the player's Defense. A tie
 			// counts as a hit.
-			var enemyGetsHit = Globals.RollD20() + Attack + Attack >= player.Defense;
+			var playerIsHit = Globals.RollD20() + Attack + Attack >= player.Defense;
 			var damage = 0;
-			if (enemyGetsHit)
+			if (playerIsHit)
 				damage = Globals.Random.Next(1, Attack);
 
 			return new AttackResult
