@@ -277,11 +277,11 @@ namespace ElysiumSkies.Common.Data
             Steps = $"{Globals.Steps}";
             TimeOfDay = Globals.Time.TimeOfDayString ?? "";
 
-            var weapons = new StringBuilder();
+            var builder = new StringBuilder();
 
             foreach (var weapon in player.Weapons)
             {
-                weapons.Append(weapon.Name + ",");
+                builder.Append(weapon.Name + ",");
                 // If nothing is equipped, the equipped field keeps its previous value; if several
                 // are, the last one wins.
                 if (weapon.IsEquipped)
@@ -293,87 +293,87 @@ namespace ElysiumSkies.Common.Data
             Weapons = string.Empty;
             // The trailing comma is trimmed only when something was appended; an empty list saves
             // as an empty line.
-            if (weapons.ToString().Length > 0)
-                Weapons = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+            if (builder.ToString().Length > 0)
+                Weapons = builder.ToString().Substring(0, builder.ToString().Length - 1);
 
-            weapons = new StringBuilder();
+            builder = new StringBuilder();
 
-            foreach (var weapon in player.Armor)
+            foreach (var armor in player.Armor)
             {
-                weapons.Append(weapon.Name + ",");
-                if (weapon.IsEquipped)
+                builder.Append(armor.Name + ",");
+                if (armor.IsEquipped)
                 {
-                    ArmorEquipped = weapon.Name;
+                    ArmorEquipped = armor.Name;
                 }
             }
 
             Armor = string.Empty;
-            if (weapons.ToString().Length > 0)
-                Armor = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+            if (builder.ToString().Length > 0)
+                Armor = builder.ToString().Substring(0, builder.ToString().Length - 1);
 
-            weapons = new StringBuilder();
+            builder = new StringBuilder();
 
-            foreach (var weapon in player.Shields)
+            foreach (var shield in player.Shields)
             {
-                weapons.Append(weapon.Name + ",");
-                if (weapon.IsEquipped)
+                builder.Append(shield.Name + ",");
+                if (shield.IsEquipped)
                 {
-                    ShieldEquipped = weapon.Name;
+                    ShieldEquipped = shield.Name;
                 }
             }
 
             Shields = string.Empty;
-            if (weapons.ToString().Length > 0)
-                Shields = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+            if (builder.ToString().Length > 0)
+                Shields = builder.ToString().Substring(0, builder.ToString().Length - 1);
 
-            weapons = new StringBuilder();
+            builder = new StringBuilder();
 
-            foreach (var weapon in player.Items)
+            foreach (var item in player.Items)
             {
-                weapons.Append(weapon.Name + ",");
+                builder.Append(item.Name + ",");
             }
 
             Items = string.Empty;
-            if (weapons.ToString().Length > 0)
-                Items = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+            if (builder.ToString().Length > 0)
+                Items = builder.ToString().Substring(0, builder.ToString().Length - 1);
 
-            weapons = new StringBuilder();
+            builder = new StringBuilder();
 
-            foreach (var weapon in player.Spells)
+            foreach (var spell in player.Spells)
             {
-                weapons.Append(weapon.Name + ",");
+                builder.Append(spell.Name + ",");
             }
 
             Spells = string.Empty;
-            if (weapons.ToString().Length > 0)
-                Spells = weapons.ToString().Substring(0, weapons.ToString().Length - 1);
+            if (builder.ToString().Length > 0)
+                Spells = builder.ToString().Substring(0, builder.ToString().Length - 1);
 
             // file content
-            weapons = new StringBuilder();
+            builder = new StringBuilder();
             // The slot number is written first, so a later load takes the numbered-format path.
-            weapons.Append($"{_slot}\r\n");
-            weapons.Append(PlayerName + "\r\n");
-            weapons.Append(Timestamp + "\r\n");
-            weapons.Append(Gender + "\r\n");
-            weapons.Append(Map + "\r\n");
-            weapons.Append(Position + "\r\n");
-            weapons.Append(HP + "\r\n");
-            weapons.Append(MP + "\r\n");
-            weapons.Append(Gold + "\r\n");
-            weapons.Append(Experience + "\r\n");
-            weapons.Append(Level + "\r\n");
-            weapons.Append(Attack + "\r\n");
-            weapons.Append(Defense + "\r\n");
-            weapons.Append(Steps + "\r\n");
-            weapons.Append(TimeOfDay + "\r\n");
-            weapons.Append(WeaponEquipped + "\r\n");
-            weapons.Append(ArmorEquipped + "\r\n");
-            weapons.Append(ShieldEquipped + "\r\n");
-            weapons.Append(Weapons + "\r\n");
-            weapons.Append(Armor + "\r\n");
-            weapons.Append(Shields + "\r\n");
-            weapons.Append(Items + "\r\n");
-            weapons.Append(Spells + "\r\n");
+            builder.Append($"{_slot}\r\n");
+            builder.Append(PlayerName + "\r\n");
+            builder.Append(Timestamp + "\r\n");
+            builder.Append(Gender + "\r\n");
+            builder.Append(Map + "\r\n");
+            builder.Append(Position + "\r\n");
+            builder.Append(HP + "\r\n");
+            builder.Append(MP + "\r\n");
+            builder.Append(Gold + "\r\n");
+            builder.Append(Experience + "\r\n");
+            builder.Append(Level + "\r\n");
+            builder.Append(Attack + "\r\n");
+            builder.Append(Defense + "\r\n");
+            builder.Append(Steps + "\r\n");
+            builder.Append(TimeOfDay + "\r\n");
+            builder.Append(WeaponEquipped + "\r\n");
+            builder.Append(ArmorEquipped + "\r\n");
+            builder.Append(ShieldEquipped + "\r\n");
+            builder.Append(Weapons + "\r\n");
+            builder.Append(Armor + "\r\n");
+            builder.Append(Shields + "\r\n");
+            builder.Append(Items + "\r\n");
+            builder.Append(Spells + "\r\n");
 
             var chests = new List<Chest>();
 
@@ -398,11 +398,11 @@ namespace ElysiumSkies.Common.Data
             // Throws if there are no chests, since Substring gets a length of -1.
             Chests = chestsBuilder.ToString().Substring(0, chestsBuilder.ToString().Length - 1);
 
-            weapons.Append(Chests + "\r\n");
+            builder.Append(Chests + "\r\n");
 
             WorldState = Data.WorldState.ToSaveState();
 
-            weapons.Append(WorldState + "\r\n");
+            builder.Append(WorldState + "\r\n");
 
             var merits = new List<Merit>();
 
@@ -423,7 +423,7 @@ namespace ElysiumSkies.Common.Data
 
             Merits = merits2.ToString().Substring(0, merits2.ToString().Length - 1);
 
-            weapons.Append(Merits + "\r\n");
+            builder.Append(Merits + "\r\n");
 
             var regions = new StringBuilder();
 
@@ -436,11 +436,11 @@ namespace ElysiumSkies.Common.Data
 
             KnownRegions = regions.ToString().Substring(0, regions.ToString().Length - 1);
 
-            weapons.Append(KnownRegions + "\r\n");
+            builder.Append(KnownRegions + "\r\n");
 
             try
             {
-                global::ElysiumSkies.Common.IO.File.WriteAllText(filename, weapons.ToString());
+                global::ElysiumSkies.Common.IO.File.WriteAllText(filename, builder.ToString());
             }
             catch (Exception e)
             {
