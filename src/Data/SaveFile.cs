@@ -389,7 +389,7 @@ namespace ElysiumSkies.Common.Data
 
             var chestsBuilder = new StringBuilder();
 
-            foreach (var chest in chests.OrderBy(xx => xx.Id))
+            foreach (var chest in chests.OrderBy(x => x.Id))
             {
                 var value = chest.IsOpened ? "1" : "0";
                 chestsBuilder.Append(value + ",");
@@ -411,17 +411,17 @@ namespace ElysiumSkies.Common.Data
                 merits.Add(merit);
             }
 
-            var merits2 = new StringBuilder();
+            var meritsBuilder = new StringBuilder();
 
             // Sorted by Id so that position stands for the merit; an empty merit list throws the
             // same way as chests.
-            foreach (var merit in merits.OrderBy(xx => xx.Id))
+            foreach (var merit in merits.OrderBy(x => x.Id))
             {
                 var value = merit.IsUnlocked ? "1" : "0";
-                merits2.Append(value + ",");
+                meritsBuilder.Append(value + ",");
             }
 
-            Merits = merits2.ToString().Substring(0, merits2.ToString().Length - 1);
+            Merits = meritsBuilder.ToString().Substring(0, meritsBuilder.ToString().Length - 1);
 
             builder.Append(Merits + "\r\n");
 
