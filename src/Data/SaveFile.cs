@@ -246,17 +246,12 @@ namespace ElysiumSkies.Common.Data
             var player = Globals.Player;
             // Position is saved with the map offset removed, so it is map-relative.
             var pos = player.Position.RemoveOffset();
-            float posX = pos.X;
-            float posY = pos.Y;
             TimeSpan time = Globals.RunningTime;
-            int hour = time.Hours;
-            int min = time.Minutes;
-            int sec = time.Seconds;
 
             PlayerName = player.Name;
             // Running time is saved with hours only up to 23; e.g. 25h 3m 9s is written as
             // "01:03:09".
-            Timestamp = $"{hour:D2}:{min:D2}:{sec:D2}";
+            Timestamp = $"{time.Hours:D2}:{time.Minutes:D2}:{time.Seconds:D2}";
             // Gender 0 is saved as "Male", any other value as "Female".
             Gender = player.Gender == 0 ? "Male" : "Female";
             // Falls back to "Intro" when no map is loaded.
@@ -266,7 +261,7 @@ namespace ElysiumSkies.Common.Data
                 map = Globals.MapNameToString(Globals.CurrentMap.Name);
 
             Map = map;
-            Position = $"{posX},{posY}";
+            Position = $"{pos.X},{pos.Y}";
             HP = $"{player.HP}/{player.MaxHP}";
             MP = $"{player.MP}/{player.MaxMP}";
             Gold = $"{player.Gold}";

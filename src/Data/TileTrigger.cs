@@ -100,11 +100,9 @@ namespace ElysiumSkies.Common.Data
 
             var map = Globals.CurrentMap;
             var pos = Position + new Vector2(map.OffsetX, map.OffsetY);
-            var posX = pos.X;
-            var posY = pos.Y;
             // Size comes from the sprite sheet, not the tile size, so frames larger than a tile
             // spill over.
-            var destination = new Rectangle((int)posX * Globals.TileWidth, (int)posY * Globals.TileHeight, _animationSheet.Width, _animationSheet.Height);
+            var destination = new Rectangle((int)pos.X * Globals.TileWidth, (int)pos.Y * Globals.TileHeight, _animationSheet.Width, _animationSheet.Height);
             var source = _animationSheet[_index];
 
             spriteBatch.Draw(_animationSheet.Texture, destination, source, Color.White);
