@@ -253,7 +253,7 @@ namespace ElysiumSkies.Common.Data
             // "01:03:09".
             Timestamp = $"{time.Hours:D2}:{time.Minutes:D2}:{time.Seconds:D2}";
             // Gender 0 is saved as "Male", any other value as "Female".
-            Gender = player.Gender == 0 ? "Male" : "Female";
+            Gender = player.Gender == Objects.Gender.Male ? "Male" : "Female";
             // Falls back to "Intro" when no map is loaded.
             var map = "Intro"; //just in case
 
