@@ -31,10 +31,10 @@ namespace ElysiumSkies.Common.Data
             var unlocked = new StringBuilder();
             foreach (var piece in ArtGalleryPieces.Unlocked)
             {
-                var boolvalue = (piece.Value ? "1" : "0");
+                var value = (piece.Value ? "1" : "0");
                 // Writes one "Name:1" or "Name:0" line per piece, the format that
                 // ArtGalleryPieces.Load parses.
-                unlocked.AppendLine(piece.Key + ":" + boolvalue);
+                unlocked.AppendLine(piece.Key + ":" + value);
             }
 
             File.WriteAllText(Filename, unlocked.ToString());
