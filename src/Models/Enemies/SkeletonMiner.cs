@@ -95,8 +95,8 @@ namespace ElysiumSkies.Common.Models.Enemies
         /// </summary>
         public override AttackResult DoAttack()
         {
-            var p = Globals.Player;
-            var hit = (Globals.RollD20() + Attack + Attack) >= p.Defense;
+            var player = Globals.Player;
+            var hit = (Globals.RollD20() + Attack + Attack) >= player.Defense;
             var damage = 0;
             var attackType = AttackType.Normal;
 
