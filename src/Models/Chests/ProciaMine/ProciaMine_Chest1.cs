@@ -29,13 +29,13 @@ namespace ElysiumSkies.Common.Models.Chests.ProciaMine
             var sheet = Globals.Tileset;
 
             // An opened chest keeps being drawn, with a different tile than a closed one.
-            var chestTexture = IsOpened ? sheet[24] : sheet[23];
+            var chestSrc = IsOpened ? sheet[24] : sheet[23];
             // The cast covers the whole sum, so a fractional offset is truncated to a whole tile
             // before scaling.
             var chestDest = new Rectangle((int) (Position.X + OffsetPosition.X) * Globals.TileWidth,
                 (int) (Position.Y + OffsetPosition.Y) * Globals.TileHeight,
                 Globals.TileWidth, Globals.TileHeight);
-            spriteBatch.Draw(sheet.Texture, chestDest, chestTexture, Color.White);
+            spriteBatch.Draw(sheet.Texture, chestDest, chestSrc, Color.White);
         }
 
         public override void Open(Screen screen)
@@ -67,11 +67,11 @@ namespace ElysiumSkies.Common.Models.Chests.ProciaMine
         {
             var sheet = Globals.Tileset;
 
-            var chestTexture = IsOpened ? sheet[24] : sheet[23];
+            var chestSrc = IsOpened ? sheet[24] : sheet[23];
             var chestDest = new Rectangle((int) (Position.X + OffsetPosition.X) * Globals.TileWidth,
                 (int) (Position.Y + OffsetPosition.Y) * Globals.TileHeight,
                 Globals.TileWidth, Globals.TileHeight);
-            spriteBatch.Draw(sheet.Texture, chestDest, chestTexture, Color.White);
+            spriteBatch.Draw(sheet.Texture, chestDest, chestSrc, Color.White);
         }
 
 
@@ -103,11 +103,11 @@ namespace ElysiumSkies.Common.Models.Chests.ProciaMine
         {
             var sheet = Globals.Tileset;
 
-            var chestTexture = IsOpened ? sheet[24] : sheet[23];
+            var chestSrc = IsOpened ? sheet[24] : sheet[23];
             var chestDest = new Rectangle((int) (Position.X + OffsetPosition.X) * Globals.TileWidth,
                 (int) (Position.Y + OffsetPosition.Y) * Globals.TileHeight,
                 Globals.TileWidth, Globals.TileHeight);
-            spriteBatch.Draw(sheet.Texture, chestDest, chestTexture, Color.White);
+            spriteBatch.Draw(sheet.Texture, chestDest, chestSrc, Color.White);
         }
 
         public override void Open(Screen screen)

@@ -34,13 +34,13 @@ namespace ElysiumSkies.Common.Models.Chests.Shipwreck
             var closedSrc = sheet[23];
             var openedSrc = sheet[24];
 
-            var chestTexture = IsOpened ? openedSrc : closedSrc;
+            var chestSrc = IsOpened ? openedSrc : closedSrc;
             // With Position (12, 16) and no offset, the chest draws at 12 * TileWidth, 16 *
             // TileHeight.
             var chestDest = new Rectangle( (int) (Position.X + OffsetPosition.X) * Globals.TileWidth,
                 (int) (Position.Y + OffsetPosition.Y) * Globals.TileHeight,
                                 Globals.TileWidth, Globals.TileHeight);
-            spriteBatch.Draw(sheet.Texture, chestDest, chestTexture, Color.White);
+            spriteBatch.Draw(sheet.Texture, chestDest, chestSrc, Color.White);
         }
 
         public override void Open(Screen screen)

@@ -35,11 +35,11 @@ namespace ElysiumSkies.Common.Models.Chests.Shipwreck
             var openedSrc = sheet[24];
 
             // Opened chests stay visible and switch to the open tile rather than disappearing.
-            var chestTexture = IsOpened ? openedSrc : closedSrc;
+            var chestSrc = IsOpened ? openedSrc : closedSrc;
             var chestDest = new Rectangle( (int) (Position.X + OffsetPosition.X) * Globals.TileWidth,
                 (int) (Position.Y + OffsetPosition.Y) * Globals.TileHeight,
                 Globals.TileWidth, Globals.TileHeight);
-            spriteBatch.Draw(sheet.Texture, chestDest, chestTexture, Color.White);
+            spriteBatch.Draw(sheet.Texture, chestDest, chestSrc, Color.White);
         }
 
         public override void Open(Screen screen)
