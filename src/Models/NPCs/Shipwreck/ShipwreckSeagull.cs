@@ -53,9 +53,9 @@ namespace ElysiumSkies.Common.Models.NPCs.Shipwreck
             var destination = new Rectangle((int)x + PixelOffsetX, (int)y + PixelOffsetY, width, height);
             // The shadow is offset 128 pixels down, giving the bird an apparent height above the
             // ground.
-            var destination2 = new Rectangle((int)x+ PixelOffsetX, (int)y + PixelOffsetY + 128, width, height);
+            var shadowDestination = new Rectangle((int)x+ PixelOffsetX, (int)y + PixelOffsetY + 128, width, height);
             // The shadow is the same frame tinted black at 33% opacity.
-            spriteBatch.Draw(Tileset.Texture, destination2, sourceRect, Color.Black.WithOpacity(0.33f));
+            spriteBatch.Draw(Tileset.Texture, shadowDestination, sourceRect, Color.Black.WithOpacity(0.33f));
             spriteBatch.Draw(Tileset.Texture, destination, sourceRect, tint);
         }
 
