@@ -13,7 +13,7 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
         /// <summary>
         /// Walking route used in every daytime period; its steps are read one at a time by index.
         /// </summary>
-        private Pattern _noonPattern;
+        private Pattern _daytimePattern;
         public EmilieLancaster()
         {
             Name = "Barmaid Emilie";
@@ -38,8 +38,8 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
         /// </summary>
         private void LoadPatterns()
         {
-            _noonPattern = new Pattern();
-            _noonPattern
+            _daytimePattern = new Pattern();
+            _daytimePattern
                 .Left(7)
                 .Wait(2)
                 .Up(1)
@@ -92,7 +92,7 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
             {
                 // The index is read before any bounds check, so the route must hold at least one
                 // step.
-                var pat = _noonPattern[_patternIndex];
+                var pat = _daytimePattern[_patternIndex];
                 // The step counts as done when the move succeeds or when nothing but the player is
                 // in the way is false; a step blocked by the player is retried on the next tick.
                 if (Move(pat) || !IsPlayerBlocking(pat))
@@ -100,7 +100,7 @@ namespace ElysiumSkies.Common.Models.NPCs.Procia
                     _patternIndex++;
                 }
                 // Wrap so the route loops for as long as the time of day stays in daylight.
-                if (_patternIndex >= _noonPattern.Count)
+                if (_patternIndex >= _daytimePattern.Count)
                 {
                     _patternIndex = 0;
                 }
