@@ -72,7 +72,7 @@ namespace ElysiumSkies.Common.Models.Spells
             var x = _originX + (System.Math.Cos(_angle) * _radius);
             var y = _originY;
                        
-            Emitter.Location = new Vector2((float)x, (float)y);
+            Emitter.Location = new Vector2((float)x, y);
             Emitter.Update();
 
             _elapsed += gameTime.ElapsedGameTime.TotalMilliseconds;
