@@ -99,8 +99,8 @@ namespace ElysiumSkies.Common.Input
                 return false;
             }
             var firstTouch = _touches.First();
-            var pressed = firstTouch.State == TouchLocationState.Released;
-            if (pressed)
+            var released = firstTouch.State == TouchLocationState.Released;
+            if (released)
             {
                 var touchArea = new Rectangle((int)(firstTouch.Position.X + TouchOffset.X), (int)(firstTouch.Position.Y + TouchOffset.Y), 1, 1);
                 var intersects = bounds.Intersects(touchArea);
