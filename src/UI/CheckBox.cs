@@ -67,10 +67,10 @@ namespace ElysiumSkies.Common.UI
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            var tileset = _falseTile;
+            var tile = _falseTile;
             if (Value)
             {
-                tileset = _trueTile;
+                tile = _trueTile;
             }
 
             // With text on the left, the box sits 16 pixels past the measured text width.
@@ -84,14 +84,14 @@ namespace ElysiumSkies.Common.UI
                     Color.Black.WithOpacity(0.75f));
                 spriteBatch.DrawString(_smallFont, Text, Position + new Vector2(0, 4), Color);
                 spriteBatch.Draw(_tileset.Texture, new Rectangle(X + (int)textOffset.X + 16, Y, Width * 2, Height * 2),
-                    tileset, Color.White);
+                    tile, Color.White);
             }
             else
             {
-                spriteBatch.Draw(_tileset.Texture, new Rectangle(X, Y, Width * 2, Height * 2), tileset, Color.White);
-                spriteBatch.DrawString(_smallFont, Text, Position + new Vector2(tileset.Width + 42, 10),
+                spriteBatch.Draw(_tileset.Texture, new Rectangle(X, Y, Width * 2, Height * 2), tile, Color.White);
+                spriteBatch.DrawString(_smallFont, Text, Position + new Vector2(tile.Width + 42, 10),
                     Color.Black.WithOpacity(0.75f));
-                spriteBatch.DrawString(_smallFont, Text, Position + new Vector2(tileset.Width + 40, 8), Color);
+                spriteBatch.DrawString(_smallFont, Text, Position + new Vector2(tile.Width + 40, 8), Color);
             }
         }
     }
