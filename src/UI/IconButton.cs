@@ -102,7 +102,7 @@ namespace ElysiumSkies.Common.UI
             var textOffset = new Vector2((Width / 2f) - (textSize.X / 2), 
                 (Height / 2f) - (textSize.Y / 2) + yOffset);
 
-            Vector2 position2 = new Vector2(x, y);
+            Vector2 displayPosition = new Vector2(x, y);
             Vector2 offset = Vector2.Zero;
             // With a single texture for both states, the pressed look is made by shifting the
             // background down 12 pixels.
@@ -111,8 +111,8 @@ namespace ElysiumSkies.Common.UI
                 offset = new Vector2(0, 12);
             }
 
-            int xPos = (int)(position2.X + offset.X), 
-                yPos = (int)(position2.Y + offset.Y),
+            int xPos = (int)(displayPosition.X + offset.X), 
+                yPos = (int)(displayPosition.Y + offset.Y),
                 width = texture.Width / (_isHalfSize ? 2 : 1), 
                 height = texture.Height / (_isHalfSize ? 2 : 1);
 
@@ -130,7 +130,7 @@ namespace ElysiumSkies.Common.UI
             if (_isPressed)
                 offset = new Vector2(0, 12);
 
-            var pos = position2 + offset;
+            var pos = displayPosition + offset;
             var iconTexture = Database.Icons.Texture;
             var iconRect = Database.Icons[_iconName];
 
@@ -139,13 +139,13 @@ namespace ElysiumSkies.Common.UI
             spriteBatch.Draw(iconTexture, bounds, iconRect, Color.White);
 
             // The label is drawn twice at the same spot: first white, then in Color over it.
-            spriteBatch.DrawString(_font, Text, position2 + textOffset, Color.White);
-            spriteBatch.DrawString(_font, Text, position2 + textOffset, Color);
+            spriteBatch.DrawString(_font, Text, displayPosition + textOffset, Color.White);
+            spriteBatch.DrawString(_font, Text, displayPosition + textOffset, Color);
 
             if (_isDisabled)
             {
-                float screenX = position2.X + offset.X;
-                float screenY = position2.Y + offset.Y - 12;
+                float screenX = displayPosition.X + offset.X;
+                float screenY = displayPosition.Y + offset.Y - 12;
                 // The disabled overlay uses the full texture size even at half size, and is lifted
                 // 12 pixels.
                 int screenWidth = texture.Width;
