@@ -23,9 +23,9 @@ namespace ElysiumSkies.Common.UI
         public float IconScale { get; set; }
         public Vector2 IconOffset { get; set; }
 
-        public GemIcon(string iconName, Vector2 position, bool showBackground = false)
+        public GemIcon(string iconName, Vector2 position, bool small = false)
         {
-            _small = showBackground;
+            _small = small;
             _iconName = iconName;
             Position = position;
             // Frame sizes are fixed at 133x133, or 68x71 when small.

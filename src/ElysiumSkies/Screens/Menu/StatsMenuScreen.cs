@@ -109,14 +109,14 @@ namespace ElysiumSkies.Screens.Menu
             var slotWidth = 133;
             var slotHeight = 133;
             var slotPadding = 24;
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial, yInitial), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial, yInitial), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
                 Name = "iconSlot1"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + slotWidth + slotPadding, yInitial), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + slotWidth + slotPadding, yInitial), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
@@ -124,7 +124,7 @@ namespace ElysiumSkies.Screens.Menu
             });
 
             // Slot columns step by slotWidth + slotPadding = 157: x = 80, 237, 394 and 551.
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 2) + (slotPadding * 2), yInitial), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 2) + (slotPadding * 2), yInitial), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
@@ -133,7 +133,7 @@ namespace ElysiumSkies.Screens.Menu
 
             // The fourth column ends at 551 + 133 = 684, inside the 720-wide area implied by the
             // bottom buttons and panel.
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 3) + (slotPadding * 3), yInitial), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 3) + (slotPadding * 3), yInitial), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 16),
@@ -141,56 +141,56 @@ namespace ElysiumSkies.Screens.Menu
             });
 
             // Rows step by the same 157: y = 608, 765 and 922.
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial, yInitial + slotHeight + slotPadding), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial, yInitial + slotHeight + slotPadding), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(2, 16),
                 Name = "iconSlot5"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + slotWidth + slotPadding, yInitial + slotHeight + slotPadding), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + slotWidth + slotPadding, yInitial + slotHeight + slotPadding), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
                 Name = "iconSlot6"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 2) + (slotPadding * 2), yInitial + slotHeight + slotPadding), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 2) + (slotPadding * 2), yInitial + slotHeight + slotPadding), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
                 Name = "iconSlot7"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 3) + (slotPadding * 3), yInitial + slotHeight + slotPadding), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 3) + (slotPadding * 3), yInitial + slotHeight + slotPadding), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
                 Name = "iconSlot8"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial, yInitial + (slotHeight * 2) + (slotPadding * 2)), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial, yInitial + (slotHeight * 2) + (slotPadding * 2)), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
                 Name = "iconSlot9"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + slotWidth + slotPadding, yInitial + (slotHeight * 2) + (slotPadding * 2)), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + slotWidth + slotPadding, yInitial + (slotHeight * 2) + (slotPadding * 2)), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
                 Name = "iconSlot10"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 2) + (slotPadding * 2), yInitial + (slotHeight * 2) + (slotPadding * 2)), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 2) + (slotPadding * 2), yInitial + (slotHeight * 2) + (slotPadding * 2)), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
                 Name = "iconSlot11"
             });
 
-            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 3) + (slotPadding * 3), yInitial + (slotHeight * 2) + (slotPadding * 2)), showBackground: false)
+            _controls.Add(new GemIcon(UIIcons.None, new Vector2(xInitial + (slotWidth * 3) + (slotPadding * 3), yInitial + (slotHeight * 2) + (slotPadding * 2)), small: false)
             {
                 IconScale = 0.75f,
                 IconOffset = new Vector2(0, 12),
@@ -226,9 +226,9 @@ namespace ElysiumSkies.Screens.Menu
 
             // The icons sit at x = 144, left of the bars at x = 192, and each icon row lines up
             // with the bar 14 pixels below its top.
-            _controls.Add(new GemIcon(UIIcons.Heart, new Vector2(xInitial + 64, yInitial - offset), showBackground: true));
-            _controls.Add(new GemIcon(UIIcons.Elixir, new Vector2(xInitial + 64, yInitial - offset + 64), showBackground: true));
-            _controls.Add(new GemIcon(UIIcons.Star, new Vector2(xInitial + 64, yInitial - offset + 128), showBackground: true));
+            _controls.Add(new GemIcon(UIIcons.Heart, new Vector2(xInitial + 64, yInitial - offset), small: true));
+            _controls.Add(new GemIcon(UIIcons.Elixir, new Vector2(xInitial + 64, yInitial - offset + 64), small: true));
+            _controls.Add(new GemIcon(UIIcons.Star, new Vector2(xInitial + 64, yInitial - offset + 128), small: true));
         }
 
         public override void Update(GameTime gameTime)
