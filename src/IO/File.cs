@@ -36,12 +36,12 @@ namespace ElysiumSkies.Common.IO
 			CheckPermissions();
 			try
 			{
-				string text = Path.Combine(AppStorageDir, SavesDirectory);
-				if (!Directory.Exists(text))
+				string directory = Path.Combine(AppStorageDir, SavesDirectory);
+				if (!Directory.Exists(directory))
 				{
-					Directory.CreateDirectory(text);
+					Directory.CreateDirectory(directory);
 				}
-				System.IO.File.WriteAllText(Path.Combine(text, filename), contents);
+				System.IO.File.WriteAllText(Path.Combine(directory, filename), contents);
 			}
 			catch (Exception)
 			{
@@ -92,10 +92,10 @@ namespace ElysiumSkies.Common.IO
 			CheckPermissions();
 			try
 			{
-				string text = Path.Combine(Path.Combine(AppStorageDir, SavesDirectory), filename);
+				string path = Path.Combine(Path.Combine(AppStorageDir, SavesDirectory), filename);
 				// Resets attributes such as read-only so the delete can proceed.
-				System.IO.File.SetAttributes(text, FileAttributes.Normal);
-				System.IO.File.Delete(text);
+				System.IO.File.SetAttributes(path, FileAttributes.Normal);
+				System.IO.File.Delete(path);
 			}
 			catch (Exception)
 			{
