@@ -54,8 +54,7 @@ namespace ElysiumSkies.Common.Input
             // A 1x1 rectangle at the cursor turns the point-in-area test into a rectangle
             // intersection.
             var mouseArea = new Rectangle(_current.Position.X, _current.Position.Y, 1, 1);
-            var intersects = mouseArea.Intersects(bounds);
-            return intersects;
+            return mouseArea.Intersects(bounds);
         }
 
         /// <summary>
@@ -97,8 +96,7 @@ namespace ElysiumSkies.Common.Input
             }
 
             var mouseArea = new Rectangle(_current.Position.X, _current.Position.Y, 1, 1);
-            var intersects = mouseArea.Intersects(bounds);
-            return intersects;
+            return mouseArea.Intersects(bounds);
         }
 
         /// <summary>
@@ -127,8 +125,7 @@ namespace ElysiumSkies.Common.Input
             }
 
             var mouseArea = new Rectangle(_current.Position.X, _current.Position.Y, 1, 1);
-            var intersects = mouseArea.Intersects(bounds);
-            return intersects;
+            return mouseArea.Intersects(bounds);
         }
     }
 }

@@ -46,9 +46,7 @@ namespace ElysiumSkies.Common.Input
                 // Example: a touch at the bottom edge gives yPos 1 and an offset of -192; at
                 // mid-height it gives -96.
                 var yPos = touch.Position.Y / Globals.ResolutionHeight;
-                var toReturn = new Vector2(0, -(192f * yPos));
-
-                return toReturn;
+                return new Vector2(0, -(192f * yPos));
             }
         }
 
@@ -73,8 +71,7 @@ namespace ElysiumSkies.Common.Input
             {
                 // Hit tests use the offset position, matching what Position reports.
                 var touchArea = new Rectangle((int)(firstTouch.Position.X + TouchOffset.X), (int)(firstTouch.Position.Y + TouchOffset.Y), 1, 1);
-                var intersects = bounds.Intersects(touchArea);
-                return intersects;
+                return bounds.Intersects(touchArea);
             }
 
             return false;
@@ -87,9 +84,7 @@ namespace ElysiumSkies.Common.Input
                 return false;
             }
             var firstTouch = _touches.First();
-            var pressed = firstTouch.State == TouchLocationState.Pressed;
-            
-            return pressed;
+            return firstTouch.State == TouchLocationState.Pressed;
         }
 
         public bool IsReleased(Rectangle bounds)
@@ -103,8 +98,7 @@ namespace ElysiumSkies.Common.Input
             if (released)
             {
                 var touchArea = new Rectangle((int)(firstTouch.Position.X + TouchOffset.X), (int)(firstTouch.Position.Y + TouchOffset.Y), 1, 1);
-                var intersects = bounds.Intersects(touchArea);
-                return intersects;
+                return bounds.Intersects(touchArea);
             }
 
             return false;
@@ -117,9 +111,7 @@ namespace ElysiumSkies.Common.Input
                 return false;
             }
             var firstTouch = _touches.First();
-            var pressed = firstTouch.State == TouchLocationState.Released;
-            
-            return pressed;
+            return firstTouch.State == TouchLocationState.Released;
         }
 
         public bool IsHeld(Rectangle bounds)
@@ -140,8 +132,7 @@ namespace ElysiumSkies.Common.Input
             {
                 // Like the press and release tests, this uses the offset position.
                 var touchArea = new Rectangle((int)(firstTouch.Position.X + TouchOffset.X), (int)(firstTouch.Position.Y + TouchOffset.Y), 1, 1);
-                var intersects = bounds.Intersects(touchArea);
-                return intersects;
+                return bounds.Intersects(touchArea);
             }
 
             return false;
