@@ -14,8 +14,8 @@ namespace ElysiumSkies.Common.Extensions
 			var metrics = Resources.System.DisplayMetrics;
 			var screenWidth = metrics.WidthPixels;
 			var screenHeight = metrics.HeightPixels;
-			var xScale = (float)screenWidth / (float)Globals.VirtualWidth;
-			var yScale = (float)screenHeight / (float)Globals.VirtualHeight;
+			var xScale = (float)screenWidth / Globals.VirtualWidth;
+			var yScale = (float)screenHeight / Globals.VirtualHeight;
 			// For example, a 1080-pixel-wide screen with VirtualWidth 540 gives xScale 2, so X =
 			// 10 becomes 20.
 			var x = input.X * xScale;
@@ -33,8 +33,8 @@ namespace ElysiumSkies.Common.Extensions
 			var metrics = Resources.System.DisplayMetrics;
 			var screenWidth = metrics.WidthPixels;
 			var screenHeight = metrics.HeightPixels;
-			var xScale = (float)screenWidth / (float)Globals.VirtualWidth;
-			var yScale = (float)screenHeight / (float)Globals.VirtualHeight;
+			var xScale = (float)screenWidth / Globals.VirtualWidth;
+			var yScale = (float)screenHeight / Globals.VirtualHeight;
 			var x = input.X / xScale;
 			var y = input.Y / yScale;
 			var width = input.Width / xScale;

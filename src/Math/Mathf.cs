@@ -10,14 +10,14 @@ namespace ElysiumSkies.Common.Math
         public static float PingPong(float t, float length)
         {
             t = Repeat(t, length * 2F);
-            return (float)(length - System.Math.Abs(t - length));
+            return length - System.Math.Abs(t - length);
         }
 
         public static float Repeat(float t, float length)
         {
             // Floor keeps the result in [0, length) for negative t too: Repeat(-1, 4) = 3. A
             // length of 0 yields NaN.
-            return (float)(t - System.Math.Floor((double)(t / length)) * length);
+            return (float)(t - System.Math.Floor(t / length) * length);
         }
     }
 }

@@ -85,7 +85,7 @@ namespace ElysiumSkies.Common.UI
             // The percent is Value over Maximum, not over the Minimum..Maximum range, so a
             // non-zero Minimum still starts the fill part way. Example: Value 50, Maximum 200
             // gives 0.25.
-            _percent = (float)Value / (float)Maximum;
+            _percent = (float)Value / Maximum;
         }   
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)

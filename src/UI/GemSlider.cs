@@ -109,7 +109,7 @@ namespace ElysiumSkies.Common.UI
                 // The position comes from the mouse when the hold was detected on the mouse, and
                 // from touch otherwise.
                 float touchX = (input.Mouse.IsHeld(MouseButtons.Left, _bounds) ? input.Mouse.Position.X : input.Touch.Position.X) - _bounds.X;
-                float percent = (float)touchX / (float)_bounds.Width;
+                float percent = touchX / _bounds.Width;
                 // Scaled across Minimum..Maximum. Example: a touch 229 pixels into a 458-wide area
                 // with 0..100 gives 50.
                 Value = (int)(Minimum + percent * (Maximum - Minimum));
@@ -150,7 +150,7 @@ namespace ElysiumSkies.Common.UI
                 IsFull = true;
             }
 
-            _percent = (float)(Value - Minimum) / (float)(Maximum - Minimum);
+            _percent = (float)(Value - Minimum) / (Maximum - Minimum);
             var sliderTile = _atlas[UserInterfacePieceNames.Slider];
             var left = (int)((Width - 24) * _percent);
             // The knob is raised by a quarter of its tile height less 4 pixels so it overlaps the

@@ -78,7 +78,7 @@ namespace ElysiumSkies.Common.UI
             {
                 // The X comes from the mouse when the mouse triggered the hold, else from touch.
                 float touchX = (input.Mouse.IsHeld(MouseButtons.Left, _bounds) ? input.Mouse.Position.X : input.Touch.Position.X) - _bounds.X;
-                float touchPercent = (float)touchX / (float)_bounds.Width;
+                float touchPercent = touchX / _bounds.Width;
                 Value = (int)(Minimum + touchPercent * (Maximum - Minimum));
             }
 
@@ -98,7 +98,7 @@ namespace ElysiumSkies.Common.UI
             if (Value < Minimum)
                 Value = Minimum;
 
-            var percent = (float)(Value - Minimum) / (float)(Maximum - Minimum);
+            var percent = (float)(Value - Minimum) / (Maximum - Minimum);
             // Fill width scales by Value's share of Minimum..Maximum across the track less two
             // fill-tile widths plus 16.
             _valueX = (int)((Width - (_rightFillTile.Width * 2) + 16) * percent);

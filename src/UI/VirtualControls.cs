@@ -403,7 +403,7 @@ namespace ElysiumSkies.Common.UI
 
             // The box top sits 384 above the bottom, from 128 + 160 + 96, with x = 64. On a
             // 1280-high screen that gives y = 896, which matches _dialogABounds.
-            Vector2 pos = new Vector2(0, (int)((Globals.VirtualHeight) - 128 - 160)) + new Vector2(64, 0) + new Vector2(0, -96);
+            Vector2 pos = new Vector2(0, Globals.VirtualHeight - 128 - 160) + new Vector2(64, 0) + new Vector2(0, -96);
 
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
             spriteBatch.Draw(_dialogBox, pos, Color.White.WithOpacity(0.85f));
