@@ -108,7 +108,7 @@ namespace ElysiumSkies.Common.UI
         /// areas are refreshed before the IsEnabled check, so a disabled control still draws in the
         /// correct place.
         /// </summary>
-        public void Update(GameTime gameTime, global::ElysiumSkies.Common.Screens.Screen screen, global::ElysiumSkies.Common.Input.InputManager input)
+        public void Update(GameTime gameTime, Screen screen, InputManager input)
         {
             _dpadTexture = _navShield;
 
