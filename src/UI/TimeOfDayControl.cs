@@ -33,7 +33,7 @@ namespace ElysiumSkies.Common.UI
             // Maps time.Value from 0..720 onto 0..32, e.g. 360 gives 16; Draw does not use it.
             _yPos = (int)MathHelper.Lerp(0, 32, (float)(time.Value / 720d));
             // Converts degrees to radians; 90 degrees gives about 1.5708.
-            _rotation = 0.017453292519943295 * time.RotationAngle;
+            _rotation = System.Math.PI / 180 * time.RotationAngle;
 
         }
 
