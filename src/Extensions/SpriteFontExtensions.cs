@@ -42,9 +42,9 @@ namespace ElysiumSkies.Common.Extensions
 			var bounds = new List<Rectangle>();
 			var croppings = new List<Rectangle>();
 			var chars = new List<char>();
-			var lineSpacings = font.LineSpacing;
+			var lineSpacing = font.LineSpacing;
 			var kernings = new List<Vector3>();
-			var spacings = font.Spacing;
+			var spacing = font.Spacing;
 			var defaultChar = font.DefaultCharacter;
 
 			foreach (var glyph in glyphs)
@@ -61,7 +61,7 @@ namespace ElysiumSkies.Common.Extensions
 				chars.Add(c);
 			}
 
-			font = new SpriteFont(texture, bounds, croppings, chars, lineSpacings, spacings, kernings, defaultChar);
+			font = new SpriteFont(texture, bounds, croppings, chars, lineSpacing, spacing, kernings, defaultChar);
 
 			return font;
 		}
