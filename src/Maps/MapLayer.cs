@@ -57,48 +57,48 @@ namespace ElysiumSkies.Common.Maps
 
 		public void Draw(GameTime gameTime, SpriteBatch spriteBatch, Color color)
 		{
-			int upperBound = Data.GetUpperBound(0);
-			int upperBound2 = Data.GetUpperBound(1);
+			int upperBoundX = Data.GetUpperBound(0);
+			int upperBoundY = Data.GetUpperBound(1);
 			// Visible window centred on the player. With 20 tiles across and player X of 5, the
 			// start is -5, clamped to 0, and the end is 15.
-			int num = Globals.VirtualWidth / Globals.TileWidth;
-			int num2 = Globals.VirtualHeight / Globals.TileHeight;
-			int num3 = Globals.Player.X - num / 2;
-			int num4 = Globals.Player.Y - num2 / 2;
-			int num5 = num3 + num;
-			int num6 = num4 + num2;
-			if (num3 < 0)
+			int tilesAcross = Globals.VirtualWidth / Globals.TileWidth;
+			int tilesDown = Globals.VirtualHeight / Globals.TileHeight;
+			int startX = Globals.Player.X - tilesAcross / 2;
+			int startY = Globals.Player.Y - tilesDown / 2;
+			int endX = startX + tilesAcross;
+			int endY = startY + tilesDown;
+			if (startX < 0)
 			{
-				num3 = 0;
+				startX = 0;
 			}
-			if (num4 < 0)
+			if (startY < 0)
 			{
-				num4 = 0;
+				startY = 0;
 			}
-			if (num5 > upperBound + 1)
+			if (endX > upperBoundX + 1)
 			{
-				num5 = upperBound + 1;
+				endX = upperBoundX + 1;
 			}
-			if (num6 > upperBound2 + 1)
+			if (endY > upperBoundY + 1)
 			{
-				num6 = upperBound2 + 1;
+				endY = upperBoundY + 1;
 			}
 			// The end row and column are exclusive here.
-			for (int i = num4; i < num6; i++)
+			for (int i = startY; i < endY; i++)
 			{
-				for (int j = num3; j < num5; j++)
+				for (int j = startX; j < endX; j++)
 				{
-					int num7 = Data[j, i];
+					int tileIndex = Data[j, i];
 					Tile tile = Tiles[j, i];
-					if (num7 != -1)
+					if (tileIndex != -1)
 					{
-						Tuple<string, int> key = new Tuple<string, int>(tile.TilesetName, num7);
-						bool flag = Database.AnimatedTiles.ContainsKey(key);
+						Tuple<string, int> key = new Tuple<string, int>(tile.TilesetName, tileIndex);
+						bool isAnimated = Database.AnimatedTiles.ContainsKey(key);
 						SpriteSheet spriteSheet = Database.Tilesets[tile.TilesetName];
 						Rectangle sourceRectangle = tile.SourceRectangle;
 						// Animated tiles replace the stored source rectangle with the frame for
 						// the current animation index.
-						if (flag)
+						if (isAnimated)
 						{
 							sourceRectangle = spriteSheet[Database.AnimatedTiles[key][_animationIndex]];
 						}
@@ -119,46 +119,46 @@ namespace ElysiumSkies.Common.Maps
 		/// </summary>
 		public void DrawInside(GameTime gameTime, SpriteBatch spriteBatch, Color color)
 		{
-			int upperBound = Data.GetUpperBound(0);
-			int upperBound2 = Data.GetUpperBound(1);
-			int num = Globals.VirtualWidth / Globals.TileWidth;
-			int num2 = Globals.VirtualHeight / Globals.TileHeight;
-			int num3 = Globals.Player.X - num / 2;
-			int num4 = Globals.Player.Y - num2 / 2;
-			int num5 = num3 + num;
-			int num6 = num4 + num2;
-			if (num3 < 0)
+			int upperBoundX = Data.GetUpperBound(0);
+			int upperBoundY = Data.GetUpperBound(1);
+			int tilesAcross = Globals.VirtualWidth / Globals.TileWidth;
+			int tilesDown = Globals.VirtualHeight / Globals.TileHeight;
+			int startX = Globals.Player.X - tilesAcross / 2;
+			int startY = Globals.Player.Y - tilesDown / 2;
+			int endX = startX + tilesAcross;
+			int endY = startY + tilesDown;
+			if (startX < 0)
 			{
-				num3 = 0;
+				startX = 0;
 			}
-			if (num4 < 0)
+			if (startY < 0)
 			{
-				num4 = 0;
+				startY = 0;
 			}
-			if (num5 > upperBound)
+			if (endX > upperBoundX)
 			{
-				num5 = upperBound;
+				endX = upperBoundX;
 			}
-			if (num6 > upperBound2)
+			if (endY > upperBoundY)
 			{
-				num6 = upperBound2;
+				endY = upperBoundY;
 			}
 			Map currentMap = Globals.CurrentMap;
-			List<Data.Objects.Trigger> list = new List<Data.Objects.Trigger>();
+			List<Data.Objects.Trigger> triggers = new List<Data.Objects.Trigger>();
 			foreach (Data.Objects.Trigger trigger in Database.Triggers[currentMap.Name])
 			{
-				list.Add(trigger);
+				triggers.Add(trigger);
 			}
-			for (int i = num4; i <= num6; i++)
+			for (int i = startY; i <= endY; i++)
 			{
-				for (int j = num3; j <= num5; j++)
+				for (int j = startX; j <= endX; j++)
 				{
-					int num7 = Data[j, i];
-					if (num7 == 0 || num7 == -1)
+					int tileIndex = Data[j, i];
+					if (tileIndex == 0 || tileIndex == -1)
 					{
 						// Trigger positions are map-relative, so the map offset is added before
 						// comparing with layer cell coordinates.
-						if (!list.Any((Data.Objects.Trigger t) => t.Position + new Vector2(currentMap.OffsetX, currentMap.OffsetY) == new Vector2(j, i)))
+						if (!triggers.Any((Data.Objects.Trigger t) => t.Position + new Vector2(currentMap.OffsetX, currentMap.OffsetY) == new Vector2(j, i)))
 						{
 							SpriteSheet tileset = GetTileset(1023);
 							Rectangle tile = GetTile(1023);
@@ -178,21 +178,21 @@ namespace ElysiumSkies.Common.Maps
 			Rectangle sourceRectangle = tileset[tileIndex];
 			spriteBatch.Draw(tileset.Texture, new Vector2(x * tileset.Width, y * tileset.Height), (Rectangle?)sourceRectangle, color);
 			AutoTile autoTile = Database.AutoTiles[tileIndex];
-			int upperBound = Data.GetUpperBound(0);
-			int upperBound2 = Data.GetUpperBound(1);
+			int upperBoundX = Data.GetUpperBound(0);
+			int upperBoundY = Data.GetUpperBound(1);
 			// Cells on or next to the layer border get only the base tile.
-			if (x + 1.0 >= upperBound || y + 1.0 >= upperBound2 || x - 1.0 < 0.0 || y - 1.0 < 0.0)
+			if (x + 1.0 >= upperBoundX || y + 1.0 >= upperBoundY || x - 1.0 < 0.0 || y - 1.0 < 0.0)
 			{
 				return;
 			}
 			// Bits are 1 above, 2 right, 4 below and 8 left, set when that neighbour is not
 			// SecondaryIndex. Differing neighbours above and to the left give 1 | 8 = 9. The mask
 			// ranges from 0 to 15.
-			int num = (Data[x, y - 1] != autoTile.SecondaryIndex) ? 1 : 0;
-			int num2 = (Data[(int)(x + 1.0), y] != autoTile.SecondaryIndex) ? 2 : 0;
-			int num3 = (Data[x, (int)(y + 1.0)] != autoTile.SecondaryIndex) ? 4 : 0;
-			int num4 = (Data[(int)(x - 1.0), y] != autoTile.SecondaryIndex) ? 8 : 0;
-			int maskValue = num | num2 | num3 | num4;
+			int aboveBit = (Data[x, y - 1] != autoTile.SecondaryIndex) ? 1 : 0;
+			int rightBit = (Data[(int)(x + 1.0), y] != autoTile.SecondaryIndex) ? 2 : 0;
+			int belowBit = (Data[x, (int)(y + 1.0)] != autoTile.SecondaryIndex) ? 4 : 0;
+			int leftBit = (Data[(int)(x - 1.0), y] != autoTile.SecondaryIndex) ? 8 : 0;
+			int maskValue = aboveBit | rightBit | belowBit | leftBit;
 			sourceRectangle = autoTile.SpriteSheet[maskValue];
 			spriteBatch.Draw(autoTile.Texture, new Vector2(x * tileset.Width, y * tileset.Height), (Rectangle?)sourceRectangle, color);
 		}
@@ -204,44 +204,44 @@ namespace ElysiumSkies.Common.Maps
 		public SpriteSheet GetTileset(int index)
 		{
 			Dictionary<string, SpriteSheet> tilesets = Database.Tilesets;
-			int index2 = 0;
+			int tilesetIndex = 0;
 			for (int i = 0; i < TilesetStartIndex.Count; i++)
 			{
 				if (index + 1 >= TilesetStartIndex[i])
 				{
-					index2 = i;
+					tilesetIndex = i;
 				}
 			}
-			return tilesets[TilesetNames[index2]];
+			return tilesets[TilesetNames[tilesetIndex]];
 		}
 
 		public string GetTilesetName(int index)
 		{
-			int index2 = 0;
+			int tilesetIndex = 0;
 			for (int i = 0; i < TilesetStartIndex.Count; i++)
 			{
 				if (index + 1 >= TilesetStartIndex[i])
 				{
-					index2 = i;
+					tilesetIndex = i;
 				}
 			}
-			return TilesetNames[index2];
+			return TilesetNames[tilesetIndex];
 		}
 
 		public Rectangle GetTile(int index)
 		{
 			Dictionary<string, SpriteSheet> tilesets = Database.Tilesets;
-			int index2 = 0;
+			int tilesetIndex = 0;
 			for (int i = 0; i < TilesetStartIndex.Count; i++)
 			{
 				if (index + 1 >= TilesetStartIndex[i])
 				{
-					index2 = i;
+					tilesetIndex = i;
 				}
 			}
 			// Converts the index to a frame local to its tileset. With starts [1, 257] and index
 			// 300, the second tileset is used and the frame is 300 - 256 = 44.
-			return tilesets[TilesetNames[index2]][index - (TilesetStartIndex[index2] - 1)];
+			return tilesets[TilesetNames[tilesetIndex]][index - (TilesetStartIndex[tilesetIndex] - 1)];
 		}
 	}
 }
