@@ -47,8 +47,7 @@ namespace ElysiumSkies.Common.Maps
 			{
 				_elapsed = 0.0;
 				_animationIndex++;
-				int num = _animationIndex;
-				if (num > 4)
+				if (_animationIndex > 4)
 				{
 					_animationIndex = 0;
 				}
@@ -105,7 +104,7 @@ namespace ElysiumSkies.Common.Maps
 						// Hidden tiles still resolve their frame but are not drawn or counted.
 						if (tile.IsVisible)
 						{
-							spriteBatch.Draw(spriteSheet.Texture, new Vector2(j * spriteSheet.Width, i * spriteSheet.Height), (Rectangle?)sourceRectangle, color);
+							spriteBatch.Draw(spriteSheet.Texture, new Vector2(j * spriteSheet.Width, i * spriteSheet.Height), sourceRectangle, color);
 							FrameCounter.TilesDrawn++;
 						}
 					}
@@ -162,7 +161,7 @@ namespace ElysiumSkies.Common.Maps
 						{
 							SpriteSheet tileset = GetTileset(1023);
 							Rectangle tile = GetTile(1023);
-							spriteBatch.Draw(tileset.Texture, new Vector2(j * tileset.Width, i * tileset.Height), (Rectangle?)tile, color);
+							spriteBatch.Draw(tileset.Texture, new Vector2(j * tileset.Width, i * tileset.Height), tile, color);
 						}
 					}
 				}
@@ -176,7 +175,7 @@ namespace ElysiumSkies.Common.Maps
 		{
 			SpriteSheet tileset = GetTileset(tileIndex);
 			Rectangle sourceRectangle = tileset[tileIndex];
-			spriteBatch.Draw(tileset.Texture, new Vector2(x * tileset.Width, y * tileset.Height), (Rectangle?)sourceRectangle, color);
+			spriteBatch.Draw(tileset.Texture, new Vector2(x * tileset.Width, y * tileset.Height), sourceRectangle, color);
 			AutoTile autoTile = Database.AutoTiles[tileIndex];
 			int upperBoundX = Data.GetUpperBound(0);
 			int upperBoundY = Data.GetUpperBound(1);
@@ -189,12 +188,12 @@ namespace ElysiumSkies.Common.Maps
 			// SecondaryIndex. Differing neighbours above and to the left give 1 | 8 = 9. The mask
 			// ranges from 0 to 15.
 			int aboveBit = (Data[x, y - 1] != autoTile.SecondaryIndex) ? 1 : 0;
-			int rightBit = (Data[(int)(x + 1.0), y] != autoTile.SecondaryIndex) ? 2 : 0;
-			int belowBit = (Data[x, (int)(y + 1.0)] != autoTile.SecondaryIndex) ? 4 : 0;
-			int leftBit = (Data[(int)(x - 1.0), y] != autoTile.SecondaryIndex) ? 8 : 0;
+			int rightBit = (Data[x + 1, y] != autoTile.SecondaryIndex) ? 2 : 0;
+			int belowBit = (Data[x, y + 1] != autoTile.SecondaryIndex) ? 4 : 0;
+			int leftBit = (Data[x - 1, y] != autoTile.SecondaryIndex) ? 8 : 0;
 			int maskValue = aboveBit | rightBit | belowBit | leftBit;
 			sourceRectangle = autoTile.SpriteSheet[maskValue];
-			spriteBatch.Draw(autoTile.Texture, new Vector2(x * tileset.Width, y * tileset.Height), (Rectangle?)sourceRectangle, color);
+			spriteBatch.Draw(autoTile.Texture, new Vector2(x * tileset.Width, y * tileset.Height), sourceRectangle, color);
 		}
 
 		/// <summary>
