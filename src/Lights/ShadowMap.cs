@@ -79,69 +79,69 @@ namespace ElysiumSkies.Common.Lights
 				if (mapLayer != null)
 				{
 					Vector2 position = Globals.Player.Position;
-					int upperBound = mapLayer.Data.GetUpperBound(0);
-					int upperBound2 = mapLayer.Data.GetUpperBound(1);
+					int upperBoundX = mapLayer.Data.GetUpperBound(0);
+					int upperBoundY = mapLayer.Data.GetUpperBound(1);
 					// Same player-centred window as MapLayer.Draw, but with inclusive bounds.
-					int num = Globals.VirtualWidth / Globals.TileWidth;
-					int num2 = Globals.VirtualHeight / Globals.TileHeight;
-					int num3 = Globals.Player.X - num / 2;
-					int num4 = Globals.Player.Y - num2 / 2;
-					int num5 = num3 + num;
-					int num6 = num4 + num2;
-					if (num3 < 0)
+					int tilesAcross = Globals.VirtualWidth / Globals.TileWidth;
+					int tilesDown = Globals.VirtualHeight / Globals.TileHeight;
+					int startX = Globals.Player.X - tilesAcross / 2;
+					int startY = Globals.Player.Y - tilesDown / 2;
+					int endX = startX + tilesAcross;
+					int endY = startY + tilesDown;
+					if (startX < 0)
 					{
-						num3 = 0;
+						startX = 0;
 					}
-					if (num4 < 0)
+					if (startY < 0)
 					{
-						num4 = 0;
+						startY = 0;
 					}
-					if (num5 > upperBound)
+					if (endX > upperBoundX)
 					{
-						num5 = upperBound;
+						endX = upperBoundX;
 					}
-					if (num6 > upperBound2)
+					if (endY > upperBoundY)
 					{
-						num6 = upperBound2;
+						endY = upperBoundY;
 					}
-					List<Vector2> list = new List<Vector2>();
-					for (int i = num4; i <= num6; i++)
+					List<Vector2> shadowPositions = new List<Vector2>();
+					for (int i = startY; i <= endY; i++)
 					{
-						for (int j = num3; j <= num5; j++)
+						for (int j = startX; j <= endX; j++)
 						{
-							int num7 = mapLayer.Data[j, i];
+							int tileIndex = mapLayer.Data[j, i];
 							// Each axis ends as +1 when the player offset is at least 1, otherwise
 							// -1. An offset of 0 gives -1.
-							float num8 = position.X - j;
-							float num9 = position.Y - i;
-							if (num8 > 1f)
+							float stepX = position.X - j;
+							float stepY = position.Y - i;
+							if (stepX > 1f)
 							{
-								num8 = 1f;
+								stepX = 1f;
 							}
-							if (num8 < 1f)
+							if (stepX < 1f)
 							{
-								num8 = -1f;
+								stepX = -1f;
 							}
-							if (num9 > 1f)
+							if (stepY > 1f)
 							{
-								num9 = 1f;
+								stepY = 1f;
 							}
-							if (num9 < 1f)
+							if (stepY < 1f)
 							{
-								num9 = -1f;
+								stepY = -1f;
 							}
-							if (num7 != -1)
+							if (tileIndex != -1)
 							{
-								SpriteSheet tileset = mapLayer.GetTileset(num7);
-								TileProperty tileProperty = Database.TileProperties.SingleOrDefault((TileProperty t) => t.Id == num7);
+								SpriteSheet tileset = mapLayer.GetTileset(tileIndex);
+								TileProperty tileProperty = Database.TileProperties.SingleOrDefault((TileProperty t) => t.Id == tileIndex);
 								// Tiles without a property entry count as visible.
 								if (tileProperty == null || tileProperty.IsVisible)
 								{
-									int num10 = j * tileset.Width;
-									int num11 = i * tileset.Height;
-									if (!list.Contains(new Vector2(num10, num11)))
+									int pixelX = j * tileset.Width;
+									int pixelY = i * tileset.Height;
+									if (!shadowPositions.Contains(new Vector2(pixelX, pixelY)))
 									{
-										list.Add(new Vector2(num10, num11));
+										shadowPositions.Add(new Vector2(pixelX, pixelY));
 									}
 									// Collects pixel positions stepping away from the player. With
 									// j = 10, +1 and 16 px tiles this gives 160, 144, 128, 112 and
@@ -149,11 +149,11 @@ namespace ElysiumSkies.Common.Lights
 									// check.
 									for (int k = 0; k < 5; k++)
 									{
-										num10 = (int)((j - num8 * k) * tileset.Width);
-										num11 = (int)((i - num9 * k) * tileset.Height);
-										if (!list.Contains(new Vector2(num10, num11)))
+										pixelX = (int)((j - stepX * k) * tileset.Width);
+										pixelY = (int)((i - stepY * k) * tileset.Height);
+										if (!shadowPositions.Contains(new Vector2(pixelX, pixelY)))
 										{
-											list.Add(new Vector2(num10, num11));
+											shadowPositions.Add(new Vector2(pixelX, pixelY));
 										}
 									}
 								}
@@ -173,11 +173,11 @@ namespace ElysiumSkies.Common.Lights
 		{
 			// Named by local time down to the second, so two shots in the same second overwrite
 			// one file.
-			string text = DateTime.Now.ToString("MM-dd-yy H;mm;ss");
+			string fileName = DateTime.Now.ToString("MM-dd-yy H;mm;ss");
 			try
 			{
 				// Writes into the saves directory without creating it. Any failure is ignored.
-				using (FileStream dest = System.IO.File.Create(Path.Combine(Path.Combine(global::ElysiumSkies.Common.IO.File.AppStorageDir, global::ElysiumSkies.Common.IO.File.SavesDirectory), text + ".png")))
+				using (FileStream dest = System.IO.File.Create(Path.Combine(Path.Combine(global::ElysiumSkies.Common.IO.File.AppStorageDir, global::ElysiumSkies.Common.IO.File.SavesDirectory), fileName + ".png")))
 				{
 					_renderTarget.SaveAsPng(dest, Width, Height);
 				}
