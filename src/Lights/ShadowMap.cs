@@ -69,9 +69,9 @@ namespace ElysiumSkies.Common.Lights
 			_graphicsDevice.SetRenderTarget(_renderTarget);
 			// Cleared on every call, even when disabled, so a skipped pass leaves an empty target.
 			_graphicsDevice.Clear(Color.Transparent);
-			// Runs only outdoors and at times of day other than Dawn, value 0, Afternoon, Noon and
+			// Runs only outdoors and at times of day other than Dawn, Day, Afternoon, Noon and
 			// Dusk.
-			if (IsEnabled && !Globals.CurrentMap.IsInside && !Globals.CurrentMap.IsInterior && Globals.Time.TimeOfDay != TimeOfDay.Dawn && Globals.Time.TimeOfDay != 0 && Globals.Time.TimeOfDay != TimeOfDay.Afternoon && Globals.Time.TimeOfDay != TimeOfDay.Noon && Globals.Time.TimeOfDay != TimeOfDay.Dusk)
+			if (IsEnabled && !Globals.CurrentMap.IsInside && !Globals.CurrentMap.IsInterior && Globals.Time.TimeOfDay != TimeOfDay.Dawn && Globals.Time.TimeOfDay != TimeOfDay.Day && Globals.Time.TimeOfDay != TimeOfDay.Afternoon && Globals.Time.TimeOfDay != TimeOfDay.Noon && Globals.Time.TimeOfDay != TimeOfDay.Dusk)
 			{
 				spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied, SamplerState.PointClamp, null, null, null, Globals.Camera.TransformMatrix);
 				// SingleOrDefault throws if more than one layer is named Shadow.
