@@ -86,9 +86,9 @@ namespace ElysiumSkies.Common.Lights
 			{
 				// Other lights are shifted by the map offset in pixels: an offset of 2 tiles of 16
 				// px adds 32.
-				int num = Globals.CurrentMap.OffsetX * Globals.TileWidth;
-				int num2 = Globals.CurrentMap.OffsetY * Globals.TileHeight;
-				rectangle = new Rectangle((int)(Position.X + num) - Width / 2, (int)(Position.Y + num2) - Height / 2, Width, Height);
+				int pixelOffsetX = Globals.CurrentMap.OffsetX * Globals.TileWidth;
+				int pixelOffsetY = Globals.CurrentMap.OffsetY * Globals.TileHeight;
+				rectangle = new Rectangle((int)(Position.X + pixelOffsetX) - Width / 2, (int)(Position.Y + pixelOffsetY) - Height / 2, Width, Height);
 			}
 			spriteBatch.Draw(Texture, rectangle, Color.WithOpacity(_intensity));
 		}
