@@ -46,13 +46,13 @@ namespace ElysiumSkies.Common.FX
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            // Despite its name, this is the destination rectangle, scaled by Size.
-            Rectangle sourceRectangle = new Rectangle((int)Position.X, (int)Position.Y, (int)(Texture.Width * Size), (int)(Texture.Height * Size));
+            // The destination rectangle, scaled by Size.
+            Rectangle destinationRectangle = new Rectangle((int)Position.X, (int)Position.Y, (int)(Texture.Width * Size), (int)(Texture.Height * Size));
             Rectangle dimensions = new Rectangle(0, 0, Texture.Width, Texture.Height);
             // Rotates around the texture centre.
             Vector2 origin = new Vector2(Texture.Width / 2f, Texture.Height / 2f);
 
-            spriteBatch.Draw(Texture, sourceRectangle, dimensions, Color, Angle, origin, SpriteEffects.None, 0);
+            spriteBatch.Draw(Texture, destinationRectangle, dimensions, Color, Angle, origin, SpriteEffects.None, 0);
         }
     }
 }
