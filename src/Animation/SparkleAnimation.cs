@@ -29,34 +29,34 @@ namespace ElysiumSkies.Common.Animation
 
             for (int i = 0; i < 5; i++)
             {
-                var fish = new FrameAnimation();
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle001], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle002], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle003], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle004], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle005], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle006], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle007], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle008], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle009], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle010], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle011], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle012], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle013], 100);
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle014], 100);
+                var sparkle = new FrameAnimation();
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle001], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle002], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle003], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle004], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle005], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle006], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle007], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle008], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle009], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle010], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle011], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle012], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle013], 100);
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle014], 100);
                 // At the end of each cycle the sparkle jumps to a new random x in [0, maxWidth).
-                fish.AddFrame(Database.Textures[TextureNames.Sparkle015], 100, (animation) =>
+                sparkle.AddFrame(Database.Textures[TextureNames.Sparkle015], 100, (animation) =>
                 {
                     animation.Position = Position + new Vector2(Globals.Random.Next(0, _maxWidth), 0);
                 });
-                fish.IsLooping = true;
-                fish.Scale = (float).50;
+                sparkle.IsLooping = true;
+                sparkle.Scale = (float).50;
                 // A random start frame keeps the five sparkles out of step.
-                fish.CurrentFrameIndex = Globals.Random.Next(0, fish.Frames.Count);
-                fish.Play();
+                sparkle.CurrentFrameIndex = Globals.Random.Next(0, sparkle.Frames.Count);
+                sparkle.Play();
 
-                fish.Position = Position + new Vector2(Globals.Random.Next(0, _maxWidth), 0);
-                _sparkles.Add(fish);
+                sparkle.Position = Position + new Vector2(Globals.Random.Next(0, _maxWidth), 0);
+                _sparkles.Add(sparkle);
 
                 // Opacity swings between 1 and 0.25 over 1500 ms and repeats.
                 _sparkleOpacitys.Add(new TimedValue(1, .25f, 1500));
@@ -72,22 +72,22 @@ namespace ElysiumSkies.Common.Animation
 
             var i = 0;
 
-            foreach (var fish in _sparkles)
+            foreach (var sparkle in _sparkles)
             {
                 // Relies on _sparkleOpacitys matching _sparkles index for index, as the
                 // constructor adds them in pairs.
                 var opacity = _sparkleOpacitys[i++].Value;
-                fish.Opacity = opacity;
+                sparkle.Opacity = opacity;
 
-                fish.Update(gameTime);
+                sparkle.Update(gameTime);
             }
         }
 
         public override void Draw(GameTime gameTime, SpriteBatch spriteBatch)
         {
-            foreach (var fish in _sparkles)
+            foreach (var sparkle in _sparkles)
             {
-                fish.Draw(gameTime, spriteBatch);
+                sparkle.Draw(gameTime, spriteBatch);
             }
         }
     }
