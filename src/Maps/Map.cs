@@ -177,9 +177,9 @@ namespace ElysiumSkies.Common.Maps
             // Update Stairs
             if (Database.Stairs.ContainsKey(Name))
             {
-                foreach (Stair trigger in Database.Stairs[Name])
+                foreach (Stair stair in Database.Stairs[Name])
                 {
-                    trigger.Update(gameTime);
+                    stair.Update(gameTime);
                 }
             }
 
