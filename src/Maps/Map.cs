@@ -684,10 +684,8 @@ namespace ElysiumSkies.Common.Maps
                     }
                 }
 
-                layer.Data = new int[w, h];
                 layer.Data = data;
 
-                layer.Tiles = new Tile[w, h];
                 layer.Tiles = tiles;
             }
 
