@@ -126,8 +126,7 @@ namespace ElysiumSkies.Common.FX
             {
                 float currentOpacity = (alpha - (segmentsToOpacity * i)) / 255;
                 Color color = new Color(0f, 148f / 255, 1f, 1 - currentOpacity);                
-                Vector2 position = Position;
-                _positionRect = new Rectangle((int)position.X, (int)position.Y, i + 1, 1);
+                _positionRect = new Rectangle((int)Position.X, (int)Position.Y, i + 1, 1);
                 spriteBatch.Draw(_texture, _positionRect, null, color, _angle, Vector2.Zero, SpriteEffects.None, 0);
             }
             if(_drawSplash)

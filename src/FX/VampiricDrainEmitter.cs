@@ -21,10 +21,9 @@ namespace ElysiumSkies.Common.FX
 
 		public override Particle GenerateNewParticle()
 		{
-			var textureList = Textures;
 			// Picks one texture at random; the constructor puts only the circle texture in the
 			// list.
-			var texture = textureList[Random.Next(textureList.Count)];
+			var texture = Textures[Random.Next(Textures.Count)];
             var position = Location;
             // The horizontal drift is between -1 and 1, and the vertical speed is always -20, so
             // every particle moves up the screen.
