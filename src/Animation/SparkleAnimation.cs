@@ -50,7 +50,7 @@ namespace ElysiumSkies.Common.Animation
                     animation.Position = Position + new Vector2(Globals.Random.Next(0, _maxWidth), 0);
                 });
                 sparkle.IsLooping = true;
-                sparkle.Scale = (float).50;
+                sparkle.Scale = 0.5f;
                 // A random start frame keeps the five sparkles out of step.
                 sparkle.CurrentFrameIndex = Globals.Random.Next(0, sparkle.Frames.Count);
                 sparkle.Play();
